@@ -1,0 +1,65 @@
+using UnityEngine;
+using System.Collections;
+
+public class MagnetScript : MonoBehaviour {
+	private CircleCollider2D collider2d;
+
+	private Transform target;
+	private float timeLeft;
+	private float forceRadius = 10;
+	private float forceMultiplier = 12;
+
+	void OnTriggerEnter2D(Collider2D other)
+	{
+		if(other.tag.Equals("BoneCollect"))
+		{
+			StartCoroutine(Magnet(other.transform));
+		}
+	}
+
+	void OnTriggerExit2D(Collider2D other){
+		if(other.tag.Equals("BoneCollect"))
+		{
+			StopCoroutine(Magnet(other.transform));
+		}
+	}
+
+	void OnDisable(){
+		timeLeft = 0;
+	}
+
+	IEnumerator Magnet(Transform t){
+		do{
+			yield return 0;
+			
+			Vector2 distance = (Vector2)(target.position - t.position);
+
+			t.position = Vector3.MoveTowards(t.position, target.position, forceMultiplier * Time.deltaTime);
+		}while(t.gameObject.activeInHierarchy && timeLeft > 0);
+	}
+	
+	IEnumerator ZasysaczMiesa(){
+		while(timeLeft > 0){
+			timeLeft -= Time.deltaTime;
+			yield return 0;
+			transform.position = target.transform.position;
+		}
+		
+		gameObject.SetActive(false);
+	}
+	
+	public void StartWorking(int level){
+		gameObject.SetActive(true);
+		if(!collider2d){
+			collider2d = gameObject.AddComponent<CircleCollider2D>();
+		}
+		collider2d.isTrigger = true;
+		collider2d.radius = forceRadius;
+		if(target == null){
+			target = FindObjectOfType<CharacterBehaviourScript>().transform;	
+		}
+		StopAllCoroutines();
+		timeLeft = 6f + level;
+		StartCoroutine(ZasysaczMiesa());
+	}
+}
