@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using DinoRunner;
-using DinoRunner.Menu;
 using UnityEngine.UI;
 using Button = UnityEngine.UI.Button;
 using Image = UnityEngine.UI.Image;
@@ -17,7 +16,7 @@ public class AchievementRow : MonoBehaviour {
   public int rank = 0;
 
   public BoneMedal[] medal;
-  public Achievement original = null;
+  public Achievement original;
 
   public List<Achievement> achList;
   public int originalAchievIndex = 0;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Achieve;
 
 public class AchievementsTableGenerator : TableGenerator<AchievementRow> {
 

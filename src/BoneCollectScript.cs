@@ -22,7 +22,7 @@ public class BoneCollectScript : MonoBehaviour
 		transform.localScale = initScale;
 		collider2D.enabled = true;
 
-		if (Time.time - lastBonusSpawnTime > 10 && !runnerGameController.specialPlatfrom && heroGameState.currentState == HeroGameStates.normal)
+		if (Time.time - lastBonusSpawnTime > 10 && !runnerGameController.specialPlatfrom && heroGameState.currentState == HeroGameState.HeroStates.alive)
 		{
 			float bonusSpawnProb = Random.Range(0f,1);
 			if (bonusSpawnProb < BonusCollectScript.GetProbabilitiesSum()) //spawns bonus with probability of bonus drop + heart drop

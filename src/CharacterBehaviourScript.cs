@@ -244,7 +244,7 @@ public class CharacterBehaviourScript : MonoBehaviour
 				dustSystem.enableEmission = false;
 			}
 			
-			if(heroGameState.currentState == HeroGameState.States.Running)
+			if(heroGameState.currentState == HeroGameState.HeroStates.alive)
 			{
 				heroGameState.AddDistance( transform.position.x - lastPositionX, speed);
 				lastPositionX = transform.position.x;

@@ -52,7 +52,7 @@ public class CommonAds : Ads {
         int levelNumber = 45;
         foreach (DinoRunner.GameLevel gameLevel in GameManagerScript.Instance.gameLevels.gameLevelsArray)
         {
-            if (gameLevel.LevelStatus == DinoRunner.LevelStatus.unlock)
+            if (gameLevel.LevelStatus == DinoRunner.LevelStatuses.Unlocked)
             {
                 levelNumber = gameLevel.LevelNumber - 1;
                 break;

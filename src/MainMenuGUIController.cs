@@ -4,8 +4,6 @@ using System;
 using System.Collections;
 using DinoRunner;
 using System.Collections.Generic;
-using Unibill;
-using Unibill.Impl;
 
 /// <summary>
 /// Main menu GUI controller.
@@ -1055,7 +1053,7 @@ public class MainMenuGUIController : GUIController
                     Debug.LogError("Failed to parse string to int:" + name.Substring(6));
                 }
 
-                if (stages[number - 1].StageStatus != StageStatues.Locked)
+                if (stages[number - 1].StageStatus != StageStatuses.Locked)
                 {
                     GameManagerScript.Instance.PlaySoundEffect(SoundNames.BtnClickSound);
 
@@ -1649,7 +1647,7 @@ public class MainMenuGUIController : GUIController
                 break;
         }
 
-        if ((number > 0) && (number < 5) && (stages[number].StageStatus == StageStatues.Locked))
+        if ((number > 0) && (number < 5) && (stages[number].StageStatus == StageStatuses.Locked))
         {
             ChangeStageButtons.GetComponentsInChildren<SpriteRenderer>()[1].color = new Color(0f, 0f, 0f, 0.6f);
             isRightActive = false;

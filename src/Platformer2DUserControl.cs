@@ -60,11 +60,11 @@ public class Platformer2DUserControl : MonoBehaviour {
                 }
             } else {
                 jump = Input.GetKeyDown(KeyCode.Space);
-                if (buttonMode == SpawnerManager.activeButtonsModes.all || buttonMode == SpawnerManager.activeButtonsModes.SlowAndJump || buttonMode == SpawnerManager.activeButtonsModes.SlowJumpAndAttack) {
+                if (buttonMode == SpawnerManager.activeButtonsModes.all || buttonMode == SpawnerManager.activeButtonsModes.three || buttonMode == SpawnerManager.activeButtonsModes.two) {
                     crouch = Input.GetKey(KeyCode.C);
                     down = Input.GetKey(KeyCode.V);
                 }
-                if (buttonMode == SpawnerManager.activeButtonsModes.all || buttonMode == SpawnerManager.activeButtonsModes.SlowAndJump) {
+                if (buttonMode == SpawnerManager.activeButtonsModes.all || buttonMode == SpawnerManager.activeButtonsModes.three) {
                     slow = Input.GetKey(KeyCode.X);
                 }
                 if (buttonMode == SpawnerManager.activeButtonsModes.all) {

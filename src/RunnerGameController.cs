@@ -322,10 +322,10 @@ public class RunnerGameController : GUIController
 		VSDialog.SetActive(false);
 		camera2dFollowScript.SetBaseCameraSize();
 
-		if (heroGameState.toughSkinState != HeroGameState.PowerUpState.disabled) {
+		if (heroGameState.toughSkinState != HeroGameState.PowerUpState.off) {
             RechargeToughSkin();
 		}
-		if (heroGameState.timeSlowState != HeroGameState.PowerUpState.disabled) {
+		if (heroGameState.timeSlowState != HeroGameState.PowerUpState.off) {
             timeSlowPowerUp.startRecharging(15, 0);
 		}
 
@@ -805,7 +805,7 @@ public class RunnerGameController : GUIController
     {
         GameLevels gamelevels = GameManagerScript.Instance.gameLevels;
 
-        if (gamelevels.gameLevelsArray[3].LevelStatus == LevelStatus.locked && gamelevels.gameLevelsArray[7].LevelStatus == LevelStatus.locked && gamelevels.gameLevelsArray[17].LevelStatus == LevelStatus.locked)
+        if (gamelevels.gameLevelsArray[3].LevelStatus == LevelStatuses.Locked && gamelevels.gameLevelsArray[7].LevelStatus == LevelStatuses.Locked && gamelevels.gameLevelsArray[17].LevelStatus == LevelStatuses.Locked)
         {
             return false;
         }
@@ -815,15 +815,15 @@ public class RunnerGameController : GUIController
         }
 
         int a = 0;
-        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[3].LevelStatus != LevelStatus.locked &&
+        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[3].LevelStatus != LevelStatuses.Locked &&
             heroGameState.toughSkinState != HeroGameState.PowerUpState.unlimited)
             a++;
 
-        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[7].LevelStatus != LevelStatus.locked && heroGameState.doubleJumpState != HeroGameState.PowerUpState.unlimited)
+        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[7].LevelStatus != LevelStatuses.Locked && heroGameState.doubleJumpState != HeroGameState.PowerUpState.unlimited)
         {
             a++;
         }
-        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[14].LevelStatus != LevelStatus.locked && heroGameState.timeSlowState != HeroGameState.PowerUpState.unlimited)
+        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[14].LevelStatus != LevelStatuses.Locked && heroGameState.timeSlowState != HeroGameState.PowerUpState.unlimited)
         {
             a++;
         }
@@ -1223,7 +1223,7 @@ public class RunnerGameController : GUIController
 
     private void BackAction()
     {
-        if (PowerUpDialog.activeInHierarchy && PowerUpDialogController().GetCurrentState() == PowerUpBuyDialogController.PowerUpDialogState.buy)
+        if (PowerUpDialog.activeInHierarchy && PowerUpDialogController().GetCurrentState() == PowerUpBuyDialogController.guiStates.none)
         {
             HidePowerUpDialog();
         }

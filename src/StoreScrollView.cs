@@ -76,7 +76,7 @@ public class StoreScrollView : UIScrollView<StoreRow> {
             if (curItem.Id == "dino.shop.additional_lives" && GameManagerScript.Instance.heroGameState.initialLifePoints >= 9)
             {
                 print("GameManagerScript.Instance.heroGameState.initialLifePoints: " + GameManagerScript.Instance.heroGameState.initialLifePoints);
-                print("Constants.maxLifePoints: " + Constants.maxLifePoints);
+                print("Constants.maxLifePoints: " + DinoRunner.Constants.maxLifePoints);
                 continue;
             }
 

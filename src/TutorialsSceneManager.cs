@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Com.Garleza.GodsAndDinosaurs.Services;
-using Com.Garleza.Debugging;
 using DinoRunner;
 using System.Collections.Generic;
 

@@ -8,7 +8,7 @@ public class VSCollisionTrigger : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if ((GameManagerScript.Instance.heroGameState.currentState == HeroGameState.HeroStates.stand_onGround && !isBoss)
+        if ((GameManagerScript.Instance.heroGameState.currentState == HeroGameState.HeroStates.alive && !isBoss)
             || (GameManagerScript.Instance.heroGameState.currentState != HeroGameState.HeroStates.deadRun
             && isBoss))
         {

@@ -18,6 +18,8 @@ namespace DinoRunner{
 		public const int VS_TYPE_CENTER_BAR = 2;
 
 		public const string settingsFileName = "/settings.gd";
+		public const string levelsFileName = "/levels.gd";
+		public const string achievementsFileName = "/achievements.gd";
 		
 		public const float backgroundTileWidth = 20.48f;		
 		public const float GameButtonSize = 1.5f;
@@ -72,6 +74,18 @@ namespace DinoRunner{
 		public const float SlowTimeRechargeTime = 15.0f;
 		public const float ToughSkinRechargeTime = 15.0f;
 		public const int maxLifePoints = 10;
+		public const string game_icon = "https://fbcdn-photos-c-a.akamaihd.net/hphotos-ak-xaf1/t39.2081-0/p128x128/11057043_1549919775270201_1628860505_n.png";
+
+		//heroState of PlatformerCharacter2D: prefab HeroStates/HeroState1..5
+		public static class CharaterState
+		{
+			public const int Normal = 1;
+			public const int Fire = 2;
+			public const int Poisoned = 3;
+			public const int Bighead = 4;
+			public const int Bumblebee = 5;
+		}
+
 		public const int SingleUsePowerUpPrizeInMeats = 1000;
 		public const float FastFinishedLevelTime = 100f;
 		

@@ -20,7 +20,11 @@ namespace Player
 			{
 				if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
 				Console.WriteLine("> " + line.Trim());
-				if (!Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries))) break;
+				bool goOn = true;
+				// as in Unity, an exception in what a button does is logged and the game goes on
+				try { goOn = Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); }
+				catch (Exception e) { EngineHost.ReportException(e.InnerException ?? e); EngineHost.Step(FramesPerCommand); }
+				if (!goOn) break;
 			}
 			return 0;
 		}
@@ -32,6 +36,9 @@ namespace Player
 			switch (words[0])
 			{
 				case "frames": EngineHost.Step(int.Parse(arg)); return true;
+				case "click": GUIController.Instance.ButtonClick(arg); break;
+				case "call": Call(words[1], words[2]); break;
+				case "hero": PrintHero(); return true;
 				case "tap": EngineHost.Tap(float.Parse(words[1]), float.Parse(words[2])); break;
 				case "key": EngineHost.Key(Enum.Parse<KeyCode>(arg, true)); break;
 				case "load": EngineHost.LoadScene(arg); break;
@@ -41,6 +48,31 @@ namespace Player
 			}
 			EngineHost.Step(FramesPerCommand);
 			return true;
+		}
+
+		// What a button bound in the scene (a GUIManager or a uGUI OnClick) does: the public method on a script of the object.
+		static void Call(string objectName, string method)
+		{
+			var target = GameObject.Find(objectName).GetComponents<MonoBehaviour>()
+				.FirstOrDefault(c => c.GetType().GetMethod(method, Type.EmptyTypes) != null);
+			if (target == null) Console.WriteLine("no script on " + objectName + " has " + method + "()");
+			else target.GetType().GetMethod(method, Type.EmptyTypes).Invoke(target, null);
+		}
+
+		static void PrintHero()
+		{
+			var manager = GameManagerScript.Instance;
+			if (!manager) { Console.WriteLine("no GameManager yet"); return; }
+			var hero = manager.heroGameState;
+			Console.WriteLine("meats: " + hero.currentMeatsCollected + " (total " + hero.totalMeatsCollected + ", spent " + hero.meatsSpent + ")");
+			Console.WriteLine("levels: " + string.Join(" ", manager.gameLevels.gameLevelsArray.Select(l => l.LevelNumber + ":" + l.LevelStatus)));
+			Console.WriteLine("power-ups: double jump " + hero.doubleJumpState + " x" + hero.doubleJumpCount + ", tough skin " + hero.toughSkinState + " x" + hero.toughSkinCount
+				+ ", time slow " + hero.timeSlowState + " x" + hero.timeSlowCount);
+			Console.WriteLine("items: indestructibility " + hero.indestructibilityCount + ", super attack " + hero.superAttackCount + ", extra life " + hero.extraLifeCount + ", lots " + hero.lotsCount);
+			Console.WriteLine("abilities: magnet " + hero.magnetLevel + ", score booster " + hero.scoreBoosterLevel + ", vs power " + hero.vsPowerLevel
+				+ ", fearless killer " + hero.fearlessKillerLevel + ", unbeatable sprinter " + hero.unbeatableSprinterLevel);
+			Console.WriteLine("settings: music " + manager.settings.MusicVolume + ", effects " + manager.settings.EffectsVolume + ", vibrations " + manager.settings.VibrationsEnabled
+				+ ", camera shake " + manager.settings.CameraShakeEnabled);
 		}
 
 		static void PrintScene()

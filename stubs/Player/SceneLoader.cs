@@ -1,11 +1,25 @@
 // The player's scene loader: for each scene of the game (DinoRunner.Constants), the root objects and controlling
-// scripts that the unwritten Unity scene holds. Everything those scripts look up then exists, blank.
+// scripts that the unwritten Unity scene holds, and the GameManager prefab that the controllers instantiate.
+// Everything else those scripts look up then exists, blank (see stubs/UnityEngine/EngineHost.cs).
+using System;
+using System.Linq;
+using System.Reflection;
+using DinoRunner;
 using UnityEngine;
 
 namespace Player
 {
 	public static class SceneLoader
 	{
+		// The splash animation's clip calls endSplashScreen on the camera when it ends.
+		public const float SplashAnimationSeconds = 3f;
+
+		static GameObject gameManagerPrefab;
+
+		// The GameManager prefab: kept outside the scene; the controllers instantiate it when there's no manager yet.
+		public static GameObject GameManagerPrefab => gameManagerPrefab ?? (gameManagerPrefab = EngineHost.Prefab("GameManager",
+			typeof(GameManagerScript), typeof(AchievementData), typeof(GoogleAnalyticsV3)));
+
 		public static void Register()
 		{
 			EngineHost.SceneLoader = Load;
@@ -15,8 +29,118 @@ namespace Player
 		{
 			switch (scene)
 			{
-				default: Debug.LogError("Scene '" + scene + "' couldn't be loaded"); break;
+				case Constants.GAME_SCENE_SPLASHSCREEN:
+					var camera = MainCamera(typeof(SplashScreenController), typeof(AudioSource), typeof(Animator));
+					Root("SplashScreenBinariesManager", typeof(SplashScreenBinariesManager));
+					Fader();
+					EngineHost.AnimationEvent(camera, "endSplashScreen", SplashAnimationSeconds);
+					break;
+				case Constants.GAME_SCENE_LOADING:
+					Root("LoadAsync", typeof(LoadAsyncController));
+					break;
+				case Constants.GAME_SCENE_MAINMENU:
+					MainCamera();
+					var menu = Root("GUI", typeof(MainMenuGUIController));
+					Child(menu, "PointsFieldsManager", typeof(PointsManager));
+					var menuPlay = Child(menu, "MenuPlay", typeof(WorldsWidgetScript), typeof(LevelsWidgetScript));
+					var stageButtons = Child(menuPlay, "goToStageButtons");
+					Child(stageButtons, "prevStageButton", typeof(SpriteRenderer), typeof(BoxCollider2D));
+					Child(stageButtons, "nextStageButton", typeof(SpriteRenderer), typeof(BoxCollider2D));
+					var worlds = menuPlay.GetComponent<WorldsWidgetScript>();
+					worlds.stages_sprite = new Sprite[] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+					worlds.world = EngineHost.Prefab("World", typeof(SpriteRenderer));
+					EngineHost.SceneObject("Text", worlds.world.transform, typeof(TypogenicText));
+					EngineHost.SceneObject("Padlock", worlds.world.transform, typeof(SpriteRenderer));
+					menu.GetComponent<MainMenuGUIController>().DinoContainer = Root("DinoContainer", typeof(MainMenuDinoController));
+					Root("Background", typeof(BackgroundMenuController));
+					Root("IAP", typeof(DinoIAP));
+					Root("Facebook", typeof(FacebookManager));
+					Fader();
+					break;
+				case Constants.GAME_SCENE_RUN:
+					MainCamera(typeof(Camera2DFollow));
+					var runner = Root("GUI", typeof(RunnerGameController), typeof(DinoIAP));
+					Child(runner, "UI", typeof(UIScript), typeof(BonusIconScript));
+					Child(runner, "PowerUpButtons").AddComponent<ButtonImmortality>();
+					Root("ObjectPool", typeof(ObjectPool));
+					Root("Hero", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(PlatformerCharacter2D), typeof(Platformer2DUserControl), typeof(CharacterBehaviourScript)).tag = "Hero";
+					Root("Facebook", typeof(FacebookManager));
+					Fader();
+					break;
+				case Constants.GAME_SCENE_VS:
+					MainCamera(typeof(GameVSController), typeof(DinoIAP), typeof(VSDifficultLevel));
+					Root("GUI");
+					Root("Background", typeof(BackgroundMenuController));
+					Root("BtnVSPower", typeof(VSPowerController));
+					Root("WinText", typeof(WinTextController));
+					Root("Blood", typeof(BloodController));
+					Fader();
+					break;
+				case Constants.GAME_SCENE_CAVE:
+					MainCamera(typeof(CaveManager), typeof(CaveCameraScript));
+					Root("GUICave", typeof(GUICave));
+					Root("PointsFieldsManager", typeof(PointsManager));
+					Root("IAP", typeof(DinoIAP));
+					Fader();
+					break;
+				case Constants.GAME_SCENE_STORE:
+					MainCamera();
+					Root("StoreManager", typeof(Shop.StoreManager));
+					Root("PointsFieldsManager", typeof(PointsManager));
+					Root("IAP", typeof(DinoIAP));
+					Root("Facebook", typeof(FacebookManager));
+					Fader();
+					break;
+				case Constants.GAME_SCENE_SCORES:
+					MainCamera();
+					Root("Scores", typeof(ScoreController), typeof(ScoreGUI), typeof(TableSlider));
+					Root("Highscores", typeof(HighscoreTableGenerator));
+					Root("Leaderboard", typeof(LeaderboardTableGenerator));
+					Root("Achievements", typeof(AchievementsTableGenerator));
+					Root("PointsFieldsManager", typeof(PointsManager));
+					Root("IAP", typeof(DinoIAP));
+					Root("Facebook", typeof(FacebookManager));
+					Fader();
+					break;
+				case Constants.GAME_SCENE_SLOTMACHINE:
+					MainCamera();
+					var slot = Root("SlotMachine", typeof(BoxCollider2D), typeof(SlotMachineController), typeof(ScreenTap));
+					Child(slot, "IAP", typeof(DinoIAP));
+					Child(slot, "PointsFieldsManager", typeof(PointsManager));
+					Fader();
+					break;
+				case Constants.GAME_SCENE_TUTORIALS:
+					MainCamera(typeof(TutorialsSceneManager));
+					Fader();
+					break;
+				case Constants.GAME_SCENE_INTRO:
+					MainCamera(typeof(IntroGameController), typeof(CameraShaker));
+					Root("Intro", typeof(AnimationIntroController), typeof(Animator), typeof(AudioSource));
+					Fader();
+					break;
+				case Constants.GAME_SCENE_OUTRO:
+					var outro = MainCamera(typeof(OutroGameController));
+					Child(outro, "ScreenFader", typeof(ScreenFaderController)).tag = "fader";
+					Root("IceCrack", typeof(IceCrackController), typeof(AudioSource));
+					Root("CreditsObject", typeof(CreditsController));
+					break;
+				default:
+					Debug.LogError("Scene '" + scene + "' couldn't be loaded");
+					return;
 			}
+			foreach (var script in EngineHost.Objects.SelectMany(go => go.GetComponents<MonoBehaviour>()))
+				script.GetType().GetField("gameManagerPrefab", BindingFlags.Public | BindingFlags.Instance)?.SetValue(script, GameManagerPrefab);
 		}
+
+		static GameObject Root(string name, params Type[] scripts) => EngineHost.SceneObject(name, scripts);
+		static GameObject Child(GameObject parent, string name, params Type[] scripts) => EngineHost.SceneObject(name, parent.transform, scripts);
+		static GameObject MainCamera(params Type[] scripts)
+		{
+			var camera = EngineHost.SceneObject("Main Camera", typeof(Camera));
+			camera.tag = "MainCamera";
+			foreach (var t in scripts) camera.AddComponent(t);
+			return camera;
+		}
+		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
 	}
 }

@@ -1,0 +1,12 @@
+// Stand-in for the Facebook SDK's FBResult (sign-in service): the text of an answer, or its error.
+public class FBResult
+{
+	public string Text { get; private set; }
+	public string Error { get; private set; }
+
+	public FBResult(string text, string error)
+	{
+		Text = text;
+		Error = error;
+	}
+}
