@@ -13,6 +13,8 @@ namespace Player
 	{
 		// The splash animation's clip calls endSplashScreen on the camera when it ends.
 		public const float SplashAnimationSeconds = 3f;
+		// The intro animation's clip calls endAnimation when it ends.
+		public const float IntroAnimationSeconds = 10f;
 
 		static GameObject gameManagerPrefab;
 
@@ -58,11 +60,11 @@ namespace Player
 					Fader();
 					break;
 				case Constants.GAME_SCENE_RUN:
+					Root("ObjectPool", typeof(ObjectPool));
 					MainCamera(typeof(Camera2DFollow));
 					var runner = Root("GUI", typeof(RunnerGameController), typeof(DinoIAP));
 					Child(runner, "UI", typeof(UIScript), typeof(BonusIconScript));
 					Child(runner, "PowerUpButtons").AddComponent<ButtonImmortality>();
-					Root("ObjectPool", typeof(ObjectPool));
 					Root("Hero", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(PlatformerCharacter2D), typeof(Platformer2DUserControl), typeof(CharacterBehaviourScript)).tag = "Hero";
 					Root("Facebook", typeof(FacebookManager));
 					Fader();
@@ -115,7 +117,8 @@ namespace Player
 					break;
 				case Constants.GAME_SCENE_INTRO:
 					MainCamera(typeof(IntroGameController), typeof(CameraShaker));
-					Root("Intro", typeof(AnimationIntroController), typeof(Animator), typeof(AudioSource));
+					var intro = Root("Intro", typeof(AnimationIntroController), typeof(Animator), typeof(AudioSource));
+					EngineHost.AnimationEvent(intro, "endAnimation", IntroAnimationSeconds);
 					Fader();
 					break;
 				case Constants.GAME_SCENE_OUTRO:
