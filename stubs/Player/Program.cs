@@ -65,7 +65,11 @@ namespace Player
 			if (!manager) { Console.WriteLine("no GameManager yet"); return; }
 			var hero = manager.heroGameState;
 			Console.WriteLine("meats: " + hero.currentMeatsCollected + " (total " + hero.totalMeatsCollected + ", spent " + hero.meatsSpent + ")");
-			Console.WriteLine("levels: " + string.Join(" ", manager.gameLevels.gameLevelsArray.Select(l => l.LevelNumber + ":" + l.LevelStatus)));
+			var levels = manager.gameLevels.gameLevelsArray;
+			var runs = levels.Select((l, i) => i).Where(i => i == 0 || levels[i].LevelStatus != levels[i - 1].LevelStatus)
+				.Select(i => { int end = i; while (end + 1 < levels.Length && levels[end + 1].LevelStatus == levels[i].LevelStatus) end++;
+					return (end > i ? (i + 1) + "-" + (end + 1) : "" + (i + 1)) + " " + levels[i].LevelStatus; });
+			Console.WriteLine("levels: " + string.Join(", ", runs));
 			Console.WriteLine("power-ups: double jump " + hero.doubleJumpState + " x" + hero.doubleJumpCount + ", tough skin " + hero.toughSkinState + " x" + hero.toughSkinCount
 				+ ", time slow " + hero.timeSlowState + " x" + hero.timeSlowCount);
 			Console.WriteLine("items: indestructibility " + hero.indestructibilityCount + ", super attack " + hero.superAttackCount + ", extra life " + hero.extraLifeCount + ", lots " + hero.lotsCount);
