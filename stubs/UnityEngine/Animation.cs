@@ -21,15 +21,9 @@ namespace UnityEngine
 		internal string state = "";
 		float stateStart;
 		public float speed { get; set; } = 1f;
-		public bool applyRootMotion { get; set; }
 		public void SetBool(string name, bool value) => parameters[name] = value;
-		public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
 		public void SetFloat(string name, float value) => parameters[name] = value;
-		public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
-		public void SetInteger(string name, int value) => parameters[name] = value;
-		public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
 		public void SetTrigger(string name) => parameters[name] = true;
-		public void ResetTrigger(string name) => parameters.Remove(name);
 		public void Play(string stateName) => Play(stateName, -1);
 		public void Play(string stateName, int layer) { state = stateName; stateStart = Time.time; }
 		public void Play(string stateName, int layer, float normalizedTime) { Play(stateName, layer); stateStart = Time.time - normalizedTime; }

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static float deltaTime => inFixed ? fixedDeltaTime : delta;
 		public static float unscaledDeltaTime => unscaled;
 		public static float realtimeSinceStartup => realtime;
-		public static float timeSinceLevelLoad => scaledTime;
 		public static int frameCount => frame;
 		internal static void Reset() { frame = 0; delta = unscaled = scaledTime = realtime = 0f; timeScale = 1f; fixedDeltaTime = 0.02f; }
 	}
@@ -30,7 +29,6 @@ namespace UnityEngine
 		internal static string loadedLevel = "";
 		public static string loadedLevelName => loadedLevel;
 		public static bool isPlaying => true;
-		public static bool isEditor => false;
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		// UNITY_PERSISTENT_DATA_PATH points the save folder elsewhere (tests use a temporary folder).
 		public static string persistentDataPath
@@ -60,7 +58,6 @@ namespace UnityEngine
 	{
 		public static int width = 1280, height = 720;
 		public static int sleepTimeout;
-		public static float dpi => 160f;
 	}
 
 	public static class SleepTimeout
@@ -136,9 +133,7 @@ namespace UnityEngine
 			return asset;
 		}
 		public static T[] LoadAll<T>(string path) where T : Object => new[] { Load<T>(path) };
-		public static Object[] LoadAll(string path) => new[] { Load(path) };
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { loaded = Load<T>(path), done = true };
-		public static ResourceRequest LoadAsync(string path) => new ResourceRequest { loaded = Load(path), done = true };
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { done = true };
 	}
 }

@@ -4,8 +4,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; set; }
-		public int samples => (int)(length * frequency);
-		public int frequency => 44100;
 	}
 
 	public static class AudioListener
@@ -30,7 +28,6 @@ namespace UnityEngine
 		public bool isPlaying => playing && !paused && !(clip != null && clip.length > 0 && !loop && Time.realtimeSinceStartup - startedAt >= clip.length - time);
 		public void Play() { playing = true; paused = false; startedAt = Time.realtimeSinceStartup; }
 		public void Play(ulong delay) => Play();
-		public void PlayDelayed(float delay) => Play();
 		public void Stop() { playing = false; paused = false; }
 		public void Pause() { paused = true; }
 		public void UnPause() { paused = false; }

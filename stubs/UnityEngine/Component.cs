@@ -33,8 +33,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName) => go.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName) => go.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object value) => go.BroadcastMessage(methodName, value);
 
 		internal virtual void FillBlank() { }
 	}
@@ -47,7 +45,6 @@ namespace UnityEngine
 			get => enabledFlag;
 			set { if (enabledFlag == value) return; enabledFlag = value; if (this is MonoBehaviour) Runtime.Refresh(go); }
 		}
-		public bool isActiveAndEnabled => enabledFlag && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -57,7 +54,6 @@ namespace UnityEngine
 		public static void print(object message) => Debug.Log(message);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine, null);
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
@@ -74,7 +70,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Runtime.AddInvoke(this, methodName, time, repeatRate);
 		public void CancelInvoke() => Runtime.CancelInvokes(this, null);
 		public void CancelInvoke(string methodName) => Runtime.CancelInvokes(this, methodName);
-		public bool IsInvoking(string methodName) => Runtime.IsInvoking(this, methodName);
 	}
 
 	public class YieldInstruction { }
@@ -103,7 +98,6 @@ namespace UnityEngine
 		internal bool done;
 		public bool isDone => done;
 		public float progress => done ? 1f : 0f;
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public class ResourceRequest : AsyncOperation
@@ -119,11 +113,8 @@ namespace UnityEngine
 		public readonly float min, max;
 		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
 	}
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute
 	{

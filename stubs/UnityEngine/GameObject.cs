@@ -87,15 +87,6 @@ namespace UnityEngine
 			if (!Runtime.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (var go in Runtime.Tree(this).ToList()) if (go.activeInHierarchy) received |= Runtime.Send(go, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
 		// Finds a scene object by name or path; where the unwritten scene would hold it, a blank placeholder is made once.
 		public static GameObject Find(string name)
 		{
@@ -105,7 +96,6 @@ namespace UnityEngine
 			if (found == null) found = new GameObject(parts[0]) { blank = true };
 			return parts.Length == 1 ? found : found.transform.Find(string.Join("/", parts.Skip(1))).gameObject;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			var found = Runtime.SceneObjects().FirstOrDefault(g => g.tagName == tag && g.activeInHierarchy)

@@ -17,11 +17,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public static class Input
@@ -49,14 +46,12 @@ namespace UnityEngine
 		}
 
 		public static bool touchSupported => false;
-		public static bool multiTouchEnabled { get; set; }
 		public static int touchCount => current.touchPhase.HasValue ? 1 : 0;
 		public static Touch GetTouch(int index)
 		{
 			if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
-			return new Touch { position = current.position, phase = current.touchPhase.Value, tapCount = 1 };
+			return new Touch { position = current.position, phase = current.touchPhase.Value };
 		}
-		public static Touch[] touches => touchCount > 0 ? new[] { GetTouch(0) } : new Touch[0];
 		public static Vector3 mousePosition => mouse;
 		public static bool GetMouseButton(int button) => button == 0 && (mouseHeld || current.mouseUp);
 		public static bool GetMouseButtonDown(int button) => button == 0 && current.mouseDown;
@@ -67,7 +62,5 @@ namespace UnityEngine
 		public static bool GetKey(string name) => Enum.TryParse(name, true, out KeyCode k) && GetKey(k);
 		public static bool GetKeyDown(string name) => GetKey(name);
 		public static bool GetKeyUp(string name) => GetKey(name);
-		public static bool anyKey => current.key != KeyCode.None || mouseHeld;
-		public static bool anyKeyDown => current.key != KeyCode.None || current.mouseDown;
 	}
 }

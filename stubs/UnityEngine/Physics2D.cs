@@ -16,7 +16,6 @@ namespace UnityEngine
 		public bool isKinematic { get; set; }
 		public float mass { get; set; } = 1f;
 		public float gravityScale { get; set; } = 1f;
-		public bool fixedAngle { get; set; }
 		public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 		public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
 		public void AddForce(Vector2 force, ForceMode2D mode) =>
@@ -101,7 +100,6 @@ namespace UnityEngine
 		public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, DefaultRaycastLayers);
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask) =>
 			Colliders().LastOrDefault(c => InMask(c, layerMask) && c.Contains(point));
-		public static Collider2D[] OverlapPointAll(Vector2 point) => Colliders().Where(c => c.Contains(point)).ToArray();
 		public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, DefaultRaycastLayers);
 		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) =>
 			Colliders().FirstOrDefault(c => InMask(c, layerMask) && c.Touches(point, radius));

@@ -38,9 +38,7 @@ namespace UnityEngine
 	{
 		internal readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Color color { get; set; } = Color.white;
-		public Texture mainTexture { get; set; }
 		public void SetFloat(string property, float value) => floats[property] = value;
-		public float GetFloat(string property) => floats.TryGetValue(property, out float v) ? v : 0f;
 	}
 
 	public class Renderer : Component
@@ -51,8 +49,6 @@ namespace UnityEngine
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingOrder { get; set; }
 		public Material material { get => mat ?? (mat = new Material()); set => mat = value; }
-		public Material sharedMaterial { get => material; set => mat = value; }
-		public bool isVisible => rendererEnabled && gameObject.activeInHierarchy;
 		internal virtual Vector3 LocalSize => Vector3.one;
 		internal virtual Vector3 LocalCenter => Vector3.zero;
 		public Bounds bounds
@@ -69,7 +65,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
 		internal override Vector3 LocalSize => sprite != null ? sprite.bounds.size : Vector3.zero;
 		internal override Vector3 LocalCenter => sprite != null ? sprite.bounds.center : Vector3.zero;
 		internal override void FillBlank() { if (sprite == null) sprite = new Sprite { name = name }; }
@@ -81,12 +76,10 @@ namespace UnityEngine
 	{
 		bool playing;
 		public bool isPlaying => playing;
-		public bool isStopped => !playing;
 		public bool enableEmission { get; set; } = true;
 		public float emissionRate { get; set; } = 10f;
 		public float startSize { get; set; } = 1f;
 		public Color startColor { get; set; } = Color.white;
-		public float startLifetime { get; set; } = 5f;
 		public float duration => 5f;
 		public bool loop { get; set; } = true;
 		public float time { get; set; }
@@ -105,8 +98,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5f;
-		public bool orthographic { get; set; } = true;
-		public Color backgroundColor { get; set; }
 		public float aspect => (float)Screen.width / Screen.height;
 		public int pixelWidth => Screen.width;
 		public int pixelHeight => Screen.height;

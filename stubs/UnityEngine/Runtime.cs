@@ -354,7 +354,6 @@ namespace UnityEngine
 			invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
 		internal static void CancelInvokes(MonoBehaviour owner, string method) =>
 			invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == (object)owner && i.method == method);
 		internal static void RunInvokes()
 		{
 			foreach (var i in invokes.ToList())

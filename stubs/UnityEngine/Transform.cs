@@ -43,7 +43,6 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : q.x / s.x, s.y == 0 ? 0 : q.y / s.y, s.z == 0 ? 0 : q.z / s.z);
 		}
 
-		public void Translate(Vector3 translation) => localPos += translation;
 		public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
@@ -80,10 +79,6 @@ namespace UnityEngine
 			return children[index];
 		}
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
-		public void SetAsFirstSibling() { if (parentTransform == null) return; parentTransform.children.Remove(this); parentTransform.children.Insert(0, this); }
-		public void SetAsLastSibling() { if (parentTransform == null) return; parentTransform.children.Remove(this); parentTransform.children.Add(this); }
-		public void DetachChildren() { foreach (var c in children.ToList()) c.parent = null; }
 
 		// Finds a child by path, inactive ones too; where the unwritten scene would hold it, a blank placeholder is made once.
 		public Transform Find(string name)
