@@ -7,34 +7,8 @@ using Xunit;
 namespace DinoRunner.Tests
 {
 	// The start as the player does it: its scene loader, the splash screen, the loading scene and the main menu.
-	public class PlayerTests : IDisposable
+	public class PlayerTests : PlayerTest
 	{
-		readonly string saveFolder = Path.Combine(Path.GetTempPath(), "dino-player-" + Guid.NewGuid());
-
-		public PlayerTests()
-		{
-			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
-			EngineHost.Log = TextWriter.Null;
-			Player.SceneLoader.Register();
-		}
-
-		public void Dispose()
-		{
-			EngineHost.Reset();
-			EngineHost.Log = Console.Out;
-			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-			Directory.Delete(saveFolder, true);
-		}
-
-		// Starts the game from its first scene and steps until the main menu has run its Start.
-		static void StartToMainMenu()
-		{
-			EngineHost.Reset();
-			EngineHost.LoadScene(Constants.GAME_SCENE_SPLASHSCREEN);
-			for (int frame = 0; frame < 1000 && Application.loadedLevelName != Constants.GAME_SCENE_MAINMENU; frame++) EngineHost.Step();
-			EngineHost.Step(5);
-		}
-
 		[Fact]
 		public void TheSplashScreenLeadsThroughTheLoadingSceneToTheMainMenu()
 		{

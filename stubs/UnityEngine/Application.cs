@@ -102,14 +102,17 @@ namespace UnityEngine
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		// assets that the host put at a path (EngineHost.Resource): kept across Reset, as the project's files are
+		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
 		public static Object Load(string path) => Load(path, typeof(GameObject));
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 		public static Object Load(string path, Type type)
 		{
+			if (assets.TryGetValue(path, out var asset) && asset)
+				return asset is GameObject go && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : asset;
 			string key = type.FullName + ":" + path;
 			if (cache.TryGetValue(key, out var found) && found) return found;
-			Object asset;
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			if (type == typeof(TextAsset))
 			{
@@ -123,8 +126,8 @@ namespace UnityEngine
 				Runtime.creatingAssets++;
 				try
 				{
-					var go = new GameObject(name) { blank = true };
-					asset = type == typeof(GameObject) || type == typeof(Object) ? (Object)go : go.GetComponent(type);
+					var blank = new GameObject(name) { blank = true };
+					asset = type == typeof(GameObject) || type == typeof(Object) ? (Object)blank : blank.GetComponent(type);
 				}
 				finally { Runtime.creatingAssets--; }
 			}

@@ -51,6 +51,9 @@ namespace UnityEngine
 			finally { Runtime.creatingAssets--; }
 		}
 
+		// An asset of the project at a Resources path (a prefab made with Prefab, a TextAsset): Resources.Load(path) gives it.
+		public static void Resource(string path, Object asset) => Resources.assets[path] = asset;
+
 		public static IEnumerable<GameObject> Objects => Runtime.SceneObjects();
 
 		// An event of an animation clip that the unwritten scene holds: after the given seconds of game time the message
