@@ -15,6 +15,8 @@ namespace Player
 		public const float SplashAnimationSeconds = 3f;
 		// The intro animation's clip calls endAnimation when it ends.
 		public const float IntroAnimationSeconds = 10f;
+		// The slot machine pterodactyl's attack clip calls AnimatorEndAttack when it ends.
+		public const float PteroAttackSeconds = 1f;
 
 		static GameObject gameManagerPrefab;
 
@@ -25,6 +27,7 @@ namespace Player
 		public static void Register()
 		{
 			EngineHost.SceneLoader = Load;
+			EngineHost.Resource("Ads/RewardAds", RewardAdsPrefab());
 		}
 
 		public static void Load(string scene)
@@ -43,7 +46,7 @@ namespace Player
 				case Constants.GAME_SCENE_MAINMENU:
 					MainCamera();
 					var menu = Root("GUI", typeof(MainMenuGUIController));
-					Child(menu, "PointsFieldsManager", typeof(PointsManager));
+					Child(Child(menu, "PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
 					var menuPlay = Child(menu, "MenuPlay", typeof(WorldsWidgetScript), typeof(LevelsWidgetScript));
 					var stageButtons = Child(menuPlay, "goToStageButtons");
 					Child(stageButtons, "prevStageButton", typeof(SpriteRenderer), typeof(BoxCollider2D));
@@ -107,8 +110,24 @@ namespace Player
 				case Constants.GAME_SCENE_SLOTMACHINE:
 					MainCamera();
 					var slot = Root("SlotMachine", typeof(BoxCollider2D), typeof(SlotMachineController), typeof(ScreenTap));
+					// the tap is off until the controller finds a ticket
+					slot.GetComponent<BoxCollider2D>().enabled = slot.GetComponent<ScreenTap>().enabled = false;
+					slot.GetComponent<SlotMachineController>().awardSprite = Enumerable.Range(0, 5).Select(i => new Sprite()).ToArray();
 					Child(slot, "IAP", typeof(DinoIAP));
-					Child(slot, "PointsFieldsManager", typeof(PointsManager));
+					// the ticket offer and its error show only when the controller asks
+					var buyLots = Child(slot, "BuyLots");
+					Child(buyLots, "ErrorTable").SetActive(false);
+					buyLots.SetActive(false);
+					Child(Child(slot, "PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
+					var eggs = Child(slot, "eggs", typeof(Animator), typeof(AudioSource), typeof(lotteryController), typeof(AudioController));
+					eggs.GetComponent<AudioController>().audioClip = new[] { new AudioClip { length = 1f } };
+					eggs.GetComponent<lotteryController>().eggs = new[] { Egg(eggs), Egg(eggs), Egg(eggs) };
+					var ptero = Child(slot, "SlotMachinePterodactyl", typeof(Animator), typeof(SlotMachinePterodactylController));
+					EngineHost.AnimationEvent(ptero, "Attack", "AnimatorEndAttack", PteroAttackSeconds);
+					var award = Child(slot, "award", typeof(SpriteRenderer));
+					Child(award, "icon", typeof(SpriteRenderer));
+					Child(award, "title", typeof(TypogenicText));
+					Child(award, "number", typeof(TypogenicText));
 					Fader();
 					break;
 				case Constants.GAME_SCENE_TUTORIALS:
@@ -145,5 +164,19 @@ namespace Player
 			return camera;
 		}
 		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
+		// The rewarded ad's prefab: its RewardInfo shows the prize an ad has won.
+		static GameObject RewardAdsPrefab()
+		{
+			var ads = EngineHost.Prefab("RewardAds", typeof(RewardAds));
+			EngineHost.SceneObject("RewardInfo", ads.transform, typeof(RewardInfoScript)).SetActive(false);
+			return ads;
+		}
+		// A slot machine egg: its cracked shell, shown when the lottery ends.
+		static GameObject Egg(GameObject eggs)
+		{
+			var egg = Child(eggs, "egg");
+			Child(Child(egg, "cracked", typeof(SpriteRenderer)), "shell", typeof(SpriteRenderer)).transform.parent.gameObject.SetActive(false);
+			return egg;
+		}
 	}
 }

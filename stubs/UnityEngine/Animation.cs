@@ -21,7 +21,12 @@ namespace UnityEngine
 		internal string state = "";
 		float stateStart;
 		public float speed { get; set; } = 1f;
-		public void SetBool(string name, bool value) => parameters[name] = value;
+		internal readonly Dictionary<string, (string method, float seconds)> clipEvents = new Dictionary<string, (string, float)>();
+		public void SetBool(string name, bool value)
+		{
+			parameters[name] = value;
+			if (value && clipEvents.TryGetValue(name, out var e)) EngineHost.AnimationEvent(gameObject, e.method, e.seconds);
+		}
 		public void SetFloat(string name, float value) => parameters[name] = value;
 		public void SetTrigger(string name) => parameters[name] = true;
 		public void Play(string stateName) => Play(stateName, -1);

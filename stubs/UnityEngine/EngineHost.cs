@@ -60,6 +60,9 @@ namespace UnityEngine
 		// goes to the scripts on target, as Unity's animation events do.
 		public static void AnimationEvent(GameObject target, string method, float seconds) =>
 			animationEvents.Add((target, method, Time.time + seconds));
+		// The same, for a clip that the target's Animator plays once its bool parameter is set true.
+		public static void AnimationEvent(GameObject target, string parameter, string method, float seconds) =>
+			target.GetComponent<Animator>().clipEvents[parameter] = (method, seconds);
 		static readonly List<(GameObject target, string method, float time)> animationEvents = new List<(GameObject, string, float)>();
 		public static void LoadScene(string name) => Runtime.LoadScene(name);
 

@@ -1,10 +1,12 @@
-// Stand-in for Unity Ads' Advertisement (ad service): supported, ready in every zone once initialised;
+// Stand-in for Unity Ads' Advertisement (ad service): supported, ready in every zone a second (of game time) after it
+// is initialised, as an ad takes a moment to load;
 // Show plays a blank ad and reports Finished through the options' resultCallback.
 namespace UnityEngine.Advertisements
 {
     public static class Advertisement
     {
         private static bool initialized;
+        private static float readyAt;
 
         public static bool isSupported
         {
@@ -16,11 +18,12 @@ namespace UnityEngine.Advertisements
         public static void Initialize(string appId, bool testMode)
         {
             initialized = true;
+            readyAt = Time.realtimeSinceStartup + 1f;
         }
 
         public static bool isReady(string zoneId)
         {
-            return initialized;
+            return initialized && Time.realtimeSinceStartup >= readyAt;
         }
 
         public static void Show(string zoneId, ShowOptions options)
