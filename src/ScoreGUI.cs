@@ -19,6 +19,7 @@ public class ScoreGUI : MonoBehaviour {
 	private bool isGuiActive = true;
 
 	public void Awake() {
+		facebook = FindObjectOfType<FacebookManager>();
 		if(TableSlider.isMainMenu){
 			achievements();
 		} else {

@@ -57,6 +57,7 @@ namespace Player
 					Root("Background", typeof(BackgroundMenuController));
 					Root("IAP", typeof(DinoIAP));
 					Root("Facebook", typeof(FacebookManager));
+					EngineHost.Resource("Scores/achievement_row_main_menu", AchievementRowPrefab("achievement_row_main_menu", true));
 					Fader();
 					break;
 				case Constants.GAME_SCENE_RUN:
@@ -95,13 +96,29 @@ namespace Player
 					break;
 				case Constants.GAME_SCENE_SCORES:
 					MainCamera();
-					Root("Scores", typeof(ScoreController), typeof(ScoreGUI), typeof(TableSlider));
-					Root("Highscores", typeof(HighscoreTableGenerator));
-					Root("Leaderboard", typeof(LeaderboardTableGenerator));
-					Root("Achievements", typeof(AchievementsTableGenerator));
-					Root("PointsFieldsManager", typeof(PointsManager));
+					var scores = Root("Scores", typeof(ScoreController), typeof(ScoreGUI));
+					var slider = Root("highscores_region", typeof(TableSlider)).GetComponent<TableSlider>();
+					// each table's TableAnimator switches on its first child, the table generator
+					slider.highscore = Child(Root("HighscoresTable", typeof(TableAnimator)), "Highscores", typeof(HighscoreTableGenerator)).GetComponent<HighscoreTableGenerator>();
+					slider.leaderboard = Child(Root("LeaderboardTable", typeof(TableAnimator)), "Leaderboard", typeof(LeaderboardTableGenerator)).GetComponent<LeaderboardTableGenerator>();
+					slider.achievements = Child(Root("AchievementsTable", typeof(TableAnimator)), "Achievements", typeof(AchievementsTableGenerator)).GetComponent<AchievementsTableGenerator>();
+					var scoreGUI = scores.GetComponent<ScoreGUI>();
+					scoreGUI.highscoreObj = slider.highscoreAnimator = slider.highscore.transform.parent.GetComponent<TableAnimator>();
+					scoreGUI.leaderboardObj = slider.leaderboardAnimator = slider.leaderboard.transform.parent.GetComponent<TableAnimator>();
+					scoreGUI.achievementsObj = slider.achievementsAnimator = slider.achievements.transform.parent.GetComponent<TableAnimator>();
+					var scoreController = scores.GetComponent<ScoreController>();
+					scoreController.highscoreObj = slider.highscore;
+					scoreController.leaderboardObj = slider.leaderboard;
+					scoreController.achievementsObj = slider.achievements;
+					var highscoreRow = EngineHost.Prefab("higscore_row", typeof(HighscoreRow));
+					for (int fang = 1; fang <= 3; fang++) EngineHost.SceneObject("fang" + fang, highscoreRow.transform.Find("fangs"), typeof(SpriteRenderer));
+					EngineHost.Resource("Scores/higscore_row", highscoreRow);
+					EngineHost.Resource("Scores/achievement_row", AchievementRowPrefab("achievement_row", false));
+					// the scene's canvas, which FacebookManager looks up after a sign-in (it holds no MainMenuGUIController here)
+					new GameObject("GUI");
+					Child(Root("PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
 					Root("IAP", typeof(DinoIAP));
-					Root("Facebook", typeof(FacebookManager));
+					slider.leaderboard.facebook = Root("Facebook", typeof(FacebookManager)).GetComponent<FacebookManager>();
 					Fader();
 					break;
 				case Constants.GAME_SCENE_SLOTMACHINE:
@@ -145,5 +162,26 @@ namespace Player
 			return camera;
 		}
 		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
+
+		// An achievement row prefab (the scores table's, the main menu popup's): the three medals and the category icons
+		// that AchievementRow indexes, and under "bar" the prize button (GetPrize with its blinks; in the table hidden until a
+		// prize is due, in the menu popup shown) and the hidden "complete" mark.
+		static GameObject AchievementRowPrefab(string name, bool mainMenu)
+		{
+			var row = EngineHost.Prefab(name, typeof(AchievementRow));
+			var script = row.GetComponent<AchievementRow>();
+			script.medal = new[] { 1, 2, 3 }.Select(i => EngineHost.SceneObject("medal" + i, row.transform, typeof(BoneMedal)).GetComponent<BoneMedal>()).ToArray();
+			script.icons = Enum.GetNames(typeof(Category)).Select(c => new Sprite { name = c }).ToArray();
+			var prize = EngineHost.Prefab("GetPrize", typeof(GetPrize));
+			prize.transform.SetParent(row.transform.Find("bar"), false);
+			prize.SetActive(mainMenu);
+			prize.GetComponent<GetPrize>().isMainMenu = mainMenu;
+			var blinks = EngineHost.Prefab("blinks", typeof(BlinksManager));
+			blinks.transform.SetParent(prize.transform, false);
+			blinks.GetComponent<BlinksManager>().blinks = new[] { 1, 2, 3 }.Select(i => EngineHost.SceneObject("blink" + i, blinks.transform, typeof(ParticleSystem))).ToArray();
+			prize.GetComponent<GetPrize>().blinkMan = blinks.GetComponent<BlinksManager>();
+			row.transform.Find("bar/Complete").gameObject.SetActive(false);
+			return row;
+		}
 	}
 }

@@ -92,7 +92,14 @@ namespace UnityEngine
 		{
 			if (concrete.TryGetValue(type, out var c)) type = c;
 			if (type == null || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || type == typeof(Transform)) return null;
+			// one script of a kind an object: none is attached beside a script that shares a game base class with it
+			// (a scene's GUI holding RunnerGameController holds no other GUIController)
+			if (go.components.Any(c => GameBases(c.GetType()).Any(b => b.IsAssignableFrom(type)))) return null;
 			return Attach(go, type);
+		}
+		static IEnumerable<Type> GameBases(Type type)
+		{
+			for (Type t = type.BaseType; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType) yield return t;
 		}
 		internal static Transform Placeholder(Transform parent, string name)
 		{

@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK's FB class (sign-in service). Init always succeeds; Login signs in one
 // local user taken from the environment (FB_USER_ID, FB_USER_NAME, FB_USER_EMAIL; friends in FB_FRIENDS
-// as "id:name,id:name"). API answers the Graph paths the game sends (profile with friends, picture,
+// as "id:name,id:name", a friend's score on the game's leaderboard as "id:name:score"). API answers the Graph paths the game sends (profile with friends, picture,
 // app scores, posting a score) with JSON made from this state. Every answer goes to the callback at once.
 using System;
 using System.Collections.Generic;
@@ -34,8 +34,9 @@ public static class FB
 		UserId = Setting("FB_USER_ID", "1000");
 		userName = Setting("FB_USER_NAME", "Player");
 		userEmail = Setting("FB_USER_EMAIL", "player@example.com");
-		friends = Setting("FB_FRIENDS", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
-			.Select(f => f.Split(':')).ToDictionary(f => f[0].Trim(), f => f.Length > 1 ? f[1].Trim() : f[0].Trim());
+		var entries = Setting("FB_FRIENDS", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(f => f.Split(':')).ToList();
+		friends = entries.ToDictionary(f => f[0].Trim(), f => f.Length > 1 ? f[1].Trim() : f[0].Trim());
+		foreach (var f in entries.Where(f => f.Length > 2)) scores[f[0].Trim()] = int.Parse(f[2]);
 		IsLoggedIn = true;
 		callback(Answer(new { user_id = UserId, granted_scopes = scope }));
 	}
