@@ -3,8 +3,9 @@ using System;
 
 /// <summary>
 /// The store's list of meat packs (dino.shop.meatN, N meats each), which StoreScrollView leaves
-/// out. listLoading(true) when the list is ready or a purchase has ended, false while one runs;
-/// a bought pack credits its meats here (PointsManager does it outside the store).
+/// out. listLoading(false) while a purchase started from this list runs and true when it has ended
+/// (StoreManager then shows the meat tab); a bought pack credits its meats here (PointsManager does
+/// it outside the store).
 /// </summary>
 public class MeatScrollView : UIScrollView<StoreRow> {
 
@@ -15,6 +16,8 @@ public class MeatScrollView : UIScrollView<StoreRow> {
 	public DinoIAP purchaseData;
 
 	public event Action<bool> listLoading;
+
+	private bool buying;
 
 	private void Awake(){
 		purchaseData.shopReady += generateList;
@@ -43,8 +46,6 @@ public class MeatScrollView : UIScrollView<StoreRow> {
 			addItemToList(row.gameObject);
 		}
 
-		listLoading(true);
-
 		createScrollCollider();
 	}
 
@@ -53,6 +54,7 @@ public class MeatScrollView : UIScrollView<StoreRow> {
 	}
 
 	private void startLoading(){
+		buying = true;
 		listLoading(false);
 	}
 
@@ -61,14 +63,21 @@ public class MeatScrollView : UIScrollView<StoreRow> {
 			GameManagerScript.Instance.heroGameState.AddSlotMeats(meatCount(e.PurchasedItem.Id));
 			GameManagerScript.Instance.SaveHero();
 		}
-		listLoading(true);
+		ended();
 	}
 
 	private void canceled(PurchasableItem item){
-		listLoading(true);
+		ended();
 	}
 
 	private void failed(){
-		listLoading(true);
+		ended();
+	}
+
+	private void ended(){
+		if(buying){
+			buying = false;
+			listLoading(true);
+		}
 	}
 }

@@ -239,7 +239,7 @@ public class StoreScrollView : UIScrollView<StoreRow> {
 				break;
 		}
 
-        GameManagerScript.Instance.SaveHero();
+        GameManagerScript.Instance.SaveGame();
 		listLoading(true);
 	}
 	

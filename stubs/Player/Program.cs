@@ -1,6 +1,7 @@
 // The start: plays the Unity player's part for the game's scripts. It registers the scene loader (SceneLoader.cs),
 // loads the first scene, steps frames and reads typed commands on standard input, one a line (see README.md).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -37,12 +38,12 @@ namespace Player
 			{
 				case "frames": EngineHost.Step(int.Parse(arg)); return true;
 				case "click": GUIController.Instance.ButtonClick(arg); break;
-				case "call": Call(words[1], words[2]); break;
+				case "call": Call(words[1], words[2], words.Length > 3 ? int.Parse(words[3]) : 0); break;
 				case "hero": PrintHero(); return true;
 				case "tap": EngineHost.Tap(float.Parse(words[1]), float.Parse(words[2])); break;
 				case "key": EngineHost.Key(Enum.Parse<KeyCode>(arg, true)); break;
 				case "load": EngineHost.LoadScene(arg); break;
-				case "scene": PrintScene(); return true;
+				case "scene": if (words.Length > 1) PrintChildren(arg); else PrintScene(); return true;
 				case "quit": return false;
 				default: Console.WriteLine("unknown command: " + words[0]); return true;
 			}
@@ -50,10 +51,11 @@ namespace Player
 			return true;
 		}
 
-		// What a button bound in the scene (a GUIManager or a uGUI OnClick) does: the public method on a script of the object.
-		static void Call(string objectName, string method)
+		// What a button bound in the scene (a GUIManager or a uGUI OnClick) does: the public method on a script of the object
+		// (given N, the Nth active object of that name, as a list's rows are).
+		static void Call(string objectName, string method, int n)
 		{
-			var target = GameObject.Find(objectName).GetComponents<MonoBehaviour>()
+			var target = (n == 0 ? GameObject.Find(objectName) : Named(objectName).ElementAt(n - 1)).GetComponents<MonoBehaviour>()
 				.FirstOrDefault(c => c.GetType().GetMethod(method, Type.EmptyTypes) != null);
 			if (target == null) Console.WriteLine("no script on " + objectName + " has " + method + "()");
 			else target.GetType().GetMethod(method, Type.EmptyTypes).Invoke(target, null);
@@ -77,6 +79,24 @@ namespace Player
 				+ ", fearless killer " + hero.fearlessKillerLevel + ", unbeatable sprinter " + hero.unbeatableSprinterLevel);
 			Console.WriteLine("settings: music " + manager.settings.MusicVolume + ", effects " + manager.settings.EffectsVolume + ", vibrations " + manager.settings.VibrationsEnabled
 				+ ", camera shake " + manager.settings.CameraShakeEnabled);
+		}
+
+		// The active objects of a name or path ("StoreManager/storeScroll/PackStoreRow(Clone)").
+		static IEnumerable<GameObject> Named(string path)
+		{
+			int slash = path.LastIndexOf('/');
+			var objects = slash < 0 ? EngineHost.Objects : GameObject.Find(path.Substring(0, slash)).transform.Cast<Transform>().Select(t => t.gameObject);
+			return objects.Where(g => g.name == path.Substring(slash + 1) && g.activeInHierarchy);
+		}
+
+		// The active children of an object (a list's rows), numbered by name as call counts them, with their scripts and texts.
+		static void PrintChildren(string path)
+		{
+			var children = GameObject.Find(path).transform.Cast<Transform>().Select(t => t.gameObject).Where(g => g.activeInHierarchy).ToList();
+			foreach (var go in children)
+				Console.WriteLine("  " + go.name + " " + (children.Where(g => g.name == go.name).ToList().IndexOf(go) + 1) + ": "
+					+ string.Join(", ", go.GetComponents<MonoBehaviour>().Select(c => c.GetType().Name))
+					+ string.Concat(go.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => " | " + t.text)));
 		}
 
 		static void PrintScene()

@@ -87,8 +87,18 @@ namespace Player
 					break;
 				case Constants.GAME_SCENE_STORE:
 					MainCamera();
-					Root("StoreManager", typeof(Shop.StoreManager));
-					Root("PointsFieldsManager", typeof(PointsManager));
+					var store = Root("StoreManager", typeof(Shop.StoreManager)).GetComponent<Shop.StoreManager>();
+					// the lists' rows are copies of these row prefabs
+					store.storeScroll = Child(store.gameObject, "storeScroll", typeof(StoreScrollView));
+					store.storeScroll.GetComponent<StoreScrollView>().prefab = RowPrefab<PackStoreRow>("PackStoreRow");
+					store.storeScroll.GetComponent<StoreScrollView>().secondPrefab = RowPrefab<SingleStoreRow>("SingleStoreRow");
+					store.meatScroll = Child(store.gameObject, "meatScroll", typeof(MeatScrollView));
+					store.meatScroll.GetComponent<MeatScrollView>().prefab = RowPrefab<SingleStoreRow>("MeatStoreRow");
+					store.socialScroll = Child(store.gameObject, "socialScroll", typeof(SocialScrollView));
+					store.socialScroll.GetComponent<SocialScrollView>().prefab = RowPrefab<SocialRow>("SocialRow");
+					var storePoints = Root("PointsFieldsManager", typeof(PointsManager));
+					Child(storePoints, "loading", typeof(LoadingIndicator));
+					new GameObject("GUI"); // looked up by FacebookManager.Logged; the store's holds no main-menu controller
 					Root("IAP", typeof(DinoIAP));
 					Root("Facebook", typeof(FacebookManager));
 					Fader();
@@ -145,5 +155,6 @@ namespace Player
 			return camera;
 		}
 		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
+		static T RowPrefab<T>(string name) where T : Component => EngineHost.Prefab(name, typeof(SpriteRenderer), typeof(T)).GetComponent<T>();
 	}
 }
