@@ -42,6 +42,7 @@ namespace Player
 					break;
 				case Constants.GAME_SCENE_MAINMENU:
 					MainCamera();
+					Fader();
 					var menu = Root("GUI", typeof(MainMenuGUIController));
 					Child(menu, "PointsFieldsManager", typeof(PointsManager));
 					var menuPlay = Child(menu, "MenuPlay", typeof(WorldsWidgetScript), typeof(LevelsWidgetScript));
@@ -57,7 +58,9 @@ namespace Player
 					Root("Background", typeof(BackgroundMenuController));
 					Root("IAP", typeof(DinoIAP));
 					Root("Facebook", typeof(FacebookManager));
-					Fader();
+					Child(Root("AchievementsObject"), "AchievementsPopup").SetActive(false);
+					Child(Root("PromotionObject"), "PromotionPopup").SetActive(false);
+					AchievementRowResource("Scores/achievement_row_main_menu");
 					break;
 				case Constants.GAME_SCENE_RUN:
 					Root("ObjectPool", typeof(ObjectPool));
@@ -145,5 +148,16 @@ namespace Player
 			return camera;
 		}
 		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
+		// An achievement row prefab at a Resources path (the main menu's popup, the scores table): an icon a category,
+		// the three bone medals and, under bar/GetPrize, the three blinks that AchievementRow and BlinksManager index by rank.
+		static void AchievementRowResource(string path)
+		{
+			var row = EngineHost.Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(AchievementRow)).GetComponent<AchievementRow>();
+			row.icons = Enum.GetNames(typeof(Category)).Select(category => new Sprite()).ToArray();
+			row.medal = Enumerable.Range(1, 3).Select(i => Child(row.gameObject, "medal" + i, typeof(BoneMedal)).GetComponent<BoneMedal>()).ToArray();
+			var blinks = Child(Child(Child(row.gameObject, "bar"), "GetPrize"), "blinks", typeof(BlinksManager)).GetComponent<BlinksManager>();
+			blinks.blinks = Enumerable.Range(1, 3).Select(i => Child(blinks.gameObject, "blink" + i, typeof(ParticleSystem))).ToArray();
+			EngineHost.Resource(path, row.gameObject);
+		}
 	}
 }
