@@ -42,6 +42,7 @@ namespace Player
 					break;
 				case Constants.GAME_SCENE_MAINMENU:
 					MainCamera();
+					Fader();
 					var menu = Root("GUI", typeof(MainMenuGUIController));
 					Child(menu, "PointsFieldsManager", typeof(PointsManager));
 					var menuPlay = Child(menu, "MenuPlay", typeof(WorldsWidgetScript), typeof(LevelsWidgetScript));
@@ -57,8 +58,9 @@ namespace Player
 					Root("Background", typeof(BackgroundMenuController));
 					Root("IAP", typeof(DinoIAP));
 					Root("Facebook", typeof(FacebookManager));
-					EngineHost.Resource("Scores/achievement_row_main_menu", AchievementRowPrefab("achievement_row_main_menu", true));
-					Fader();
+					Child(Root("AchievementsObject"), "AchievementsPopup").SetActive(false);
+					Child(Root("PromotionObject"), "PromotionPopup").SetActive(false);
+					AchievementRowResource("Scores/achievement_row_main_menu", true);
 					break;
 				case Constants.GAME_SCENE_RUN:
 					Root("ObjectPool", typeof(ObjectPool));
@@ -88,8 +90,18 @@ namespace Player
 					break;
 				case Constants.GAME_SCENE_STORE:
 					MainCamera();
-					Root("StoreManager", typeof(Shop.StoreManager));
-					Root("PointsFieldsManager", typeof(PointsManager));
+					var store = Root("StoreManager", typeof(Shop.StoreManager)).GetComponent<Shop.StoreManager>();
+					// the lists' rows are copies of these row prefabs
+					store.storeScroll = Child(store.gameObject, "storeScroll", typeof(StoreScrollView));
+					store.storeScroll.GetComponent<StoreScrollView>().prefab = RowPrefab<PackStoreRow>("PackStoreRow");
+					store.storeScroll.GetComponent<StoreScrollView>().secondPrefab = RowPrefab<SingleStoreRow>("SingleStoreRow");
+					store.meatScroll = Child(store.gameObject, "meatScroll", typeof(MeatScrollView));
+					store.meatScroll.GetComponent<MeatScrollView>().prefab = RowPrefab<SingleStoreRow>("MeatStoreRow");
+					store.socialScroll = Child(store.gameObject, "socialScroll", typeof(SocialScrollView));
+					store.socialScroll.GetComponent<SocialScrollView>().prefab = RowPrefab<SocialRow>("SocialRow");
+					var storePoints = Root("PointsFieldsManager", typeof(PointsManager));
+					Child(storePoints, "loading", typeof(LoadingIndicator));
+					new GameObject("GUI"); // looked up by FacebookManager.Logged; the store's holds no main-menu controller
 					Root("IAP", typeof(DinoIAP));
 					Root("Facebook", typeof(FacebookManager));
 					Fader();
@@ -113,7 +125,7 @@ namespace Player
 					var highscoreRow = EngineHost.Prefab("higscore_row", typeof(HighscoreRow));
 					for (int fang = 1; fang <= 3; fang++) EngineHost.SceneObject("fang" + fang, highscoreRow.transform.Find("fangs"), typeof(SpriteRenderer));
 					EngineHost.Resource("Scores/higscore_row", highscoreRow);
-					EngineHost.Resource("Scores/achievement_row", AchievementRowPrefab("achievement_row", false));
+					AchievementRowResource("Scores/achievement_row", false);
 					// the scene's canvas, which FacebookManager looks up after a sign-in (it holds no MainMenuGUIController here)
 					new GameObject("GUI");
 					Child(Root("PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
@@ -162,26 +174,23 @@ namespace Player
 			return camera;
 		}
 		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
-
-		// An achievement row prefab (the scores table's, the main menu popup's): the three medals and the category icons
-		// that AchievementRow indexes, and under "bar" the prize button (GetPrize with its blinks; in the table hidden until a
-		// prize is due, in the menu popup shown) and the hidden "complete" mark.
-		static GameObject AchievementRowPrefab(string name, bool mainMenu)
+		// An achievement row prefab at a Resources path (the main menu's popup, the scores table): an icon a category,
+		// the three bone medals and, under bar/GetPrize, the three blinks that AchievementRow and BlinksManager index by rank.
+		// The prize button (GetPrize) takes the popup's row to the scores; in the table it and the "complete" mark start hidden.
+		static void AchievementRowResource(string path, bool mainMenu)
 		{
-			var row = EngineHost.Prefab(name, typeof(AchievementRow));
-			var script = row.GetComponent<AchievementRow>();
-			script.medal = new[] { 1, 2, 3 }.Select(i => EngineHost.SceneObject("medal" + i, row.transform, typeof(BoneMedal)).GetComponent<BoneMedal>()).ToArray();
-			script.icons = Enum.GetNames(typeof(Category)).Select(c => new Sprite { name = c }).ToArray();
-			var prize = EngineHost.Prefab("GetPrize", typeof(GetPrize));
-			prize.transform.SetParent(row.transform.Find("bar"), false);
-			prize.SetActive(mainMenu);
-			prize.GetComponent<GetPrize>().isMainMenu = mainMenu;
-			var blinks = EngineHost.Prefab("blinks", typeof(BlinksManager));
-			blinks.transform.SetParent(prize.transform, false);
-			blinks.GetComponent<BlinksManager>().blinks = new[] { 1, 2, 3 }.Select(i => EngineHost.SceneObject("blink" + i, blinks.transform, typeof(ParticleSystem))).ToArray();
-			prize.GetComponent<GetPrize>().blinkMan = blinks.GetComponent<BlinksManager>();
+			var row = EngineHost.Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(AchievementRow)).GetComponent<AchievementRow>();
+			row.icons = Enum.GetNames(typeof(Category)).Select(category => new Sprite()).ToArray();
+			row.medal = Enumerable.Range(1, 3).Select(i => Child(row.gameObject, "medal" + i, typeof(BoneMedal)).GetComponent<BoneMedal>()).ToArray();
+			var prize = Child(Child(row.gameObject, "bar"), "GetPrize", typeof(GetPrize)).GetComponent<GetPrize>();
+			var blinks = Child(prize.gameObject, "blinks", typeof(BlinksManager)).GetComponent<BlinksManager>();
+			blinks.blinks = Enumerable.Range(1, 3).Select(i => Child(blinks.gameObject, "blink" + i, typeof(ParticleSystem))).ToArray();
+			prize.blinkMan = blinks;
+			prize.isMainMenu = mainMenu;
+			prize.gameObject.SetActive(mainMenu);
 			row.transform.Find("bar/Complete").gameObject.SetActive(false);
-			return row;
+			EngineHost.Resource(path, row.gameObject);
 		}
+		static T RowPrefab<T>(string name) where T : Component => EngineHost.Prefab(name, typeof(SpriteRenderer), typeof(T)).GetComponent<T>();
 	}
 }
