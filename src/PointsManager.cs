@@ -288,6 +288,7 @@ public class PointsManager : MonoBehaviour
         // refreshLotsCount set it back to scale 1.
         Vector3 eggScale = eggPic.transform.localScale;
         eggPic.transform.localScale = eggScale * 0.9f;
+        GameManagerScript.Instance.previouslyLoadedScene = Application.loadedLevelName;
         screenFader.GetComponent<ScreenFaderController>().goToNextScene("SlotMachine");
     }
 
@@ -556,6 +557,7 @@ public class PointsManager : MonoBehaviour
         if ((GameManagerScript.Instance.heroGameState.firstStart))
         {
             GameManagerScript.Instance.heroGameState.AddLots(1);
+            GameManagerScript.Instance.heroGameState.addedLots = true;
             GameManagerScript.Instance.heroGameState.firstStart = false;
             GameManagerScript.Instance.SaveHero();
         }

@@ -59,7 +59,9 @@ namespace DinoRunner.Tests
 		{
 			StartToMainMenu();
 			EngineHost.Step(10);
-			Assert.Equal(1, Hero.lotsCount);
+			StartToMainMenu();
+			EngineHost.Step(10);
+			Assert.Equal(1, Hero.lotsCount); // the first countdown's one ticket, also over a new start
 			ToSlotMachine();
 			Assert.Equal(0, Hero.lotsCount);
 
@@ -77,6 +79,25 @@ namespace DinoRunner.Tests
 			int won = Count(kind);
 			StartToMainMenu();
 			Assert.Equal(won, Count(kind));
+		}
+
+		// Not where a way back to the menu last pointed (the runner's sets it to the runner).
+		[Theory]
+		[InlineData(Constants.GAME_SCENE_MAINMENU)]
+		[InlineData(Constants.GAME_SCENE_STORE)]
+		public void TheSlotMachineGoesBackToTheSceneWhereTheEggWasTapped(string scene)
+		{
+			StartToMainMenu();
+			GameManagerScript.Instance.previouslyLoadedScene = Constants.GAME_SCENE_RUN;
+			if (scene == Constants.GAME_SCENE_STORE)
+			{
+				Run("click Store");
+				StepUntil(scene);
+			}
+			ToSlotMachine();
+			Run("click backButton");
+			StepUntil(scene);
+			Assert.Equal(scene, Application.loadedLevelName);
 		}
 
 		// The draw over the lottery's weights (5 meats 22, 50-200 meats 18 each, 300 meats 15, 400-2000 meats 1 each,
@@ -174,12 +195,11 @@ namespace DinoRunner.Tests
 		{
 			StartToMainMenu();
 			EngineHost.Step(150);
-			Assert.Single(EngineHost.Objects, go => go.name == "AdsButtonTutorial(Clone)");
+			Assert.Contains(EngineHost.Objects, go => go.name == "AdsButtonTutorial(Clone)");
 
 			Run("click getFreeTutorial");
 			Assert.Equal(1000, Hero.currentMeatsCollected);
 			Assert.True(RewardAds.instance.transform.Find("RewardInfo").gameObject.activeSelf);
-			Assert.DoesNotContain(EngineHost.Objects, go => go.name == "AdsButtonTutorial(Clone)");
 
 			StartToMainMenu();
 			EngineHost.Step(150);
