@@ -41,6 +41,7 @@ namespace Player
 				case "call": Call(words[1], words[2], words.Length > 3 ? int.Parse(words[3]) : 0); break;
 				case "hero": PrintHero(); return true;
 				case "tap": EngineHost.Tap(float.Parse(words[1]), float.Parse(words[2])); break;
+				case "drag": EngineHost.Drag(float.Parse(words[1]), float.Parse(words[2]), float.Parse(words[3]), float.Parse(words[4]), FramesPerCommand / 2); break;
 				case "key": EngineHost.Key(Enum.Parse<KeyCode>(arg, true)); break;
 				case "load": EngineHost.LoadScene(arg); break;
 				case "scene": if (words.Length > 1) PrintChildren(arg); else PrintScene(); return true;

@@ -82,10 +82,25 @@ namespace Player
 					Fader();
 					break;
 				case Constants.GAME_SCENE_CAVE:
-					MainCamera(typeof(CaveManager), typeof(CaveCameraScript));
-					Root("GUICave", typeof(GUICave));
-					Root("PointsFieldsManager", typeof(PointsManager));
-					Root("IAP", typeof(DinoIAP));
+					var caveCamera = MainCamera(typeof(CaveManager), typeof(CaveCameraScript)).GetComponent<CaveCameraScript>();
+					caveCamera.guiCave = Root("GUICave", typeof(GUICave)).GetComponent<GUICave>();
+					Child(Root("PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
+					var caveIap = Root("IAP", typeof(DinoIAP)).GetComponent<DinoIAP>();
+					var caveFloor = Root("Floor", typeof(BoxCollider2D));
+					caveFloor.layer = CaveGroundLayer;
+					caveFloor.transform.position = new Vector3(0, -3.5f, 0);
+					caveFloor.GetComponent<BoxCollider2D>().size = new Vector2(40, 1);
+					caveCamera.dinos = Enumerable.Range(1, 5).Select(i => CaveDino("HeroStateCave" + i)).ToArray();
+					var collection = Root("CollectionObject");
+					for (int i = 0; i < 9; i++) Child(collection, "Collection" + (i + 1), typeof(CollectionObject));
+					foreach (var icon in CaveManager.abilitiesListIcon) EngineHost.Resource("CaveScene/Atlas/CaveAtlas/" + icon, new Sprite { name = icon });
+					var caveLists = Root("ListObject", typeof(ScrollController), typeof(BoxCollider2D));
+					caveLists.GetComponent<BoxCollider2D>().size = new Vector2(18, 10);
+					caveLists.GetComponent<BoxCollider2D>().isTrigger = true;
+					CaveList<AbilitiesListGenerator>(caveLists, "Abilities", "AbilitiesListRow", typeof(RowScrollViewAbilities)).purchaseData = caveIap;
+					CaveList<ItemsListGenerator>(caveLists, "Items", "ItemsListRow", typeof(RowScrollViewItems)).purchaseData = caveIap;
+					CaveList<PowerupsListGenerator>(caveLists, "Powerups", "PowerupsListRow", typeof(RowScrollViewPowerups)).purchaseData = caveIap;
+					Root("grafikaPlus", typeof(ButtonClickCave), typeof(BoxCollider2D)).transform.position = new Vector3(-7, 4, 0);
 					Fader();
 					break;
 				case Constants.GAME_SCENE_STORE:
@@ -170,5 +185,34 @@ namespace Player
 			EngineHost.Resource(path, row.gameObject);
 		}
 		static T RowPrefab<T>(string name) where T : Component => EngineHost.Prefab(name, typeof(SpriteRenderer), typeof(T)).GetComponent<T>();
+		// A cave dino stands on the floor (its ground check at its feet); its controller is off until the camera's Start has
+		// picked the dino shown.
+		const int CaveGroundLayer = 8;
+		static GameObject CaveDino(string name)
+		{
+			var dino = Root(name, typeof(PlatformerController2dCave));
+			dino.transform.position = new Vector3(0, -2.5f, 0);
+			var controller = dino.GetComponent<PlatformerController2dCave>();
+			controller.enabled = false;
+			Child(dino, "GroundCheck").transform.localPosition = new Vector3(0, -0.5f, 0);
+			typeof(PlatformerCharacter2D).GetField("whatIsGround", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, (LayerMask)(1 << CaveGroundLayer));
+			return dino;
+		}
+		// A cave list: ListObject/ScrollView<kind>/ListContainer<kind> (tagged so) holds the generator; it waits left of
+		// the screen until its tab brings it in. Its row prefab holds the row's script and, side by side, the info, buy for
+		// meats and buy for money buttons that ScrollController tells apart by their places.
+		static T CaveList<T>(GameObject lists, string kind, string row, Type rowScript) where T : MonoBehaviour
+		{
+			var container = Child(Child(lists, "ScrollView" + kind), "ListContainer" + kind, typeof(T));
+			container.tag = "ListContainer" + kind;
+			container.transform.localPosition = new Vector3(-40, 0, 0);
+			var prefab = EngineHost.Prefab(row, rowScript, typeof(SpriteRenderer), typeof(Animator));
+			prefab.GetComponent<SpriteRenderer>().sprite = new Sprite();
+			EngineHost.SceneObject("showInfo", prefab.transform).transform.localPosition = new Vector3(-6, 0, 0);
+			EngineHost.SceneObject("buyMeat", prefab.transform).transform.localPosition = new Vector3(3, 0, 0);
+			EngineHost.SceneObject("buyMoney", prefab.transform).transform.localPosition = new Vector3(6, 0, 0);
+			EngineHost.Resource("CaveScene/" + kind + "/" + row, prefab);
+			return container.GetComponent<T>();
+		}
 	}
 }

@@ -135,7 +135,12 @@ namespace UnityEngine
 			cache[key] = asset;
 			return asset;
 		}
-		public static T[] LoadAll<T>(string path) where T : Object => new[] { Load<T>(path) };
+		// the assets that the host put under the path (a folder's files, a sprite sheet's sprites), else one blank
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			var inside = assets.Where(a => a.Key.StartsWith(path + "/") && a.Value is T).Select(a => (T)a.Value).ToArray();
+			return inside.Length > 0 ? inside : new[] { Load<T>(path) };
+		}
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { loaded = Load<T>(path), done = true };
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { done = true };
 	}

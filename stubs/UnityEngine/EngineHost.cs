@@ -122,6 +122,14 @@ namespace UnityEngine
 			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Began, position = p, mouseDown = true });
 			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Ended, position = p, mouseUp = true });
 		}
+		// A finger pressed at x1 y1, moved to x2 y2 over the given frames and lifted there (screen pixels).
+		public static void Drag(float x1, float y1, float x2, float y2, int frames)
+		{
+			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Began, position = new Vector2(x1, y1), mouseDown = true });
+			for (int i = 1; i <= frames; i++)
+				Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Moved, position = new Vector2(x1 + (x2 - x1) * i / frames, y1 + (y2 - y1) * i / frames) });
+			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Ended, position = new Vector2(x2, y2), mouseUp = true });
+		}
 		public static void Key(KeyCode key) => Input.Queue(new Input.FrameInput { key = key });
 
 		public static void ReportException(Exception e)
