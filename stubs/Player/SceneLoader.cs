@@ -86,6 +86,7 @@ namespace Player
 					caveCamera.guiCave = Root("GUICave", typeof(GUICave)).GetComponent<GUICave>();
 					Child(Root("PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
 					var caveIap = Root("IAP", typeof(DinoIAP)).GetComponent<DinoIAP>();
+					// the floor the dinos walk on (the arrows bring a dino in from the side), and the collection's nine finds
 					var caveFloor = Root("Floor", typeof(BoxCollider2D));
 					caveFloor.layer = CaveGroundLayer;
 					caveFloor.transform.position = new Vector3(0, -3.5f, 0);
@@ -93,13 +94,16 @@ namespace Player
 					caveCamera.dinos = Enumerable.Range(1, 5).Select(i => CaveDino("HeroStateCave" + i)).ToArray();
 					var collection = Root("CollectionObject");
 					for (int i = 0; i < 9; i++) Child(collection, "Collection" + (i + 1), typeof(CollectionObject));
+					// the atlas's ability icons, which the abilities list reads by name
 					foreach (var icon in CaveManager.abilitiesListIcon) EngineHost.Resource("CaveScene/Atlas/CaveAtlas/" + icon, new Sprite { name = icon });
+					// ListObject takes the taps and drags on the open list: a trigger over the screen
 					var caveLists = Root("ListObject", typeof(ScrollController), typeof(BoxCollider2D));
 					caveLists.GetComponent<BoxCollider2D>().size = new Vector2(18, 10);
 					caveLists.GetComponent<BoxCollider2D>().isTrigger = true;
 					CaveList<AbilitiesListGenerator>(caveLists, "Abilities", "AbilitiesListRow", typeof(RowScrollViewAbilities)).purchaseData = caveIap;
 					CaveList<ItemsListGenerator>(caveLists, "Items", "ItemsListRow", typeof(RowScrollViewItems)).purchaseData = caveIap;
 					CaveList<PowerupsListGenerator>(caveLists, "Powerups", "PowerupsListRow", typeof(RowScrollViewPowerups)).purchaseData = caveIap;
+					// the plus by the meats: a ButtonClickCave button to the Store (at screen pixel 136 648)
 					Root("grafikaPlus", typeof(ButtonClickCave), typeof(BoxCollider2D)).transform.position = new Vector3(-7, 4, 0);
 					Fader();
 					break;
