@@ -83,15 +83,16 @@ namespace DinoRunner.Tests
 
 		// Not where a way back to the menu last pointed (the runner's sets it to the runner).
 		[Theory]
-		[InlineData(Constants.GAME_SCENE_MAINMENU)]
-		[InlineData(Constants.GAME_SCENE_STORE)]
-		public void TheSlotMachineGoesBackToTheSceneWhereTheEggWasTapped(string scene)
+		[InlineData(Constants.GAME_SCENE_MAINMENU, null)]
+		[InlineData(Constants.GAME_SCENE_STORE, "Store")]
+		[InlineData(Constants.GAME_SCENE_CAVE, "CaveButton")]
+		public void TheSlotMachineGoesBackToTheSceneWhereTheEggWasTapped(string scene, string button)
 		{
 			StartToMainMenu();
 			GameManagerScript.Instance.previouslyLoadedScene = Constants.GAME_SCENE_RUN;
-			if (scene == Constants.GAME_SCENE_STORE)
+			if (button != null)
 			{
-				Run("click Store");
+				Run("click " + button);
 				StepUntil(scene);
 			}
 			ToSlotMachine();
