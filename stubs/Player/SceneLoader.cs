@@ -167,10 +167,10 @@ namespace Player
 					Child(buyLots, "ErrorTable").SetActive(false);
 					buyLots.SetActive(false);
 					Child(Child(slot, "PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
-					var eggs = Child(slot, "eggs", typeof(Animator), typeof(AudioSource), typeof(lotteryController), typeof(AudioController));
+					var eggs = Child(slot, "eggs", typeof(lotteryController), typeof(AudioController));
 					eggs.GetComponent<AudioController>().audioClip = new[] { new AudioClip { length = 1f } };
 					eggs.GetComponent<lotteryController>().eggs = new[] { Egg(eggs), Egg(eggs), Egg(eggs) };
-					var ptero = Child(slot, "SlotMachinePterodactyl", typeof(Animator), typeof(SlotMachinePterodactylController));
+					var ptero = Child(slot, "SlotMachinePterodactyl", typeof(SlotMachinePterodactylController));
 					EngineHost.AnimationEvent(ptero, "Attack", "AnimatorEndAttack", PteroAttackSeconds);
 					var award = Child(slot, "award", typeof(SpriteRenderer));
 					Child(award, "icon", typeof(SpriteRenderer));
