@@ -854,7 +854,7 @@ public class GameVSController : GUIController {
 			{
 				this.resurrectionDialog.SetActive(false);
 				this.currentGUIState = guiStates.gameOverMenu;
-				this.GameOverAction();
+				this.ShowGameOverDialog();
 			}
 			else if (name.Equals("BtnResDialogExtraLife"))
 			{

@@ -40,6 +40,7 @@ namespace Player
 				case "call": Call(words[1], words[2]); break;
 				case "hero": PrintHero(); return true;
 				case "tap": EngineHost.Tap(float.Parse(words[1]), float.Parse(words[2])); break;
+				case "drag": EngineHost.Drag(words.Skip(1).Select(float.Parse).Chunk(2).Select(p => new Vector2(p[0], p[1])).ToArray()); break;
 				case "key": EngineHost.Key(Enum.Parse<KeyCode>(arg, true)); break;
 				case "load": EngineHost.LoadScene(arg); break;
 				case "scene": PrintScene(); return true;

@@ -70,9 +70,30 @@ namespace Player
 					Fader();
 					break;
 				case Constants.GAME_SCENE_VS:
-					MainCamera(typeof(GameVSController), typeof(DinoIAP), typeof(VSDifficultLevel));
-					Root("GUI");
-					Root("Background", typeof(BackgroundMenuController));
+					var vs = MainCamera(typeof(GameVSController), typeof(DinoIAP), typeof(VSDifficultLevel)).GetComponent<GameVSController>();
+					var vsGui = Root("GUI");
+					foreach (var dialog in new[] { "PauseDialog", "SettingsDialog", "WinDialog", "GameOverDialog", "LowVSPowerDialog" })
+						Child(vsGui, dialog).SetActive(false);
+					Child(vsGui, "ResurrectionDialog", typeof(ResurrectionDialogScript)).SetActive(false);
+					Child(Root("Background", typeof(BackgroundMenuController)), "VolcanoMenu", typeof(VolcanoController), typeof(Animator));
+					Root("TopBarContainer", typeof(TopBarContainer), typeof(Animator));
+					Root("VS_heroLifeBar", typeof(VSBarScript), typeof(VSLifeBarController)).GetComponent<VSLifeBarController>().isHero = true;
+					Root("VS_enemyLifeBar", typeof(VSBarScript), typeof(VSLifeBarController));
+					foreach (var popup in new[] { "CriticTextContainer", "MissTextContainer", "SuperAttackTextContainer" })
+					{
+						var effects = Root(popup, typeof(RandomPopup)).GetComponent<RandomPopup>().effects = new[] { Child(GameObject.Find(popup), "Effect") };
+						effects[0].SetActive(false);
+					}
+					for (int i = 1; i <= 5; i++) EngineHost.Resource(Constants.LoadVSHeroPath + i, Fighter("VS_HeroState" + i, true));
+					for (int i = 1; i <= 11; i++) EngineHost.Resource("VSEnemies/VS_Enemy" + i, Fighter("VS_Enemy" + i, false));
+					// the four mini-games, each in a container whose Animator shows and hides it, beside what it plays on
+					vs.gamesArray = new[] { MiniGame("GamePowerBar", typeof(GamePowerBarController)), MiniGame("GameQuickTap", typeof(GameQuickTap)),
+						MiniGame("GameSliderTiming", typeof(GameSliderTimingController)), MiniGame("GameSpin", typeof(GameSpinController)) };
+					Child(vs.gamesArray[0].transform.parent.gameObject, "PowerBar", typeof(VSBarScript));
+					vs.gamesArray[1].GetComponent<GameQuickTap>().pointsArray = Enumerable.Range(0, 7).Select(i => QuickTapPoint(vs.gamesArray[1], i)).ToArray();
+					var sliderArrow = Child(Child(vs.gamesArray[2].transform.parent.gameObject, "SliderTiming", typeof(SliderTiming)), "SliderArrow");
+					EngineHost.AnimationClip(sliderArrow, "SliderArrowMove", 1f, new Vector3(-0.5f, 0f), new Vector3(0.5f, 0f));
+					Child(vs.gamesArray[3], "Spinner", typeof(Spinner));
 					Root("BtnVSPower", typeof(VSPowerController));
 					Root("WinText", typeof(WinTextController));
 					Root("Blood", typeof(BloodController));
@@ -145,5 +166,30 @@ namespace Player
 			return camera;
 		}
 		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
+
+		// A VS fighter's prefab: its attack and death clips tell GameVSController when they end.
+		static GameObject Fighter(string name, bool isHero)
+		{
+			var fighter = EngineHost.Prefab(name, typeof(Animator), typeof(VSCharacterController));
+			fighter.GetComponent<VSCharacterController>().isHero = isHero;
+			EngineHost.AnimatorClip(fighter, "Attack1", 1f, "AnimatorAttackEnd");
+			EngineHost.AnimatorClip(fighter, "Death", 1f, "AnimatorDeathEnd");
+			return fighter;
+		}
+		static GameObject MiniGame(string name, Type script)
+		{
+			var game = Child(Root(name + "Container", typeof(Animator)), name, script);
+			game.SetActive(false);
+			return game;
+		}
+		// A quick-tap point: a row across the middle of the screen, 144 pixels apart; its Loading clip runs out in 5 s.
+		static GameObject QuickTapPoint(GameObject game, int i)
+		{
+			var point = Child(game, "Point" + (i + 1), typeof(Animator), typeof(BoxCollider2D), typeof(ProgressCircleAnimator));
+			point.tag = "Enemy";
+			point.transform.position = new Vector3(2f * i - 6f, 0f);
+			EngineHost.AnimatorClip(point, "Loading", 5f, "AnimatorFullProgress");
+			return point;
+		}
 	}
 }

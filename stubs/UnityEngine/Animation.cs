@@ -1,5 +1,8 @@
-// Part of the stand-in for the Unity engine: Animator and legacy Animation. Nothing moves: they keep the parameters,
-// triggers and state names the game sets, and report the state that was last played.
+// Part of the stand-in for the Unity engine: Animator and legacy Animation. Nothing is drawn: they keep the parameters,
+// triggers and state names the game sets, and report the state that was last played. The clips of the unwritten scene
+// that the game's logic rests on are put in by the host (EngineHost.AnimatorClip, EngineHost.AnimationClip): an Animator
+// clip sends its event when it has played to its end, unless another state or clip was started before; a legacy clip
+// moves its object there and back between two local positions while it plays.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,15 +23,22 @@ namespace UnityEngine
 		internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		internal string state = "";
 		float stateStart;
+		internal Dictionary<string, (float length, string method)> clips = new Dictionary<string, (float, string)>();
+		int played;
 		public float speed { get; set; } = 1f;
 		public void SetBool(string name, bool value) => parameters[name] = value;
 		public void SetFloat(string name, float value) => parameters[name] = value;
-		public void SetTrigger(string name) => parameters[name] = true;
+		public void SetTrigger(string name) { parameters[name] = true; if (clips.ContainsKey(name)) Begin(name); }
 		public void Play(string stateName) => Play(stateName, -1);
-		public void Play(string stateName, int layer) { state = stateName; stateStart = Time.time; }
+		public void Play(string stateName, int layer) { state = stateName; stateStart = Time.time; Begin(stateName); }
 		public void Play(string stateName, int layer, float normalizedTime) { Play(stateName, layer); stateStart = Time.time - normalizedTime; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) =>
-			new AnimatorStateInfo { state = state, normalized = (Time.time - stateStart) * speed };
+			new AnimatorStateInfo { state = state, normalized = (Time.time - stateStart) * speed / (clips.TryGetValue(state, out var c) ? c.length : 1f) };
+		void Begin(string name)
+		{
+			int n = ++played;
+			if (clips.TryGetValue(name, out var clip)) EngineHost.AnimationEvent(gameObject, clip.method, clip.length, () => played == n);
+		}
 	}
 
 	public class AnimationState
@@ -43,12 +53,25 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		string playing;
+		internal Vector3 from, to;
+		internal float length;
 		public bool isPlaying => playing != null;
 		public AnimationState this[string name] => State(name);
 		AnimationState State(string name) => states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState { name = name };
-		public bool Play() { playing = states.Keys.FirstOrDefault() ?? ""; return true; }
-		public bool Play(string name) { State(name).enabled = true; playing = name; return true; }
-		public void Stop() { playing = null; foreach (var s in states.Values) s.enabled = false; }
+		internal static readonly HashSet<Animation> moving = new HashSet<Animation>();
+		public bool Play() { playing = states.Keys.FirstOrDefault() ?? ""; if (length > 0f) moving.Add(this); return true; }
+		public bool Play(string name) { State(name).enabled = true; playing = name; if (length > 0f) moving.Add(this); return true; }
+		public void Stop() { playing = null; moving.Remove(this); foreach (var s in states.Values) { s.enabled = false; s.time = 0f; } }
+		internal AnimationState Clip(string name, float seconds, Vector3 start, Vector3 end) { length = seconds; from = start; to = end; return State(name); }
+		internal void Sample(float delta)
+		{
+			if (destroyed) { moving.Remove(this); return; }
+			if (!gameObject.activeInHierarchy) return;
+			var s = State(playing);
+			s.time += delta * s.speed;
+			float t = s.time / length % 2f;
+			transform.localPosition = from + (to - from) * (t <= 1f ? t : 2f - t);
+		}
 		public IEnumerator GetEnumerator() => states.Values.ToList().GetEnumerator();
 	}
 }

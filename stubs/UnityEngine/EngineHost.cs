@@ -3,7 +3,7 @@
 //   EngineHost.SceneLoader = name => { ... };   builds a scene's root objects and scripts (see SceneObject / Prefab)
 //   EngineHost.LoadScene("SplashScreenScene");  loads a scene now (Application.LoadLevel does it at the end of the frame)
 //   EngineHost.Step(n);                          runs n frames: Start, FixedUpdate + physics, Update, coroutines, Invoke, LateUpdate
-//   EngineHost.Tap(x, y) / Key(KeyCode)          input for the next frames
+//   EngineHost.Tap(x, y) / Drag(points) / Key(KeyCode)  input for the next frames
 //   EngineHost.Reset();                          forgets every object, the time and the input (tests call it first)
 // Logs go to EngineHost.Log (the console by default); exceptions thrown by scripts are logged and kept in Exceptions,
 // as Unity logs them and goes on.
@@ -58,9 +58,18 @@ namespace UnityEngine
 
 		// An event of an animation clip that the unwritten scene holds: after the given seconds of game time the message
 		// goes to the scripts on target, as Unity's animation events do.
-		public static void AnimationEvent(GameObject target, string method, float seconds) =>
-			animationEvents.Add((target, method, Time.time + seconds));
-		static readonly List<(GameObject target, string method, float time)> animationEvents = new List<(GameObject, string, float)>();
+		public static void AnimationEvent(GameObject target, string method, float seconds) => AnimationEvent(target, method, seconds, () => true);
+		internal static void AnimationEvent(GameObject target, string method, float seconds, Func<bool> stillPlaying) =>
+			animationEvents.Add((target, method, Time.time + seconds, stillPlaying));
+		static readonly List<(GameObject target, string method, float time, Func<bool> stillPlaying)> animationEvents = new List<(GameObject, string, float, Func<bool>)>();
+		// A clip of the Animator on target (a prefab's or a scene object's): played as the state or set as the trigger name,
+		// after its length in seconds it sends its event method to the scripts on target.
+		public static void AnimatorClip(GameObject target, string name, float seconds, string method) =>
+			target.GetComponent<Animator>().clips[name] = (seconds, method);
+		// The clip of the legacy Animation on target: while it plays, it moves target between two local positions and back,
+		// one way in the given seconds.
+		public static void AnimationClip(GameObject target, string name, float seconds, Vector3 from, Vector3 to) =>
+			target.GetComponent<Animation>().Clip(name, seconds, from, to);
 		public static void LoadScene(string name) => Runtime.LoadScene(name);
 
 		public static void Step(int frames = 1)
@@ -96,8 +105,9 @@ namespace UnityEngine
 			foreach (var e in animationEvents.Where(e => Time.time >= e.time).ToList())
 			{
 				animationEvents.Remove(e);
-				if (e.target && e.target.activeInHierarchy) Runtime.Send(e.target, e.method, null);
+				if (e.target && e.target.activeInHierarchy && e.stillPlaying()) Runtime.Send(e.target, e.method, null);
 			}
+			foreach (var a in Animation.moving.ToList()) a.Sample(Time.delta);
 			foreach (var mb in Behaviours()) if (mb.started && Live(mb)) Runtime.Call(mb, "LateUpdate");
 			Runtime.RunCoroutines(true);
 			foreach (var d in Runtime.toDestroy.ToList())
@@ -122,6 +132,13 @@ namespace UnityEngine
 			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Began, position = p, mouseDown = true });
 			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Ended, position = p, mouseUp = true });
 		}
+		// A finger put down on the first point, moved through the others a frame each, and lifted on the last.
+		public static void Drag(params Vector2[] points)
+		{
+			for (int i = 0; i < points.Length; i++)
+				Input.Queue(new Input.FrameInput { touchPhase = i == 0 ? TouchPhase.Began : i < points.Length - 1 ? TouchPhase.Moved : TouchPhase.Ended,
+					position = points[i], mouseDown = i == 0, mouseUp = i == points.Length - 1 });
+		}
 		public static void Key(KeyCode key) => Input.Queue(new Input.FrameInput { key = key });
 
 		public static void ReportException(Exception e)
@@ -137,6 +154,7 @@ namespace UnityEngine
 			Runtime.coroutines.Clear();
 			Runtime.invokes.Clear();
 			animationEvents.Clear();
+			Animation.moving.Clear();
 			Runtime.toDestroy.Clear();
 			Runtime.pendingFill.Clear();
 			Runtime.pendingScene = null;
