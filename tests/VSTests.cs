@@ -23,7 +23,7 @@ namespace DinoRunner.Tests
 		static GameVSController Fight(int level = 1, int enemy = 1, bool boss = false, Action<HeroGameState> hero = null)
 		{
 			StartToMainMenu();
-			UnityEngine.Random.seed = 3;
+			UnityEngine.Random.seed = 3; // the same mini-games and odds each run
 			Hero.vsTutorialShownFirstTime = false;
 			hero?.Invoke(Hero);
 			GameManagerScript.CurrentLevelNumber = level;
@@ -78,7 +78,7 @@ namespace DinoRunner.Tests
 			var vs = Fight(level: 5);
 			var enemyBar = GameObject.Find("VS_enemyLifeBar/BarTexture").GetComponent<SpriteRenderer>();
 			float life = VSModel.LIFE_ENEMY;
-			var games = new System.Collections.Generic.HashSet<int>();
+			var games = new System.Collections.Generic.HashSet<int>(); // the mini-games played
 			while (Hero.vsEnemiesKilled == 0)
 			{
 				games.Add(PlayRound(vs, true));
@@ -112,7 +112,7 @@ namespace DinoRunner.Tests
 			VSModel.MISS_CHANCE_HERO = 0f;
 			float life = VSModel.LIFE_ENEMY;
 			PlayRound(vs, well);
-			foreach (var text in new[] { "SuperAttackTextContainer", "MissTextContainer" }) Assert.True((text == popup) == Popup(text), text + " " + VSModel.LIFE_ENEMY + " " + life + " " + VSModel.ATTACK_EFFECTIVNESS_HERO + " t " + Time.time);
+			foreach (var text in new[] { "SuperAttackTextContainer", "MissTextContainer" }) Assert.Equal(text == popup, Popup(text));
 			if (popup == null) Assert.True(VSModel.LIFE_ENEMY < life);
 			if (popup == "MissTextContainer") Assert.Equal(life, VSModel.LIFE_ENEMY);
 		}

@@ -81,8 +81,9 @@ namespace Player
 					Root("VS_enemyLifeBar", typeof(VSBarScript), typeof(VSLifeBarController));
 					foreach (var popup in new[] { "CriticTextContainer", "MissTextContainer", "SuperAttackTextContainer" })
 					{
-						var effects = Root(popup, typeof(RandomPopup)).GetComponent<RandomPopup>().effects = new[] { Child(GameObject.Find(popup), "Effect") };
-						effects[0].SetActive(false);
+						var texts = Root(popup, typeof(RandomPopup));
+						texts.GetComponent<RandomPopup>().effects = new[] { Child(texts, "Effect") };
+						texts.transform.GetChild(0).gameObject.SetActive(false);
 					}
 					for (int i = 1; i <= 5; i++) EngineHost.Resource(Constants.LoadVSHeroPath + i, Fighter("VS_HeroState" + i, true));
 					for (int i = 1; i <= 11; i++) EngineHost.Resource("VSEnemies/VS_Enemy" + i, Fighter("VS_Enemy" + i, false));

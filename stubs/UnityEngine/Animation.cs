@@ -23,7 +23,7 @@ namespace UnityEngine
 		internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		internal string state = "";
 		float stateStart;
-		internal Dictionary<string, (float length, string method)> clips = new Dictionary<string, (float, string)>();
+		internal readonly Dictionary<string, (float length, string method)> clips = new Dictionary<string, (float, string)>();
 		int played;
 		public float speed { get; set; } = 1f;
 		public void SetBool(string name, bool value) => parameters[name] = value;
