@@ -117,12 +117,15 @@ namespace DinoRunner.Tests
 			if (popup == "MissTextContainer") Assert.Equal(life, VSModel.LIFE_ENEMY);
 		}
 
-		[Fact]
-		public void AFightLostOffersResurrectionThenRecordsTheDeathAndSaves()
+		// Lost: the resurrection dialog, then Continue (or its clock running out) records the death.
+		[Theory]
+		[InlineData("click BtnResDialogContinue")]
+		[InlineData("call ResurrectionDialog EndTime")]
+		public void AFightLostOffersResurrectionThenRecordsTheDeathAndSaves(string goOn)
 		{
 			Lose(Fight(level: 5));
 			Assert.Equal(0, Hero.vsEnemiesKilled);
-			Run("click BtnResDialogContinue");
+			Run(goOn);
 			StepUntil(() => Shown("GameOverDialog"));
 			Assert.Equal(1, Hero.totalDeaths);
 			Assert.Empty(EngineHost.Exceptions);
@@ -181,7 +184,7 @@ namespace DinoRunner.Tests
 		{
 			var vs = Fight(level: 5, hero: hero => hero.AddSlotExtraLife(extraLives));
 			Lose(vs);
-			Assert.Equal(extraLives > 0, GameObject.Find("GUI/ResurrectionDialog/BtnResDialogExtraLife").activeSelf);
+			Assert.Equal(extraLives > 0, GameObject.Find("Main Camera/GUI/ResurrectionDialog/BtnResDialogExtraLife").activeSelf);
 			Unibiller.storePays = item => pays;
 			Run(extraLives > 0 ? "click BtnResDialogExtraLife" : "click BtnResDialogResurrection");
 			EngineHost.Step(120);

@@ -74,7 +74,7 @@ namespace Player
 					break;
 				case Constants.GAME_SCENE_VS:
 					var vs = MainCamera(typeof(GameVSController), typeof(DinoIAP), typeof(VSDifficultLevel)).GetComponent<GameVSController>();
-					var vsGui = Root("GUI");
+					var vsGui = Child(vs.gameObject, "GUI"); // under the camera: the dialogs find their controller (GetComponentInParent)
 					foreach (var dialog in new[] { "PauseDialog", "SettingsDialog", "WinDialog", "GameOverDialog", "LowVSPowerDialog" })
 						Child(vsGui, dialog).SetActive(false);
 					Child(vsGui, "ResurrectionDialog", typeof(ResurrectionDialogScript)).SetActive(false);
