@@ -3,7 +3,7 @@
 //   EngineHost.SceneLoader = name => { ... };   builds a scene's root objects and scripts (see SceneObject / Prefab)
 //   EngineHost.LoadScene("SplashScreenScene");  loads a scene now (Application.LoadLevel does it at the end of the frame)
 //   EngineHost.Step(n);                          runs n frames: Start, FixedUpdate + physics, Update, coroutines, Invoke, LateUpdate
-//   EngineHost.Tap(x, y) / Drag(points) / Key(KeyCode)  input for the next frames
+//   EngineHost.Tap(x, y) / Drag(...) / Key(KeyCode)  input for the next frames
 //   EngineHost.Reset();                          forgets every object, the time and the input (tests call it first)
 // Logs go to EngineHost.Log (the console by default); exceptions thrown by scripts are logged and kept in Exceptions,
 // as Unity logs them and goes on.
@@ -131,6 +131,14 @@ namespace UnityEngine
 			var p = new Vector2(x, y);
 			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Began, position = p, mouseDown = true });
 			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Ended, position = p, mouseUp = true });
+		}
+		// A finger pressed at x1 y1, moved to x2 y2 over the given frames and lifted there (screen pixels).
+		public static void Drag(float x1, float y1, float x2, float y2, int frames)
+		{
+			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Began, position = new Vector2(x1, y1), mouseDown = true });
+			for (int i = 1; i <= frames; i++)
+				Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Moved, position = new Vector2(x1 + (x2 - x1) * i / frames, y1 + (y2 - y1) * i / frames) });
+			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Ended, position = new Vector2(x2, y2), mouseUp = true });
 		}
 		// A finger put down on the first point, moved through the others a frame each, and lifted on the last.
 		public static void Drag(params Vector2[] points)
