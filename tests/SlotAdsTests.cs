@@ -264,6 +264,7 @@ namespace DinoRunner.Tests
 			Run("load VSScene");
 			Assert.Equal(adCount + 1, Hero.currentAdCounter);
 			Run("click BtnResDialogContinue");
+			EngineHost.Step(150);
 			Assert.Equal(shown, log.ToString().Contains("Interstitial ad"));
 		}
 
@@ -287,6 +288,7 @@ namespace DinoRunner.Tests
 			while (Hero.currentAdCounter < 5) Hero.increaseAdCounter();
 			Run("load VSScene");
 			Run("click BtnResDialogContinue");
+			EngineHost.Step(150);
 			Assert.Equal(!paid, log.ToString().Contains("Interstitial ad"));
 			Assert.Equal(paid ? 5 : 6, Hero.currentAdCounter);
 		}

@@ -76,9 +76,31 @@ namespace Player
 					Fader();
 					break;
 				case Constants.GAME_SCENE_VS:
-					MainCamera(typeof(GameVSController), typeof(DinoIAP), typeof(VSDifficultLevel));
-					Root("GUI");
-					Root("Background", typeof(BackgroundMenuController));
+					var vs = MainCamera(typeof(GameVSController), typeof(DinoIAP), typeof(VSDifficultLevel)).GetComponent<GameVSController>();
+					var vsGui = Child(vs.gameObject, "GUI"); // under the camera: the dialogs find their controller (GetComponentInParent)
+					foreach (var dialog in new[] { "PauseDialog", "SettingsDialog", "WinDialog", "GameOverDialog", "LowVSPowerDialog" })
+						Child(vsGui, dialog).SetActive(false);
+					Child(vsGui, "ResurrectionDialog", typeof(ResurrectionDialogScript)).SetActive(false);
+					Child(Root("Background", typeof(BackgroundMenuController)), "VolcanoMenu", typeof(VolcanoController), typeof(Animator));
+					Root("TopBarContainer", typeof(TopBarContainer), typeof(Animator));
+					Root("VS_heroLifeBar", typeof(VSBarScript), typeof(VSLifeBarController)).GetComponent<VSLifeBarController>().isHero = true;
+					Root("VS_enemyLifeBar", typeof(VSBarScript), typeof(VSLifeBarController));
+					foreach (var popup in new[] { "CriticTextContainer", "MissTextContainer", "SuperAttackTextContainer" })
+					{
+						var texts = Root(popup, typeof(RandomPopup));
+						texts.GetComponent<RandomPopup>().effects = new[] { Child(texts, "Effect") };
+						texts.transform.GetChild(0).gameObject.SetActive(false);
+					}
+					for (int i = 1; i <= 5; i++) EngineHost.Resource(Constants.LoadVSHeroPath + i, Fighter("VS_HeroState" + i, true));
+					for (int i = 1; i <= 11; i++) EngineHost.Resource("VSEnemies/VS_Enemy" + i, Fighter("VS_Enemy" + i, false));
+					// the four mini-games, each in a container whose Animator shows and hides it, beside what it plays on
+					vs.gamesArray = new[] { MiniGame("GamePowerBar", typeof(GamePowerBarController)), MiniGame("GameQuickTap", typeof(GameQuickTap)),
+						MiniGame("GameSliderTiming", typeof(GameSliderTimingController)), MiniGame("GameSpin", typeof(GameSpinController)) };
+					Child(vs.gamesArray[0].transform.parent.gameObject, "PowerBar", typeof(VSBarScript));
+					vs.gamesArray[1].GetComponent<GameQuickTap>().pointsArray = Enumerable.Range(0, 7).Select(i => QuickTapPoint(vs.gamesArray[1], i)).ToArray();
+					var sliderArrow = Child(Child(vs.gamesArray[2].transform.parent.gameObject, "SliderTiming", typeof(SliderTiming)), "SliderArrow");
+					EngineHost.AnimationClip(sliderArrow, "SliderArrowMove", 1f, new Vector3(-0.5f, 0f), new Vector3(0.5f, 0f));
+					Child(vs.gamesArray[3], "Spinner", typeof(Spinner));
 					Root("BtnVSPower", typeof(VSPowerController));
 					Root("WinText", typeof(WinTextController));
 					Root("Blood", typeof(BloodController));
@@ -171,7 +193,7 @@ namespace Player
 					eggs.GetComponent<AudioController>().audioClip = new[] { new AudioClip { length = 1f } };
 					eggs.GetComponent<lotteryController>().eggs = new[] { Egg(eggs), Egg(eggs), Egg(eggs) };
 					var ptero = Child(slot, "SlotMachinePterodactyl", typeof(SlotMachinePterodactylController));
-					EngineHost.AnimationEvent(ptero, "Attack", "AnimatorEndAttack", PteroAttackSeconds);
+					EngineHost.AnimatorClip(ptero, "Attack", PteroAttackSeconds, "AnimatorEndAttack");
 					var award = Child(slot, "award", typeof(SpriteRenderer));
 					Child(award, "icon", typeof(SpriteRenderer));
 					Child(award, "title", typeof(TypogenicText));
@@ -272,6 +294,31 @@ namespace Player
 			EngineHost.SceneObject("buyMoney", prefab.transform).transform.localPosition = new Vector3(6, 0, 0);
 			EngineHost.Resource("CaveScene/" + kind + "/" + row, prefab);
 			return container.GetComponent<T>();
+		}
+
+		// A VS fighter's prefab: its attack and death clips tell GameVSController when they end.
+		static GameObject Fighter(string name, bool isHero)
+		{
+			var fighter = EngineHost.Prefab(name, typeof(Animator), typeof(VSCharacterController));
+			fighter.GetComponent<VSCharacterController>().isHero = isHero;
+			EngineHost.AnimatorClip(fighter, "Attack1", 1f, "AnimatorAttackEnd");
+			EngineHost.AnimatorClip(fighter, "Death", 1f, "AnimatorDeathEnd");
+			return fighter;
+		}
+		static GameObject MiniGame(string name, Type script)
+		{
+			var game = Child(Root(name + "Container", typeof(Animator)), name, script);
+			game.SetActive(false);
+			return game;
+		}
+		// A quick-tap point: a row across the middle of the screen, 144 pixels apart; its Loading clip runs out in 5 s.
+		static GameObject QuickTapPoint(GameObject game, int i)
+		{
+			var point = Child(game, "Point" + (i + 1), typeof(Animator), typeof(BoxCollider2D), typeof(ProgressCircleAnimator));
+			point.tag = "Enemy";
+			point.transform.position = new Vector3(2f * i - 6f, 0f);
+			EngineHost.AnimatorClip(point, "Loading", 5f, "AnimatorFullProgress");
+			return point;
 		}
 	}
 }
