@@ -15,6 +15,8 @@ namespace Player
 		public const float SplashAnimationSeconds = 3f;
 		// The intro animation's clip calls endAnimation when it ends.
 		public const float IntroAnimationSeconds = 10f;
+		// The outro's music: "to be continued" shows 80 s after it starts, and its end returns to the menu.
+		public const float OutroMusicSeconds = 85f;
 
 		static GameObject gameManagerPrefab;
 
@@ -112,20 +114,51 @@ namespace Player
 					Fader();
 					break;
 				case Constants.GAME_SCENE_TUTORIALS:
-					MainCamera(typeof(TutorialsSceneManager));
+					var tutorials = MainCamera(typeof(TutorialsSceneManager)).GetComponent<TutorialsSceneManager>();
+					// the arrows and Back where a tap meets them: screen pixels 100 360, 1180 360 and 100 648
+					Root("LeftArrow", typeof(ButtonClickTutorialScene)).transform.position = new Vector3(-7.5f, 0f);
+					Root("RightArrow", typeof(ButtonClickTutorialScene)).transform.position = new Vector3(7.5f, 0f);
+					Root("Back", typeof(ButtonClickTutorialScene)).transform.position = new Vector3(-7.5f, 4f);
+					var crouch = GameTutorial("ButtonCrouch", typeof(TutorialButtonTouch), "Pterodactyl", null);
+					crouch.transform.Find("Buttons/ButtonCrouch").GetComponent<TutorialButtonTouch>().tutorialScript = crouch.GetComponent<TutorialManagerScript>();
+					var slow = GameTutorial("ButtonSlow", typeof(TutorialButtonClick), "Geiser", typeof(GeiserScript));
+					slow.transform.Find("Buttons/ButtonSlow").GetComponent<TutorialButtonClick>().clickable = true;
+					slow.transform.Find("SceneObjects/Enemy/Geiser").GetComponent<GeiserScript>().enabled = false;
+					var immortality = GameTutorial("ButtonImmortality", null, "ButtonImmortalityTutorial", typeof(TutorialImmortalityButton));
+					immortality.GetComponent<TutorialManagerScript>().immortalityTutorial = true;
+					immortality.GetComponent<TutorialManagerScript>().stopSceneAtX = 1f; // its dino stands still: its finger comes from showFinger only
+					immortality.transform.Find("SceneObjects/Enemy/ButtonImmortalityTutorial").localPosition = new Vector3(6f, -3.5f);
+					tutorials.tutorialsGameList = new[] { slow, GameTutorial("ButtonJump", null, "Stone", null), crouch,
+						GameTutorial("ButtonAttack", null, "Enemy1", typeof(TutorialEnemyRunnerController)), immortality };
+					tutorials.tutorialsVSList = new[] { "Tutorial3VSGameSpin", "Tutorial3VSPowerBar", "Tutorial3VSSlider", "Tutorial3VSTouchPoint", "Tutorial17VsPower" }
+						.Select(name => EngineHost.Prefab(name, typeof(TutorialVSManagerScript))).ToArray();
 					Fader();
 					break;
 				case Constants.GAME_SCENE_INTRO:
-					MainCamera(typeof(IntroGameController), typeof(CameraShaker));
+					var introCamera = MainCamera(typeof(IntroGameController), typeof(CameraShaker));
+					introCamera.GetComponent<CameraShaker>().camTransform = introCamera.transform;
 					var intro = Root("Intro", typeof(AnimationIntroController), typeof(Animator), typeof(AudioSource));
-					EngineHost.AnimationEvent(intro, "endAnimation", IntroAnimationSeconds);
+					// the roars' words, the egg and the dino that hatches from it, and the steps of their clips
+					intro.GetComponent<AnimationIntroController>().roar1 = Root("Roar_1", typeof(EggController));
+					foreach (var word in new[] { "Roar_2", "Grrr_1", "Grrr_2", "Wrrr_1", "Wrrr_2", "Roar_3" }) Root(word, typeof(EggController));
+					var egg = Root("Egg", typeof(EggController));
+					var hatched = Root("HatchedDino", typeof(HatchedDinoController));
+					Child(hatched, "Dino");
+					foreach (var (target, step, seconds) in new[] { (intro, "AnimatorPlayMusic", 0.5f), (egg, "showCrack", 1f), (egg, "showShake", 1.5f),
+						(intro, "roar1Start", 2f), (intro, "roar1End", 3f), (egg, "hide", 3.5f), (hatched, "unhide", 3.5f), (intro, "roar2Start", 4f),
+						(intro, "shortShakeScreen", 9f), (intro, "BlackScreen", 9.5f), (intro, "endAnimation", IntroAnimationSeconds) })
+						EngineHost.AnimationEvent(target, step, seconds);
 					Fader();
 					break;
 				case Constants.GAME_SCENE_OUTRO:
 					var outro = MainCamera(typeof(OutroGameController));
 					Child(outro, "ScreenFader", typeof(ScreenFaderController)).tag = "fader";
-					Root("IceCrack", typeof(IceCrackController), typeof(AudioSource));
+					var iceCrack = Root("IceCrack", typeof(IceCrackController), typeof(AudioSource));
 					Root("CreditsObject", typeof(CreditsController));
+					// the ice crack's clip starts the music, then the credits
+					iceCrack.GetComponent<AudioSource>().clip = new AudioClip { length = OutroMusicSeconds };
+					EngineHost.AnimationEvent(iceCrack, "AnimatorPlayMusic", 1f);
+					EngineHost.AnimationEvent(iceCrack, "AnimatorStartCredits", 5f);
 					break;
 				default:
 					Debug.LogError("Scene '" + scene + "' couldn't be loaded");
@@ -145,5 +178,16 @@ namespace Player
 			return camera;
 		}
 		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
+		// A game tutorial's prefab: its manager, the button that its demo waits for (at screen pixel 1072 108) and the demo's
+		// enemy, each with its script where it has one; the rest (the demo dino, the finger, the texts) is blank.
+		static GameObject GameTutorial(string button, Type buttonScript, string enemy, Type enemyScript)
+		{
+			var tutorial = EngineHost.Prefab("Tutorial" + button.Substring("Button".Length), typeof(TutorialManagerScript));
+			var buttonObject = EngineHost.SceneObject(button, tutorial.transform.Find("Buttons"), new[] { typeof(Animator), buttonScript }.Where(t => t != null).ToArray());
+			buttonObject.transform.localPosition = new Vector3(6f, -3.5f);
+			tutorial.GetComponent<TutorialManagerScript>().buttonAnimator = buttonObject.GetComponent<Animator>();
+			EngineHost.SceneObject(enemy, tutorial.transform.Find("SceneObjects/Enemy"), new[] { enemyScript }.Where(t => t != null).ToArray());
+			return tutorial;
+		}
 	}
 }

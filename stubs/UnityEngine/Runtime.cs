@@ -158,7 +158,8 @@ namespace UnityEngine
 				foreach (var mb in obj.components.OfType<MonoBehaviour>().ToList())
 				{
 					if (mb.destroyed) continue;
-					if (active && !mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
+					if (active && !mb.awoken) { mb.awoken = mb.awaking = true; Call(mb, "Awake"); mb.awaking = false; }
+					if (mb.awaking) continue; // its Awake is running (it attached a component): OnEnable follows when it returns
 					if (!obj.activeInHierarchy || mb.destroyed) { active = false; }
 					if (active && mb.enabledFlag && !mb.onEnabledSent) { mb.onEnabledSent = true; Call(mb, "OnEnable"); }
 					else if ((!active || !mb.enabledFlag) && mb.onEnabledSent)
