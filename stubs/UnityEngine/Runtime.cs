@@ -159,9 +159,9 @@ namespace UnityEngine
 				{
 					if (mb.destroyed) continue;
 					if (active && !mb.awoken) { mb.awoken = mb.awaking = true; Call(mb, "Awake"); mb.awaking = false; }
-					if (mb.awaking) continue; // its Awake is running (it attached a component): OnEnable follows when it returns
 					if (!obj.activeInHierarchy || mb.destroyed) { active = false; }
-					if (active && mb.enabledFlag && !mb.onEnabledSent) { mb.onEnabledSent = true; Call(mb, "OnEnable"); }
+					// OnEnable follows the script's own Awake, also when that Awake adds a component
+					if (active && mb.enabledFlag && !mb.onEnabledSent && !mb.awaking) { mb.onEnabledSent = true; Call(mb, "OnEnable"); }
 					else if ((!active || !mb.enabledFlag) && mb.onEnabledSent)
 					{
 						mb.onEnabledSent = false;
