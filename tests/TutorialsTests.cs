@@ -129,6 +129,25 @@ namespace DinoRunner.Tests
 		}
 
 		[Theory]
+		[InlineData(45, Constants.GAME_SCENE_OUTRO)]
+		[InlineData(44, Constants.GAME_SCENE_MAINMENU)]
+		public void TheBossWinOfTheLastLevelPlaysTheOutro(int level, string next)
+		{
+			StartToMainMenu();
+			GameManagerScript.CurrentLevelNumber = level;
+			Run("load " + Constants.GAME_SCENE_VS);
+			Run("click NextLevel");
+			EngineHost.Step(60);
+			Assert.Equal(next, Application.loadedLevelName);
+		}
+
+		public override void Dispose()
+		{
+			GameManagerScript.CurrentLevelNumber = 1;
+			base.Dispose();
+		}
+
+		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
 		public void TheOutroShowsTheCreditsAndReturnsToTheMenusMediaPanel(bool skip)
