@@ -62,7 +62,7 @@ namespace Player
 					Root("Facebook", typeof(FacebookManager));
 					Child(Root("AchievementsObject"), "AchievementsPopup").SetActive(false);
 					Child(Root("PromotionObject"), "PromotionPopup").SetActive(false);
-					AchievementRowResource("Scores/achievement_row_main_menu");
+					AchievementRowResource("Scores/achievement_row_main_menu", true);
 					break;
 				case Constants.GAME_SCENE_RUN:
 					Root("ObjectPool", typeof(ObjectPool));
@@ -92,21 +92,47 @@ namespace Player
 					break;
 				case Constants.GAME_SCENE_STORE:
 					MainCamera();
-					Root("StoreManager", typeof(Shop.StoreManager));
-					Root("PointsFieldsManager", typeof(PointsManager));
+					var store = Root("StoreManager", typeof(Shop.StoreManager)).GetComponent<Shop.StoreManager>();
+					// the lists' rows are copies of these row prefabs
+					store.storeScroll = Child(store.gameObject, "storeScroll", typeof(StoreScrollView));
+					store.storeScroll.GetComponent<StoreScrollView>().prefab = RowPrefab<PackStoreRow>("PackStoreRow");
+					store.storeScroll.GetComponent<StoreScrollView>().secondPrefab = RowPrefab<SingleStoreRow>("SingleStoreRow");
+					store.meatScroll = Child(store.gameObject, "meatScroll", typeof(MeatScrollView));
+					store.meatScroll.GetComponent<MeatScrollView>().prefab = RowPrefab<SingleStoreRow>("MeatStoreRow");
+					store.socialScroll = Child(store.gameObject, "socialScroll", typeof(SocialScrollView));
+					store.socialScroll.GetComponent<SocialScrollView>().prefab = RowPrefab<SocialRow>("SocialRow");
+					var storePoints = Root("PointsFieldsManager", typeof(PointsManager));
+					Child(storePoints, "loading", typeof(LoadingIndicator));
+					new GameObject("GUI"); // looked up by FacebookManager.Logged; the store's holds no main-menu controller
 					Root("IAP", typeof(DinoIAP));
 					Root("Facebook", typeof(FacebookManager));
 					Fader();
 					break;
 				case Constants.GAME_SCENE_SCORES:
 					MainCamera();
-					Root("Scores", typeof(ScoreController), typeof(ScoreGUI), typeof(TableSlider));
-					Root("Highscores", typeof(HighscoreTableGenerator));
-					Root("Leaderboard", typeof(LeaderboardTableGenerator));
-					Root("Achievements", typeof(AchievementsTableGenerator));
-					Root("PointsFieldsManager", typeof(PointsManager));
+					var scores = Root("Scores", typeof(ScoreController), typeof(ScoreGUI));
+					var slider = Root("highscores_region", typeof(TableSlider)).GetComponent<TableSlider>();
+					// each table's TableAnimator switches on its first child, the table generator
+					slider.highscore = Child(Root("HighscoresTable", typeof(TableAnimator)), "Highscores", typeof(HighscoreTableGenerator)).GetComponent<HighscoreTableGenerator>();
+					slider.leaderboard = Child(Root("LeaderboardTable", typeof(TableAnimator)), "Leaderboard", typeof(LeaderboardTableGenerator)).GetComponent<LeaderboardTableGenerator>();
+					slider.achievements = Child(Root("AchievementsTable", typeof(TableAnimator)), "Achievements", typeof(AchievementsTableGenerator)).GetComponent<AchievementsTableGenerator>();
+					var scoreGUI = scores.GetComponent<ScoreGUI>();
+					scoreGUI.highscoreObj = slider.highscoreAnimator = slider.highscore.transform.parent.GetComponent<TableAnimator>();
+					scoreGUI.leaderboardObj = slider.leaderboardAnimator = slider.leaderboard.transform.parent.GetComponent<TableAnimator>();
+					scoreGUI.achievementsObj = slider.achievementsAnimator = slider.achievements.transform.parent.GetComponent<TableAnimator>();
+					var scoreController = scores.GetComponent<ScoreController>();
+					scoreController.highscoreObj = slider.highscore;
+					scoreController.leaderboardObj = slider.leaderboard;
+					scoreController.achievementsObj = slider.achievements;
+					var highscoreRow = EngineHost.Prefab("higscore_row", typeof(HighscoreRow));
+					for (int fang = 1; fang <= 3; fang++) EngineHost.SceneObject("fang" + fang, highscoreRow.transform.Find("fangs"), typeof(SpriteRenderer));
+					EngineHost.Resource("Scores/higscore_row", highscoreRow);
+					AchievementRowResource("Scores/achievement_row", false);
+					// the scene's canvas, which FacebookManager looks up after a sign-in (it holds no MainMenuGUIController here)
+					new GameObject("GUI");
+					Child(Root("PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
 					Root("IAP", typeof(DinoIAP));
-					Root("Facebook", typeof(FacebookManager));
+					slider.leaderboard.facebook = Root("Facebook", typeof(FacebookManager)).GetComponent<FacebookManager>();
 					Fader();
 					break;
 				case Constants.GAME_SCENE_SLOTMACHINE:
@@ -183,15 +209,22 @@ namespace Player
 		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
 		// An achievement row prefab at a Resources path (the main menu's popup, the scores table): an icon a category,
 		// the three bone medals and, under bar/GetPrize, the three blinks that AchievementRow and BlinksManager index by rank.
-		static void AchievementRowResource(string path)
+		// The prize button (GetPrize) takes the popup's row to the scores; in the table it and the "complete" mark start hidden.
+		static void AchievementRowResource(string path, bool mainMenu)
 		{
 			var row = EngineHost.Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(AchievementRow)).GetComponent<AchievementRow>();
 			row.icons = Enum.GetNames(typeof(Category)).Select(category => new Sprite()).ToArray();
 			row.medal = Enumerable.Range(1, 3).Select(i => Child(row.gameObject, "medal" + i, typeof(BoneMedal)).GetComponent<BoneMedal>()).ToArray();
-			var blinks = Child(Child(Child(row.gameObject, "bar"), "GetPrize"), "blinks", typeof(BlinksManager)).GetComponent<BlinksManager>();
+			var prize = Child(Child(row.gameObject, "bar"), "GetPrize", typeof(GetPrize)).GetComponent<GetPrize>();
+			var blinks = Child(prize.gameObject, "blinks", typeof(BlinksManager)).GetComponent<BlinksManager>();
 			blinks.blinks = Enumerable.Range(1, 3).Select(i => Child(blinks.gameObject, "blink" + i, typeof(ParticleSystem))).ToArray();
+			prize.blinkMan = blinks;
+			prize.isMainMenu = mainMenu;
+			prize.gameObject.SetActive(mainMenu);
+			row.transform.Find("bar/Complete").gameObject.SetActive(false);
 			EngineHost.Resource(path, row.gameObject);
 		}
+		static T RowPrefab<T>(string name) where T : Component => EngineHost.Prefab(name, typeof(SpriteRenderer), typeof(T)).GetComponent<T>();
 		// A game tutorial's prefab: its manager, the button that its demo waits for (at screen pixel 1072 108) and the demo's
 		// enemy, each with its script where it has one; the rest (the demo dino, the finger, the texts) is blank.
 		static GameObject GameTutorial(string button, Type buttonScript, string enemy, Type enemyScript)
