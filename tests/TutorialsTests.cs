@@ -1,4 +1,3 @@
-using System.Linq;
 using DinoRunner;
 using UnityEngine;
 using Xunit;
