@@ -2,6 +2,7 @@
 // scripts that the unwritten Unity scene holds, and the GameManager prefab that the controllers instantiate.
 // Everything else those scripts look up then exists, blank (see stubs/UnityEngine/EngineHost.cs).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using DinoRunner;
@@ -60,14 +61,31 @@ namespace Player
 					Fader();
 					break;
 				case Constants.GAME_SCENE_RUN:
-					Root("ObjectPool", typeof(ObjectPool));
-					MainCamera(typeof(Camera2DFollow));
-					var runner = Root("GUI", typeof(RunnerGameController), typeof(DinoIAP));
-					Child(runner, "UI", typeof(UIScript), typeof(BonusIconScript));
-					Child(runner, "PowerUpButtons").AddComponent<ButtonImmortality>();
-					Root("Hero", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(PlatformerCharacter2D), typeof(Platformer2DUserControl), typeof(CharacterBehaviourScript)).tag = "Hero";
-					Root("Facebook", typeof(FacebookManager));
 					Fader();
+					var pool = Root("ObjectPool", typeof(ObjectPool)).GetComponent<ObjectPool>();
+					// the GUI moves with the camera, so its buttons stay on screen
+					var runner = Child(MainCamera(typeof(Camera2DFollow)), "GUI", typeof(RunnerGameController), typeof(DinoIAP));
+					foreach (string dialog in new[] { "GameOverDialog", "PauseDialog", "WinDialog", "SettingsDialog", "VSDialog", "ResurrectionDialog", "PowerUpBuyDialoginGame" })
+						Child(runner, dialog).SetActive(false);
+					runner.transform.Find("GameOverDialog").gameObject.AddComponent<ScoreDialogScript>().winDialog = false;
+					runner.transform.Find("VSDialog").gameObject.AddComponent<VSDialogController>();
+					var resurrection = runner.transform.Find("ResurrectionDialog").gameObject;
+					resurrection.AddComponent<ResurrectionDialogScript>();
+					// the clock's clip (1 s at the speed ResurrectionClock gives it) ends in AnimatorEndTime
+					Child(resurrection, "clock", typeof(Animator), typeof(ResurrectionClock), typeof(ClipEvent)).GetComponent<ClipEvent>().message = "AnimatorEndTime";
+					runner.transform.Find("PowerUpBuyDialoginGame").gameObject.AddComponent<PowerUpBuyDialogController>().runnerGameController = runner.GetComponent<RunnerGameController>();
+					var ui = Child(runner, "UI", typeof(UIScript));
+					Child(ui, "RageBar", typeof(BarScript), typeof(BarShakeController));
+					Child(ui, "SliderRunner", typeof(Slider), typeof(BarShakeController));
+					Child(ui, "BonusIcon", typeof(BonusIconScript)).GetComponent<BonusIconScript>().sprites = new Sprite[5] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+					var powerUps = Child(runner, "PowerUpButtons");
+					var runnerScript = runner.GetComponent<RunnerGameController>();
+					runnerScript.toughPowerUp = Child(powerUps, "ButtonToughSkin", typeof(PowerUpClick)).GetComponent<PowerUpClick>();
+					runnerScript.doubleJumpPowerUp = Child(powerUps, "ButtonDoubleJump", typeof(PowerUpClick)).GetComponent<PowerUpClick>();
+					runnerScript.timeSlowPowerUp = Child(powerUps, "ButtonTimeSlow", typeof(PowerUpClick)).GetComponent<PowerUpClick>();
+					Child(powerUps, "ButtonImmortality", typeof(BoxCollider2D), typeof(ButtonImmortality)).transform.localPosition = new Vector3(8f, 4f, 100f);
+					RunnerLevel(pool);
+					Root("Facebook", typeof(FacebookManager));
 					break;
 				case Constants.GAME_SCENE_VS:
 					MainCamera(typeof(GameVSController), typeof(DinoIAP), typeof(VSDifficultLevel));
@@ -145,5 +163,87 @@ namespace Player
 			return camera;
 		}
 		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
+
+		// What the unwritten prefabs of a runner level hold: the level (Levels/LevelN, the same for every N) with its
+		// spawners and patterns of platform blocks, bones and thorns, the hero (HeroStates/HeroState1), and the pool's
+		// prefabs that the patterns name. A boss level (every ninth) ends in a boss's VS trigger.
+		static void RunnerLevel(ObjectPool pool)
+		{
+			int number = GameManagerScript.CurrentLevelNumber;
+			var block = EngineHost.Prefab("PlatformBlock", typeof(BoxCollider2D), typeof(PlatformEdgeScript), typeof(RecyclerScript));
+			block.layer = GroundLayer;
+			block.GetComponent<BoxCollider2D>().size = new Vector2(Constants.MiddlePlatformWidth, 1f);
+			var edge = block.GetComponent<PlatformEdgeScript>();
+			edge.spriteRenderer = Part(block, "Sprite", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			edge.SpriteTransform = edge.spriteRenderer.transform;
+			var bonus = Pickup("Bonus", "BonusCollect", typeof(BonusCollectScript), typeof(SpriteRenderer), typeof(ParticleSystem));
+			var bone = Pickup("Bone", "BoneCollect", typeof(BoneCollectScript), typeof(ParticleSystem));
+			bone.GetComponent<BoneCollectScript>().bonusCollect = bonus;
+			var thorns = Pickup("Thorns", "Thorns");
+			var vsBoss = Pickup("VSTrigger", "Untagged", typeof(VSCollisionTrigger));
+			vsBoss.GetComponent<VSCollisionTrigger>().isBoss = true;
+			vsBoss.GetComponent<VSCollisionTrigger>().enemyType = number / 9;
+			pool.startupPools = new[] { block, bone, bonus, thorns, vsBoss, EngineHost.Prefab("ToughSkinFX") }.Select(p => new ObjectPool.StartupPool { prefab = p }).ToArray();
+
+			var level = EngineHost.Prefab("Level" + number, typeof(SpawnerManager), typeof(RandomObjectsSpawner));
+			var spawner = level.GetComponent<SpawnerManager>();
+			spawner.levelNo = number;
+			spawner.randomPatternWidth = 0f;
+			spawner.patternsArray = new[] { Pattern("Pattern", 14, (bone, 3f), (bone, 7f), (bone, 11f), (thorns, 17f)) };
+			if (number % 9 == 0) spawner.finalBoss = Pattern("PatternBoss", 14, (vsBoss, 12f));
+			level.GetComponent<RandomObjectsSpawner>().SpawnerObjectsArray = new List<SpawnerScript>();
+			level.GetComponent<RandomObjectsSpawner>().platforms = new[] { 0, 1 }.Select(i =>
+			{
+				var platform = Part(level, "PlatformSpawner" + i, typeof(PlatformSpawnerScript)).GetComponent<PlatformSpawnerScript>();
+				platform.transform.localPosition = new Vector3(0f, PlatformY, 0f);
+				platform.leftElement = platform.middleElement = platform.rightElement = block;
+				platform.spawnerManager = spawner;
+				return platform;
+			}).ToArray();
+			EngineHost.Resource(Constants.LoadLevelsPath + number, level);
+
+			var hero = EngineHost.Prefab("HeroState1", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Animator),
+				typeof(PlatformerCharacter2D), typeof(Platformer2DUserControl), typeof(CharacterBehaviourScript));
+			hero.tag = "Hero";
+			Part(hero, "GroundCheck").transform.localPosition = new Vector3(0f, -0.5f, 0f);
+			typeof(PlatformerCharacter2D).GetField("whatIsGround", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(hero.GetComponent<PlatformerCharacter2D>(), (LayerMask)(1 << GroundLayer));
+			var character = hero.GetComponent<CharacterBehaviourScript>();
+			var fx = EngineHost.Prefab("Fx", typeof(RecyclerScript));
+			fx.GetComponent<RecyclerScript>().recycleType = RecyclerScript.RecycleType.Time_;
+			character.BloodFx = character.ThornsFx = character.GeiserFx = character.BonesFx = character.BoneEatFx = character.LavaGeiserFx = fx;
+			EngineHost.Resource(Constants.LoadHeroesPath + 1, hero);
+		}
+		const int GroundLayer = 8;
+		// the top of the platforms is where the hero's feet stand at its start (Constants.heroStandardInitialPosition)
+		const float PlatformY = -3.5f;
+		static GameObject Pickup(string name, string tag, params Type[] scripts)
+		{
+			var pickup = EngineHost.Prefab(name, scripts);
+			pickup.AddComponent<BoxCollider2D>().isTrigger = true;
+			pickup.tag = tag;
+			return pickup;
+		}
+		static GameObject Part(GameObject prefab, string name, params Type[] scripts)
+		{
+			var part = EngineHost.Prefab(name, scripts);
+			part.transform.SetParent(prefab.transform, false);
+			return part;
+		}
+		// A pattern: a platform of the given blocks, and the pool's prefabs standing on it at the given x.
+		static GameObject Pattern(string name, int blocks, params (GameObject prefab, float x)[] items)
+		{
+			var pattern = EngineHost.Prefab(name);
+			var platform = Part(pattern, "Platform", typeof(PlatformBlockGenerator));
+			platform.transform.localPosition = new Vector3(0f, PlatformY, 0f);
+			var generator = platform.GetComponent<PlatformBlockGenerator>();
+			generator.length = blocks;
+			generator.finalPlatform = true;
+			generator.PlatfromEdgesType = PlatformBlockGenerator.edgeElements.none;
+			for (int i = 0; i < blocks; i++)
+				Part(platform, "PlatformBlock").transform.localPosition = new Vector3(i * Constants.MiddlePlatformWidth, 0f, 0f);
+			foreach (var item in items)
+				Part(pattern, item.prefab.name).transform.localPosition = new Vector3(item.x, PlatformY + 1f, 0f);
+			return pattern;
+		}
 	}
 }

@@ -49,7 +49,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken, started, onEnabledSent;
+		internal bool awoken, awaking, started, onEnabledSent;
 
 		public static void print(object message) => Debug.Log(message);
 

@@ -53,7 +53,7 @@ namespace UnityEngine
 			return new Touch { position = current.position, phase = current.touchPhase.Value };
 		}
 		public static Vector3 mousePosition => mouse;
-		public static bool GetMouseButton(int button) => button == 0 && (mouseHeld || current.mouseUp);
+		public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
 		public static bool GetMouseButtonDown(int button) => button == 0 && current.mouseDown;
 		public static bool GetMouseButtonUp(int button) => button == 0 && current.mouseUp;
 		public static bool GetKey(KeyCode key) => key != KeyCode.None && current.key == key;

@@ -158,9 +158,10 @@ namespace UnityEngine
 				foreach (var mb in obj.components.OfType<MonoBehaviour>().ToList())
 				{
 					if (mb.destroyed) continue;
-					if (active && !mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
+					if (active && !mb.awoken) { mb.awoken = mb.awaking = true; Call(mb, "Awake"); mb.awaking = false; }
 					if (!obj.activeInHierarchy || mb.destroyed) { active = false; }
-					if (active && mb.enabledFlag && !mb.onEnabledSent) { mb.onEnabledSent = true; Call(mb, "OnEnable"); }
+					// OnEnable follows the script's own Awake, also when that Awake adds a component
+					if (active && mb.enabledFlag && !mb.onEnabledSent && !mb.awaking) { mb.onEnabledSent = true; Call(mb, "OnEnable"); }
 					else if ((!active || !mb.enabledFlag) && mb.onEnabledSent)
 					{
 						mb.onEnabledSent = false;
