@@ -43,6 +43,7 @@ namespace Player
 					break;
 				case Constants.GAME_SCENE_MAINMENU:
 					MainCamera();
+					Fader();
 					var menu = Root("GUI", typeof(MainMenuGUIController));
 					Child(menu, "PointsFieldsManager", typeof(PointsManager));
 					var menuPlay = Child(menu, "MenuPlay", typeof(WorldsWidgetScript), typeof(LevelsWidgetScript));
@@ -58,7 +59,9 @@ namespace Player
 					Root("Background", typeof(BackgroundMenuController));
 					Root("IAP", typeof(DinoIAP));
 					Root("Facebook", typeof(FacebookManager));
-					Fader();
+					Child(Root("AchievementsObject"), "AchievementsPopup").SetActive(false);
+					Child(Root("PromotionObject"), "PromotionPopup").SetActive(false);
+					AchievementRowResource("Scores/achievement_row_main_menu");
 					break;
 				case Constants.GAME_SCENE_RUN:
 					Fader();
@@ -105,8 +108,18 @@ namespace Player
 					break;
 				case Constants.GAME_SCENE_STORE:
 					MainCamera();
-					Root("StoreManager", typeof(Shop.StoreManager));
-					Root("PointsFieldsManager", typeof(PointsManager));
+					var store = Root("StoreManager", typeof(Shop.StoreManager)).GetComponent<Shop.StoreManager>();
+					// the lists' rows are copies of these row prefabs
+					store.storeScroll = Child(store.gameObject, "storeScroll", typeof(StoreScrollView));
+					store.storeScroll.GetComponent<StoreScrollView>().prefab = RowPrefab<PackStoreRow>("PackStoreRow");
+					store.storeScroll.GetComponent<StoreScrollView>().secondPrefab = RowPrefab<SingleStoreRow>("SingleStoreRow");
+					store.meatScroll = Child(store.gameObject, "meatScroll", typeof(MeatScrollView));
+					store.meatScroll.GetComponent<MeatScrollView>().prefab = RowPrefab<SingleStoreRow>("MeatStoreRow");
+					store.socialScroll = Child(store.gameObject, "socialScroll", typeof(SocialScrollView));
+					store.socialScroll.GetComponent<SocialScrollView>().prefab = RowPrefab<SocialRow>("SocialRow");
+					var storePoints = Root("PointsFieldsManager", typeof(PointsManager));
+					Child(storePoints, "loading", typeof(LoadingIndicator));
+					new GameObject("GUI"); // looked up by FacebookManager.Logged; the store's holds no main-menu controller
 					Root("IAP", typeof(DinoIAP));
 					Root("Facebook", typeof(FacebookManager));
 					Fader();
@@ -245,5 +258,18 @@ namespace Player
 				Part(pattern, item.prefab.name).transform.localPosition = new Vector3(item.x, PlatformY + 1f, 0f);
 			return pattern;
 		}
+
+		// An achievement row prefab at a Resources path (the main menu's popup, the scores table): an icon a category,
+		// the three bone medals and, under bar/GetPrize, the three blinks that AchievementRow and BlinksManager index by rank.
+		static void AchievementRowResource(string path)
+		{
+			var row = EngineHost.Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(AchievementRow)).GetComponent<AchievementRow>();
+			row.icons = Enum.GetNames(typeof(Category)).Select(category => new Sprite()).ToArray();
+			row.medal = Enumerable.Range(1, 3).Select(i => Child(row.gameObject, "medal" + i, typeof(BoneMedal)).GetComponent<BoneMedal>()).ToArray();
+			var blinks = Child(Child(Child(row.gameObject, "bar"), "GetPrize"), "blinks", typeof(BlinksManager)).GetComponent<BlinksManager>();
+			blinks.blinks = Enumerable.Range(1, 3).Select(i => Child(blinks.gameObject, "blink" + i, typeof(ParticleSystem))).ToArray();
+			EngineHost.Resource(path, row.gameObject);
+		}
+		static T RowPrefab<T>(string name) where T : Component => EngineHost.Prefab(name, typeof(SpriteRenderer), typeof(T)).GetComponent<T>();
 	}
 }
