@@ -200,7 +200,7 @@ public class Camera2DFollow : MonoBehaviour {
 		while(camera.orthographicSize != camSize)
 		{
 			yield return 0;
-			float t = (zoomStartTime + IndependentTime.deltaTime) / zoomDuration;
+			float t = (zoomStartTime += IndependentTime.deltaTime) / zoomDuration;
 			camera.orthographicSize = Mathf.SmoothStep(zoomInitial, camSize, t);
 			StartCoroutine (ZoomToIndependentTime(camSize));
 		}

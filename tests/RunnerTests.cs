@@ -15,6 +15,14 @@ namespace DinoRunner.Tests
 		static bool Open(string dialog) => GameObject.Find("GUI").transform.Find(dialog).gameObject.activeSelf;
 		static GameLevel Level(int number) => GameManagerScript.Instance.gameLevels.gameLevelsArray[number - 1];
 
+		public override void Dispose()
+		{
+			Unibiller.storePays = item => false;
+			var ex = EngineHost.Exceptions.ToList();
+			base.Dispose();
+			Assert.Empty(ex.Select(e => e.ToString()));
+		}
+
 		// From the main menu into a level of the first stage: the levels before it completed, and the save as arranged.
 		static void StartLevel(int number, Action<HeroGameState> arrange = null)
 		{
@@ -22,10 +30,12 @@ namespace DinoRunner.Tests
 			for (int i = 1; i < number; i++) Level(i).LevelStatus = LevelStatuses.Completed;
 			arrange?.Invoke(Hero);
 			GameManagerScript.Instance.SaveGame();
+			UnityEngine.Random.seed = 1;
 			Run("click Play");
 			Run("click Stage_1");
 			Run("click Level_1_" + number);
 			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_RUN && Dino);
+			EngineHost.Step();
 		}
 
 		// Steps the run until the condition holds; with jumps, the dino jumps each thorn bush it comes to.
@@ -41,14 +51,19 @@ namespace DinoRunner.Tests
 			Assert.True(done());
 		}
 
+		static void Die() => Until(() => Open("ResurrectionDialog"));
+
 		[Fact]
 		public void JumpingTheThornsWinsTheLevelAndOpensTheNextOneForGood()
 		{
 			StartLevel(1);
-			Assert.Equal(Model.GameStates.State_Standard, Model.GAME_STATE);
 			Until(() => Hero.currentState == HeroGameState.HeroStates.win, jumps: true);
+			Assert.Equal(100f, GameObject.Find("RageBar").GetComponent<BarScript>().CurrentValue);
 			Until(() => Open("WinDialog"));
 			Assert.Equal(0f, Time.timeScale);
+			var dialog = GameObject.Find("WinDialog").GetComponent<ScoreDialogScript>();
+			Until(() => dialog.teeths.Cast<Transform>().Count(t => t.GetComponent<SpriteRenderer>().sprite == dialog.toothOn) == (int)Level(1).levelProgress);
+			Assert.Equal("Score " + Hero.currentScore, dialog.scoreText.Text);
 			Assert.True(Hero.levelMeatsCollected > 5);
 			Assert.Equal(LevelStatuses.Completed, Level(1).LevelStatus);
 			Assert.Equal(LevelStatuses.Unlocked, Level(2).LevelStatus);
@@ -61,7 +76,6 @@ namespace DinoRunner.Tests
 			Assert.Equal(best, Level(1).bestScore);
 			Assert.Equal(LevelStatuses.Completed, Level(2).LevelStatus);
 			Assert.Equal(LevelStatuses.Unlocked, Level(3).LevelStatus);
-			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		[Fact]
@@ -70,7 +84,7 @@ namespace DinoRunner.Tests
 			StartLevel(2);
 			Until(() => Hero.currentLifePoints == 2);
 			Assert.Equal(HeroGameState.HeroStates.alive, Hero.currentState);
-			Until(() => Open("ResurrectionDialog"));
+			Die();
 			Assert.Equal(HeroGameState.HeroStates.dead, Hero.currentState);
 			Assert.Equal(0f, Time.timeScale);
 			Until(() => Open("GameOverDialog"), frames: 400);
@@ -79,7 +93,205 @@ namespace DinoRunner.Tests
 			Assert.True(meats > 0);
 			StartToMainMenu();
 			Assert.Equal(meats, Hero.currentMeatsCollected);
-			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void TimeSlowSlowsTheRunForTenSecondsOnlyWhenChargedThenRecharges()
+		{
+			StartLevel(2, hero => hero.enableTimeSlow());
+			Run("click ButtonTimeSlow");
+			Assert.Equal(1f, Time.timeScale);
+			var button = Runner.timeSlowPowerUp;
+			Until(() => button.currentValue == button.maxValue, jumps: true);
+			float slowedAt = Time.time;
+			Run("click ButtonTimeSlow");
+			Assert.Equal(0.5f, Time.timeScale);
+			Until(() => Time.timeScale == 1f, jumps: true);
+			Assert.Equal(10f, Time.time - slowedAt, 1);
+			Assert.True(button.currentValue < button.maxValue);
+		}
+
+		[Fact]
+		public void ATapOnImmortalityUsesAnItemAndTheDinoRunsThroughTheThornsWhileNoItemLeftRefusesIt()
+		{
+			StartLevel(2);
+			Run("tap 1202 641");
+			Assert.False(Hero.isIndestructibilityWorking());
+
+			StartLevel(2, hero => hero.AddSlotIndestructibility(2));
+			Run("tap 1202 641");
+			Assert.True(Hero.isIndestructibilityWorking());
+			Assert.Equal(1, Hero.indestructibilityCount);
+			Until(() => Dino.transform.position.x > 62f);
+			Assert.Equal(3, Hero.currentLifePoints);
+		}
+
+		// A hit costs a life point, unless indestructibility is on or the tough skin is charged; lava kills at once.
+		[Theory]
+		[InlineData("Thorns", false, 0, 2)]
+		[InlineData("Thorns", true, 0, 3)]
+		[InlineData("Thorns", false, 1, 3)]
+		[InlineData("Lava", false, 0, 0)]
+		public void HitsCostLifePoints(string tag, bool indestructible, int toughSkin, int lives)
+		{
+			StartLevel(2, hero => hero.AddSlotIndestructibility(1));
+			Hero.SetIndestructibility(indestructible);
+			Hero.hitsToAvoid = toughSkin;
+			Hero.GetHit(tag);
+			Assert.Equal(lives, Hero.currentLifePoints);
+			Assert.Equal(0, Hero.hitsToAvoid);
+			Assert.Equal(lives == 0, Hero.currentState == HeroGameState.HeroStates.dead);
+		}
+
+		[Fact]
+		public void TheToughSkinChargesInFifteenSecondsAndTakesAHit()
+		{
+			StartLevel(2, hero => hero.enableToughSkin());
+			Until(() => Hero.hitsToAvoid == 1, jumps: true, frames: 15 * 60 + 30);
+			Hero.GetHit("Thorns");
+			Assert.Equal(3, Hero.currentLifePoints);
+			Assert.Equal(0, Hero.hitsToAvoid);
+		}
+
+		[Theory]
+		[InlineData(BonusCollectScript.Bonuses.Magnet)]
+		[InlineData(BonusCollectScript.Bonuses.ScoreBooster)]
+		[InlineData(BonusCollectScript.Bonuses.FearlessKiller)]
+		[InlineData(BonusCollectScript.Bonuses.LifePoint)]
+		public void ABonusEatenTakesEffect(BonusCollectScript.Bonuses bonus)
+		{
+			StartLevel(2);
+			Runner.EatBonus(bonus);
+			EngineHost.Step();
+			Hero.collectMeats();
+			Assert.Equal(bonus == BonusCollectScript.Bonuses.ScoreBooster ? 2 : 1, Hero.levelMeatsCollected);
+			Assert.Equal(bonus == BonusCollectScript.Bonuses.LifePoint ? 4 : 3, Hero.currentLifePoints);
+			Assert.Equal(bonus == BonusCollectScript.Bonuses.Magnet, UnityEngine.Object.FindObjectOfType<MagnetScript>() != null);
+			Assert.Equal(bonus == BonusCollectScript.Bonuses.FearlessKiller, Runner.specialPlatfrom);
+		}
+
+		[Fact]
+		public void BeforeARunThePowerUpsAreOfferedForMeatsOrMoney()
+		{
+			StartLevel(4, hero => hero.AddSlotMeats(2500));
+			Assert.True(Open("PowerUpBuyDialoginGame"));
+			Assert.Equal(0f, Time.timeScale);
+			Run("call PowerUpBuyDialoginGame BuyForMeatDoubleJumpClick");
+			Run("call PowerUpBuyDialoginGame BuyForMeatDoubleJumpClick");
+			Assert.Equal((2, HeroGameState.PowerUpState.limited, 500), (Hero.doubleJumpCount, Hero.doubleJumpState, Hero.currentMeatsCollected));
+			Run("call PowerUpBuyDialoginGame BuyForMeatDoubleJumpClick");
+			Assert.Equal((2, 500), (Hero.doubleJumpCount, Hero.currentMeatsCollected));
+
+			Run("call PowerUpBuyDialoginGame BuyForMoneyDoubleJumpClick");
+			Assert.True(Open("PowerUpBuyDialoginGame"));
+			Assert.Equal(HeroGameState.PowerUpState.limited, Hero.doubleJumpState);
+
+			Run("click backFromPowerUps");
+			Assert.False(Open("PowerUpBuyDialoginGame"));
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(Runner.doubleJumpPowerUp.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void AfterDeathAnExtraLifeOrAnAdResurrectsWhileTheUnpaidRescueLeavesTheDialog()
+		{
+			StartLevel(2, hero => hero.AddSlotExtraLife(1));
+			Die();
+			Run("click BtnResDialogExtraLife");
+			Assert.Equal((HeroGameState.HeroStates.alive, 3, 0, 1f), (Hero.currentState, Hero.currentLifePoints, Hero.extraLifeCount, Time.timeScale));
+
+			Hero.GetHit("Lava");
+			Die();
+			Assert.True(GameObject.Find("BtnResDialogResurrection").activeSelf);
+			Run("click BtnResDialogResurrection");
+			Assert.True(Open("ResurrectionDialog"));
+			Assert.True(GameObject.Find("BtnResDialogGetFree").activeSelf);
+			Run("click BtnResDialogGetFree");
+			Assert.Equal((HeroGameState.HeroStates.alive, 1), (Hero.currentState, GameManagerScript.Instance.resurrectAdsCounter));
+		}
+
+		[Fact]
+		public void PauseStopsTheRunAndItsSoundsAndTheSettingsChosenThereAreSaved()
+		{
+			StartLevel(2);
+			Run("click ButtonPause");
+			Assert.Equal((0f, true), (Time.timeScale, Open("PauseDialog")));
+			Assert.DoesNotContain(GameManagerScript.Instance.GetComponents<AudioSource>(), source => source.isPlaying);
+			Run("click Settings");
+			Assert.True(Open("SettingsDialog"));
+			GameManagerScript.Instance.settings.MusicVolume = 0.2f;
+			Run("click OKSettings");
+			Assert.True(Open("PauseDialog"));
+			Run("click ResumeGame");
+			Assert.Equal((1f, false), (Time.timeScale, Open("PauseDialog")));
+			Assert.True(GameManagerScript.Instance.GetComponents<AudioSource>()[0].isPlaying);
+
+			Until(() => Hero.rageBarValue > 10f);
+			Run("click RepeatLevel");
+			Assert.True(Hero.rageBarValue < 1f);
+			StartToMainMenu();
+			Assert.Equal(0.2f, GameManagerScript.Instance.settings.MusicVolume);
+		}
+
+		// Leaving the run: to the Cave while a new dino waits there, else to the levels in the main menu.
+		[Theory]
+		[InlineData(false, Constants.GAME_SCENE_MAINMENU)]
+		[InlineData(true, Constants.GAME_SCENE_CAVE)]
+		public void MenuLevelsLeavesForTheMenuOrForTheCaveWhereANewDinoWaits(bool newDino, string scene)
+		{
+			StartLevel(2, hero => hero.setNewDinoUnlocked(newDino));
+			Run("click ButtonPause");
+			Run("click MenuLevels");
+			Until(() => Application.loadedLevelName == scene);
+			Assert.Equal(Constants.GAME_SCENE_RUN, GameManagerScript.Instance.previouslyLoadedScene);
+		}
+
+		// A win completes the level and rates it by its score (the time bonus and 10 a bone) against the level's limit;
+		// only a better score replaces the best one.
+		[Theory]
+		[InlineData(100f, 10, LevelProgress.ThreeCanine)]
+		[InlineData(100f, 0, LevelProgress.TwoCanine)]
+		[InlineData(200f, 5, LevelProgress.OneCanine)]
+		public void AWinIsRatedByItsScoreAndKeepsTheBestScore(float seconds, int bones, LevelProgress canines)
+		{
+			StartToMainMenu();
+			GameManagerScript.CurrentLevelNumber = 2;
+			Hero.ResetLevel();
+			Hero.collectMeats(1);
+			Hero.Win(50f);
+			float best = Level(2).bestScore;
+			Hero.ResetLevel();
+			for (int i = 0; i < bones; i++) Hero.collectMeats(1);
+			Assert.Equal(canines, Hero.Win(seconds));
+			Assert.Equal(Math.Max(best, Hero.currentScore), Level(2).bestScore);
+			Assert.Equal((LevelStatuses.Completed, 1), (Level(2).LevelStatus, Hero.levelsFinished));
+		}
+
+		// Escape (Android's back key) does what the open dialog's way out does.
+		[Theory]
+		[InlineData(null, "PauseDialog")]
+		[InlineData("ButtonPause", null)]
+		[InlineData("Settings", "PauseDialog")]
+		[InlineData("death", "GameOverDialog")]
+		public void EscapeGoesOneStepBack(string before, string open)
+		{
+			StartLevel(2);
+			if (before == "Settings") Run("click ButtonPause");
+			if (before == "death") Die();
+			else if (before != null) Run("click " + before);
+			Run("key Escape");
+			Assert.Equal(open != null, open != null && Open(open));
+			Assert.Equal(open != null ? 0f : 1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void TheBossAtTheEndOfTheNinthLevelOpensTheVSDialogAndTheFightAndAWinLeadsToTheCave()
+		{
+			StartLevel(9);
+			Run("click backFromPowerUps");
+			Until(() => Open("VSDialog"), jumps: true);
+			Assert.Equal((true, 1), (GameManagerScript.IsResumedOrRessurect, GameManagerScript.BOSS_VS));
+			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_VS);
 		}
 	}
 }

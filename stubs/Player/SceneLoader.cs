@@ -71,6 +71,9 @@ namespace Player
 					foreach (string dialog in new[] { "GameOverDialog", "PauseDialog", "WinDialog", "SettingsDialog", "VSDialog", "ResurrectionDialog", "PowerUpBuyDialoginGame" })
 						Child(runner, dialog).SetActive(false);
 					runner.transform.Find("GameOverDialog").gameObject.AddComponent<ScoreDialogScript>().winDialog = false;
+					var teeth = Child(runner.transform.Find("WinDialog").gameObject, "teeths");
+					for (int i = 1; i <= 3; i++) Child(teeth, "tooth" + i);
+					runner.transform.Find("WinDialog").gameObject.AddComponent<ScoreDialogScript>().teeths = teeth.transform;
 					runner.transform.Find("VSDialog").gameObject.AddComponent<VSDialogController>();
 					var resurrection = runner.transform.Find("ResurrectionDialog").gameObject;
 					resurrection.AddComponent<ResurrectionDialogScript>();
@@ -86,7 +89,7 @@ namespace Player
 					runnerScript.toughPowerUp = Child(powerUps, "ButtonToughSkin", typeof(PowerUpClick)).GetComponent<PowerUpClick>();
 					runnerScript.doubleJumpPowerUp = Child(powerUps, "ButtonDoubleJump", typeof(PowerUpClick)).GetComponent<PowerUpClick>();
 					runnerScript.timeSlowPowerUp = Child(powerUps, "ButtonTimeSlow", typeof(PowerUpClick)).GetComponent<PowerUpClick>();
-					Child(powerUps, "ButtonImmortality", typeof(BoxCollider2D), typeof(ButtonImmortality)).transform.localPosition = new Vector3(8f, 4f, 100f);
+					Child(powerUps, "ButtonImmortality", typeof(BoxCollider2D), typeof(ButtonImmortality)).transform.localPosition = new Vector3(8f, 4f, 0f);
 					RunnerLevel(pool);
 					Root("Facebook", typeof(FacebookManager));
 					break;
