@@ -61,7 +61,7 @@ namespace Player
 					Root("Facebook", typeof(FacebookManager));
 					Child(Root("AchievementsObject"), "AchievementsPopup").SetActive(false);
 					Child(Root("PromotionObject"), "PromotionPopup").SetActive(false);
-					AchievementRowResource("Scores/achievement_row_main_menu");
+					AchievementRowResource("Scores/achievement_row_main_menu", true);
 					break;
 				case Constants.GAME_SCENE_RUN:
 					Fader();
@@ -94,19 +94,60 @@ namespace Player
 					Root("Facebook", typeof(FacebookManager));
 					break;
 				case Constants.GAME_SCENE_VS:
-					MainCamera(typeof(GameVSController), typeof(DinoIAP), typeof(VSDifficultLevel));
-					Root("GUI");
-					Root("Background", typeof(BackgroundMenuController));
+					var vs = MainCamera(typeof(GameVSController), typeof(DinoIAP), typeof(VSDifficultLevel)).GetComponent<GameVSController>();
+					var vsGui = Child(vs.gameObject, "GUI"); // under the camera: the dialogs find their controller (GetComponentInParent)
+					foreach (var dialog in new[] { "PauseDialog", "SettingsDialog", "WinDialog", "GameOverDialog", "LowVSPowerDialog" })
+						Child(vsGui, dialog).SetActive(false);
+					Child(vsGui, "ResurrectionDialog", typeof(ResurrectionDialogScript)).SetActive(false);
+					Child(Root("Background", typeof(BackgroundMenuController)), "VolcanoMenu", typeof(VolcanoController), typeof(Animator));
+					Root("TopBarContainer", typeof(TopBarContainer), typeof(Animator));
+					Root("VS_heroLifeBar", typeof(VSBarScript), typeof(VSLifeBarController)).GetComponent<VSLifeBarController>().isHero = true;
+					Root("VS_enemyLifeBar", typeof(VSBarScript), typeof(VSLifeBarController));
+					foreach (var popup in new[] { "CriticTextContainer", "MissTextContainer", "SuperAttackTextContainer" })
+					{
+						var texts = Root(popup, typeof(RandomPopup));
+						texts.GetComponent<RandomPopup>().effects = new[] { Child(texts, "Effect") };
+						texts.transform.GetChild(0).gameObject.SetActive(false);
+					}
+					for (int i = 1; i <= 5; i++) EngineHost.Resource(Constants.LoadVSHeroPath + i, Fighter("VS_HeroState" + i, true));
+					for (int i = 1; i <= 11; i++) EngineHost.Resource("VSEnemies/VS_Enemy" + i, Fighter("VS_Enemy" + i, false));
+					// the four mini-games, each in a container whose Animator shows and hides it, beside what it plays on
+					vs.gamesArray = new[] { MiniGame("GamePowerBar", typeof(GamePowerBarController)), MiniGame("GameQuickTap", typeof(GameQuickTap)),
+						MiniGame("GameSliderTiming", typeof(GameSliderTimingController)), MiniGame("GameSpin", typeof(GameSpinController)) };
+					Child(vs.gamesArray[0].transform.parent.gameObject, "PowerBar", typeof(VSBarScript));
+					vs.gamesArray[1].GetComponent<GameQuickTap>().pointsArray = Enumerable.Range(0, 7).Select(i => QuickTapPoint(vs.gamesArray[1], i)).ToArray();
+					var sliderArrow = Child(Child(vs.gamesArray[2].transform.parent.gameObject, "SliderTiming", typeof(SliderTiming)), "SliderArrow");
+					EngineHost.AnimationClip(sliderArrow, "SliderArrowMove", 1f, new Vector3(-0.5f, 0f), new Vector3(0.5f, 0f));
+					Child(vs.gamesArray[3], "Spinner", typeof(Spinner));
 					Root("BtnVSPower", typeof(VSPowerController));
 					Root("WinText", typeof(WinTextController));
 					Root("Blood", typeof(BloodController));
 					Fader();
 					break;
 				case Constants.GAME_SCENE_CAVE:
-					MainCamera(typeof(CaveManager), typeof(CaveCameraScript));
-					Root("GUICave", typeof(GUICave));
-					Root("PointsFieldsManager", typeof(PointsManager));
-					Root("IAP", typeof(DinoIAP));
+					var caveCamera = MainCamera(typeof(CaveManager), typeof(CaveCameraScript)).GetComponent<CaveCameraScript>();
+					caveCamera.guiCave = Root("GUICave", typeof(GUICave)).GetComponent<GUICave>();
+					Child(Root("PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
+					var caveIap = Root("IAP", typeof(DinoIAP)).GetComponent<DinoIAP>();
+					// the floor the dinos walk on (the arrows bring a dino in from the side), and the collection's nine finds
+					var caveFloor = Root("Floor", typeof(BoxCollider2D));
+					caveFloor.layer = CaveGroundLayer;
+					caveFloor.transform.position = new Vector3(0, -3.5f, 0);
+					caveFloor.GetComponent<BoxCollider2D>().size = new Vector2(40, 1);
+					caveCamera.dinos = Enumerable.Range(1, 5).Select(i => CaveDino("HeroStateCave" + i)).ToArray();
+					var collection = Root("CollectionObject");
+					for (int i = 0; i < 9; i++) Child(collection, "Collection" + (i + 1), typeof(CollectionObject));
+					// the atlas's ability icons, which the abilities list reads by name
+					foreach (var icon in CaveManager.abilitiesListIcon) EngineHost.Resource("CaveScene/Atlas/CaveAtlas/" + icon, new Sprite { name = icon });
+					// ListObject takes the taps and drags on the open list: a trigger over the screen
+					var caveLists = Root("ListObject", typeof(ScrollController), typeof(BoxCollider2D));
+					caveLists.GetComponent<BoxCollider2D>().size = new Vector2(18, 10);
+					caveLists.GetComponent<BoxCollider2D>().isTrigger = true;
+					CaveList<AbilitiesListGenerator>(caveLists, "Abilities", "AbilitiesListRow", typeof(RowScrollViewAbilities)).purchaseData = caveIap;
+					CaveList<ItemsListGenerator>(caveLists, "Items", "ItemsListRow", typeof(RowScrollViewItems)).purchaseData = caveIap;
+					CaveList<PowerupsListGenerator>(caveLists, "Powerups", "PowerupsListRow", typeof(RowScrollViewPowerups)).purchaseData = caveIap;
+					// the plus by the meats: a ButtonClickCave button to the Store (at screen pixel 136 648)
+					Root("grafikaPlus", typeof(ButtonClickCave), typeof(BoxCollider2D)).transform.position = new Vector3(-7, 4, 0);
 					Fader();
 					break;
 				case Constants.GAME_SCENE_STORE:
@@ -129,13 +170,29 @@ namespace Player
 					break;
 				case Constants.GAME_SCENE_SCORES:
 					MainCamera();
-					Root("Scores", typeof(ScoreController), typeof(ScoreGUI), typeof(TableSlider));
-					Root("Highscores", typeof(HighscoreTableGenerator));
-					Root("Leaderboard", typeof(LeaderboardTableGenerator));
-					Root("Achievements", typeof(AchievementsTableGenerator));
-					Root("PointsFieldsManager", typeof(PointsManager));
+					var scores = Root("Scores", typeof(ScoreController), typeof(ScoreGUI));
+					var slider = Root("highscores_region", typeof(TableSlider)).GetComponent<TableSlider>();
+					// each table's TableAnimator switches on its first child, the table generator
+					slider.highscore = Child(Root("HighscoresTable", typeof(TableAnimator)), "Highscores", typeof(HighscoreTableGenerator)).GetComponent<HighscoreTableGenerator>();
+					slider.leaderboard = Child(Root("LeaderboardTable", typeof(TableAnimator)), "Leaderboard", typeof(LeaderboardTableGenerator)).GetComponent<LeaderboardTableGenerator>();
+					slider.achievements = Child(Root("AchievementsTable", typeof(TableAnimator)), "Achievements", typeof(AchievementsTableGenerator)).GetComponent<AchievementsTableGenerator>();
+					var scoreGUI = scores.GetComponent<ScoreGUI>();
+					scoreGUI.highscoreObj = slider.highscoreAnimator = slider.highscore.transform.parent.GetComponent<TableAnimator>();
+					scoreGUI.leaderboardObj = slider.leaderboardAnimator = slider.leaderboard.transform.parent.GetComponent<TableAnimator>();
+					scoreGUI.achievementsObj = slider.achievementsAnimator = slider.achievements.transform.parent.GetComponent<TableAnimator>();
+					var scoreController = scores.GetComponent<ScoreController>();
+					scoreController.highscoreObj = slider.highscore;
+					scoreController.leaderboardObj = slider.leaderboard;
+					scoreController.achievementsObj = slider.achievements;
+					var highscoreRow = EngineHost.Prefab("higscore_row", typeof(HighscoreRow));
+					for (int fang = 1; fang <= 3; fang++) EngineHost.SceneObject("fang" + fang, highscoreRow.transform.Find("fangs"), typeof(SpriteRenderer));
+					EngineHost.Resource("Scores/higscore_row", highscoreRow);
+					AchievementRowResource("Scores/achievement_row", false);
+					// the scene's canvas, which FacebookManager looks up after a sign-in (it holds no MainMenuGUIController here)
+					new GameObject("GUI");
+					Child(Root("PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
 					Root("IAP", typeof(DinoIAP));
-					Root("Facebook", typeof(FacebookManager));
+					slider.leaderboard.facebook = Root("Facebook", typeof(FacebookManager)).GetComponent<FacebookManager>();
 					Fader();
 					break;
 				case Constants.GAME_SCENE_SLOTMACHINE:
@@ -264,15 +321,75 @@ namespace Player
 
 		// An achievement row prefab at a Resources path (the main menu's popup, the scores table): an icon a category,
 		// the three bone medals and, under bar/GetPrize, the three blinks that AchievementRow and BlinksManager index by rank.
-		static void AchievementRowResource(string path)
+		// The prize button (GetPrize) takes the popup's row to the scores; in the table it and the "complete" mark start hidden.
+		static void AchievementRowResource(string path, bool mainMenu)
 		{
 			var row = EngineHost.Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(AchievementRow)).GetComponent<AchievementRow>();
 			row.icons = Enum.GetNames(typeof(Category)).Select(category => new Sprite()).ToArray();
 			row.medal = Enumerable.Range(1, 3).Select(i => Child(row.gameObject, "medal" + i, typeof(BoneMedal)).GetComponent<BoneMedal>()).ToArray();
-			var blinks = Child(Child(Child(row.gameObject, "bar"), "GetPrize"), "blinks", typeof(BlinksManager)).GetComponent<BlinksManager>();
+			var prize = Child(Child(row.gameObject, "bar"), "GetPrize", typeof(GetPrize)).GetComponent<GetPrize>();
+			var blinks = Child(prize.gameObject, "blinks", typeof(BlinksManager)).GetComponent<BlinksManager>();
 			blinks.blinks = Enumerable.Range(1, 3).Select(i => Child(blinks.gameObject, "blink" + i, typeof(ParticleSystem))).ToArray();
+			prize.blinkMan = blinks;
+			prize.isMainMenu = mainMenu;
+			prize.gameObject.SetActive(mainMenu);
+			row.transform.Find("bar/Complete").gameObject.SetActive(false);
 			EngineHost.Resource(path, row.gameObject);
 		}
 		static T RowPrefab<T>(string name) where T : Component => EngineHost.Prefab(name, typeof(SpriteRenderer), typeof(T)).GetComponent<T>();
+		// A cave dino stands on the floor (its ground check at its feet); its controller is off until the camera's Start has
+		// picked the dino shown.
+		const int CaveGroundLayer = 8;
+		static GameObject CaveDino(string name)
+		{
+			var dino = Root(name, typeof(PlatformerController2dCave));
+			dino.transform.position = new Vector3(0, -2.5f, 0);
+			var controller = dino.GetComponent<PlatformerController2dCave>();
+			controller.enabled = false;
+			Child(dino, "GroundCheck").transform.localPosition = new Vector3(0, -0.5f, 0);
+			typeof(PlatformerCharacter2D).GetField("whatIsGround", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, (LayerMask)(1 << CaveGroundLayer));
+			return dino;
+		}
+		// A cave list: ListObject/ScrollView<kind>/ListContainer<kind> (tagged so) holds the generator; it waits left of
+		// the screen until its tab brings it in. Its row prefab holds the row's script and, side by side, the info, buy for
+		// meats and buy for money buttons that ScrollController tells apart by their places.
+		static T CaveList<T>(GameObject lists, string kind, string row, Type rowScript) where T : MonoBehaviour
+		{
+			var container = Child(Child(lists, "ScrollView" + kind), "ListContainer" + kind, typeof(T));
+			container.tag = "ListContainer" + kind;
+			container.transform.localPosition = new Vector3(-40, 0, 0);
+			var prefab = EngineHost.Prefab(row, rowScript, typeof(SpriteRenderer), typeof(Animator));
+			prefab.GetComponent<SpriteRenderer>().sprite = new Sprite();
+			EngineHost.SceneObject("showInfo", prefab.transform).transform.localPosition = new Vector3(-6, 0, 0);
+			EngineHost.SceneObject("buyMeat", prefab.transform).transform.localPosition = new Vector3(3, 0, 0);
+			EngineHost.SceneObject("buyMoney", prefab.transform).transform.localPosition = new Vector3(6, 0, 0);
+			EngineHost.Resource("CaveScene/" + kind + "/" + row, prefab);
+			return container.GetComponent<T>();
+		}
+
+		// A VS fighter's prefab: its attack and death clips tell GameVSController when they end.
+		static GameObject Fighter(string name, bool isHero)
+		{
+			var fighter = EngineHost.Prefab(name, typeof(Animator), typeof(VSCharacterController));
+			fighter.GetComponent<VSCharacterController>().isHero = isHero;
+			EngineHost.AnimatorClip(fighter, "Attack1", 1f, "AnimatorAttackEnd");
+			EngineHost.AnimatorClip(fighter, "Death", 1f, "AnimatorDeathEnd");
+			return fighter;
+		}
+		static GameObject MiniGame(string name, Type script)
+		{
+			var game = Child(Root(name + "Container", typeof(Animator)), name, script);
+			game.SetActive(false);
+			return game;
+		}
+		// A quick-tap point: a row across the middle of the screen, 144 pixels apart; its Loading clip runs out in 5 s.
+		static GameObject QuickTapPoint(GameObject game, int i)
+		{
+			var point = Child(game, "Point" + (i + 1), typeof(Animator), typeof(BoxCollider2D), typeof(ProgressCircleAnimator));
+			point.tag = "Enemy";
+			point.transform.position = new Vector3(2f * i - 6f, 0f);
+			EngineHost.AnimatorClip(point, "Loading", 5f, "AnimatorFullProgress");
+			return point;
+		}
 	}
 }
