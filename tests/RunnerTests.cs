@@ -18,6 +18,8 @@ namespace DinoRunner.Tests
 		public override void Dispose()
 		{
 			Unibiller.storePays = item => false;
+			GameManagerScript.IsResumedOrRessurect = false;
+			GameManagerScript.BOSS_VS = 0;
 			var ex = EngineHost.Exceptions.ToList();
 			base.Dispose();
 			Assert.Empty(ex.Select(e => e.ToString()));

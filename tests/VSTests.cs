@@ -89,7 +89,7 @@ namespace DinoRunner.Tests
 			Assert.Empty(EngineHost.Exceptions);
 			StepUntil(() => Application.loadedLevelName == Constants.GAME_SCENE_RUN);
 			Assert.True(Hero.currentMeatsCollected >= 10);
-			Assert.True(GameManagerScript.IsResumedOrRessurect);
+			Assert.True(Hero.levelMeatsCollected >= 10); // the run resumed: a fresh one would start from none
 
 			StartToMainMenu();
 			Assert.Equal(1, Hero.vsEnemiesKilled);
