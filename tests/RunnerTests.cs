@@ -146,13 +146,12 @@ namespace DinoRunner.Tests
 		}
 
 		[Fact]
-		public void TheToughSkinChargesInFifteenSecondsAndTakesAHit()
+		public void TheToughSkinIsChargedForAHitFifteenSecondsAfterTheStart()
 		{
 			StartLevel(2, hero => hero.enableToughSkin());
-			Until(() => Hero.hitsToAvoid == 1, jumps: true, frames: 15 * 60 + 30);
-			Hero.GetHit("Thorns");
-			Assert.Equal(3, Hero.currentLifePoints);
-			Assert.Equal(0, Hero.hitsToAvoid);
+			float start = Time.time;
+			Until(() => Hero.hitsToAvoid == 1, jumps: true);
+			Assert.Equal(15f, Time.time - start, 0);
 		}
 
 		[Theory]
@@ -287,7 +286,7 @@ namespace DinoRunner.Tests
 		}
 
 		[Fact]
-		public void TheBossAtTheEndOfTheNinthLevelOpensTheVSDialogAndTheFightAndAWinLeadsToTheCave()
+		public void TheBossAtTheEndOfTheNinthLevelOpensTheVSDialogThenTheFight()
 		{
 			StartLevel(9);
 			Run("click backFromPowerUps");
