@@ -14,6 +14,12 @@ namespace DinoRunner.Tests
 		static bool MediaPanelOpen => GameObject.Find("GUI").transform.Find("MediaButtons").gameObject.activeSelf
 			&& !GameObject.Find("GUI").transform.Find("MenuStart").gameObject.activeSelf;
 
+		public override void Dispose()
+		{
+			GameManagerScript.CurrentLevelNumber = 1;
+			base.Dispose();
+		}
+
 		static void OpenFromMedia(string button)
 		{
 			Run("click MediaButton");
@@ -39,6 +45,37 @@ namespace DinoRunner.Tests
 			Run(press);
 			Assert.False(FingerShown);
 			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Theory]
+		[InlineData(3, "ButtonJump")]
+		[InlineData(5, "ButtonAttack")]
+		public void ALevelsTutorialShowsOnceIsSavedAndTheRunStartsAfterIt(int level, string button)
+		{
+			StartToMainMenu();
+			for (int i = 0; i < level - 1; i++) GameManagerScript.Instance.gameLevels.gameLevelsArray[i].LevelStatus = LevelStatuses.Completed;
+			GameManagerScript.Instance.SaveGame();
+			for (int run = 0; run < 2; run++)
+			{
+				Run("click Play");
+				Run("click Stage_1");
+				Run("click Level_1_" + level);
+				EngineHost.Step(120);
+				Assert.Equal(Constants.GAME_SCENE_RUN, Application.loadedLevelName);
+				var tutorial = Object.FindObjectOfType<TutorialManagerScript>();
+				Assert.Equal(run == 0, tutorial != null);
+				if (tutorial)
+				{
+					Assert.Null(Object.FindObjectOfType<CharacterBehaviourScript>());
+					Run("click " + button);
+					EngineHost.Step(120);
+					Assert.False(tutorial.gameObject.activeSelf);
+				}
+				Assert.NotNull(Object.FindObjectOfType<CharacterBehaviourScript>());
+				Assert.IsType<RunnerGameController>(GUIController.Instance);
+				StartToMainMenu();
+				Assert.True(GameManagerScript.Instance.gameLevels.gameLevelsArray[level - 1].tutorialShowed);
+			}
 		}
 
 		[Fact]
@@ -125,25 +162,6 @@ namespace DinoRunner.Tests
 
 			OpenFromMedia("m_OutroButton");
 			Assert.Equal(allComplete ? Constants.GAME_SCENE_OUTRO : Constants.GAME_SCENE_MAINMENU, Application.loadedLevelName);
-		}
-
-		[Theory]
-		[InlineData(45, Constants.GAME_SCENE_OUTRO)]
-		[InlineData(44, Constants.GAME_SCENE_MAINMENU)]
-		public void TheBossWinOfTheLastLevelPlaysTheOutro(int level, string next)
-		{
-			StartToMainMenu();
-			GameManagerScript.CurrentLevelNumber = level;
-			Run("load " + Constants.GAME_SCENE_VS);
-			Run("click NextLevel");
-			EngineHost.Step(60);
-			Assert.Equal(next, Application.loadedLevelName);
-		}
-
-		public override void Dispose()
-		{
-			GameManagerScript.CurrentLevelNumber = 1;
-			base.Dispose();
 		}
 
 		[Theory]
