@@ -2,6 +2,7 @@
 // scripts that the unwritten Unity scene holds, and the GameManager prefab that the controllers instantiate.
 // Everything else those scripts look up then exists, blank (see stubs/UnityEngine/EngineHost.cs).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using DinoRunner;
@@ -17,6 +18,8 @@ namespace Player
 		public const float IntroAnimationSeconds = 10f;
 		// The slot machine pterodactyl's attack clip calls AnimatorEndAttack when it ends.
 		public const float PteroAttackSeconds = 1f;
+		// The outro's music: "to be continued" shows 80 s after it starts, and its end returns to the menu.
+		public const float OutroMusicSeconds = 85f;
 
 		static GameObject gameManagerPrefab;
 
@@ -66,14 +69,38 @@ namespace Player
 					AchievementRowResource("Scores/achievement_row_main_menu", true);
 					break;
 				case Constants.GAME_SCENE_RUN:
-					Root("ObjectPool", typeof(ObjectPool));
-					MainCamera(typeof(Camera2DFollow));
-					var runner = Root("GUI", typeof(RunnerGameController), typeof(DinoIAP));
-					Child(runner, "UI", typeof(UIScript), typeof(BonusIconScript));
-					Child(runner, "PowerUpButtons").AddComponent<ButtonImmortality>();
-					Root("Hero", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(PlatformerCharacter2D), typeof(Platformer2DUserControl), typeof(CharacterBehaviourScript)).tag = "Hero";
-					Root("Facebook", typeof(FacebookManager));
 					Fader();
+					var pool = Root("ObjectPool", typeof(ObjectPool)).GetComponent<ObjectPool>();
+					// the GUI moves with the camera, so its buttons stay on screen
+					var runner = Child(MainCamera(typeof(Camera2DFollow)), "GUI", typeof(RunnerGameController), typeof(DinoIAP));
+					foreach (string dialog in new[] { "GameOverDialog", "PauseDialog", "WinDialog", "SettingsDialog", "VSDialog", "ResurrectionDialog", "PowerUpBuyDialoginGame" })
+						Child(runner, dialog).SetActive(false);
+					runner.transform.Find("GameOverDialog").gameObject.AddComponent<ScoreDialogScript>().winDialog = false;
+					var teeth = Child(runner.transform.Find("WinDialog").gameObject, "teeths");
+					for (int i = 1; i <= 3; i++) Child(teeth, "tooth" + i);
+					runner.transform.Find("WinDialog").gameObject.AddComponent<ScoreDialogScript>().teeths = teeth.transform;
+					runner.transform.Find("VSDialog").gameObject.AddComponent<VSDialogController>();
+					var resurrection = runner.transform.Find("ResurrectionDialog").gameObject;
+					resurrection.AddComponent<ResurrectionDialogScript>();
+					// the clock's clip (1 s at the speed ResurrectionClock gives it) ends in AnimatorEndTime
+					Child(resurrection, "clock", typeof(Animator), typeof(ResurrectionClock), typeof(ClipEvent)).GetComponent<ClipEvent>().message = "AnimatorEndTime";
+					runner.transform.Find("PowerUpBuyDialoginGame").gameObject.AddComponent<PowerUpBuyDialogController>().runnerGameController = runner.GetComponent<RunnerGameController>();
+					var ui = Child(runner, "UI", typeof(UIScript));
+					Child(ui, "RageBar", typeof(BarScript), typeof(BarShakeController));
+					Child(ui, "SliderRunner", typeof(Slider), typeof(BarShakeController));
+					Child(ui, "BonusIcon", typeof(BonusIconScript)).GetComponent<BonusIconScript>().sprites = new Sprite[5] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+					var powerUps = Child(runner, "PowerUpButtons");
+					var runnerScript = runner.GetComponent<RunnerGameController>();
+					runnerScript.toughPowerUp = Child(powerUps, "ButtonToughSkin", typeof(PowerUpClick)).GetComponent<PowerUpClick>();
+					runnerScript.doubleJumpPowerUp = Child(powerUps, "ButtonDoubleJump", typeof(PowerUpClick)).GetComponent<PowerUpClick>();
+					runnerScript.timeSlowPowerUp = Child(powerUps, "ButtonTimeSlow", typeof(PowerUpClick)).GetComponent<PowerUpClick>();
+					Child(powerUps, "ButtonImmortality", typeof(BoxCollider2D), typeof(ButtonImmortality)).transform.localPosition = new Vector3(8f, 4f, 0f);
+					RunnerLevel(pool);
+					// levels 3 and 5 open with a tutorial (the jump's, the attack's) that waits for its button
+					int level = GameManagerScript.CurrentLevelNumber;
+					if (level == 3 || level == 5) Resources.Load<SpawnerManager>(Constants.LoadLevelsPath + level).TutorialPrefab =
+						level == 3 ? GameTutorial("ButtonJump", null, "Stone", null) : GameTutorial("ButtonAttack", null, "Enemy1", typeof(TutorialEnemyRunnerController));
+					Root("Facebook", typeof(FacebookManager));
 					break;
 				case Constants.GAME_SCENE_VS:
 					var vs = MainCamera(typeof(GameVSController), typeof(DinoIAP), typeof(VSDifficultLevel)).GetComponent<GameVSController>();
@@ -201,20 +228,51 @@ namespace Player
 					Fader();
 					break;
 				case Constants.GAME_SCENE_TUTORIALS:
-					MainCamera(typeof(TutorialsSceneManager));
+					var tutorials = MainCamera(typeof(TutorialsSceneManager)).GetComponent<TutorialsSceneManager>();
+					// the arrows and Back where a tap meets them: screen pixels 100 360, 1180 360 and 100 648
+					Root("LeftArrow", typeof(ButtonClickTutorialScene)).transform.position = new Vector3(-7.5f, 0f);
+					Root("RightArrow", typeof(ButtonClickTutorialScene)).transform.position = new Vector3(7.5f, 0f);
+					Root("Back", typeof(ButtonClickTutorialScene)).transform.position = new Vector3(-7.5f, 4f);
+					var crouch = GameTutorial("ButtonCrouch", typeof(TutorialButtonTouch), "Pterodactyl", null);
+					crouch.transform.Find("Buttons/ButtonCrouch").GetComponent<TutorialButtonTouch>().tutorialScript = crouch.GetComponent<TutorialManagerScript>();
+					var slow = GameTutorial("ButtonSlow", typeof(TutorialButtonClick), "Geiser", typeof(GeiserScript));
+					slow.transform.Find("Buttons/ButtonSlow").GetComponent<TutorialButtonClick>().clickable = true;
+					slow.transform.Find("SceneObjects/Enemy/Geiser").GetComponent<GeiserScript>().enabled = false;
+					var immortality = GameTutorial("ButtonImmortality", null, "ButtonImmortalityTutorial", typeof(TutorialImmortalityButton));
+					immortality.GetComponent<TutorialManagerScript>().immortalityTutorial = true;
+					immortality.GetComponent<TutorialManagerScript>().stopSceneAtX = 1f; // its dino stands still: its finger comes from showFinger only
+					immortality.transform.Find("SceneObjects/Enemy/ButtonImmortalityTutorial").localPosition = new Vector3(6f, -3.5f);
+					tutorials.tutorialsGameList = new[] { slow, GameTutorial("ButtonJump", null, "Stone", null), crouch,
+						GameTutorial("ButtonAttack", null, "Enemy1", typeof(TutorialEnemyRunnerController)), immortality };
+					tutorials.tutorialsVSList = new[] { "Tutorial3VSGameSpin", "Tutorial3VSPowerBar", "Tutorial3VSSlider", "Tutorial3VSTouchPoint", "Tutorial17VsPower" }
+						.Select(name => EngineHost.Prefab(name, typeof(TutorialVSManagerScript))).ToArray();
 					Fader();
 					break;
 				case Constants.GAME_SCENE_INTRO:
-					MainCamera(typeof(IntroGameController), typeof(CameraShaker));
+					var introCamera = MainCamera(typeof(IntroGameController), typeof(CameraShaker));
+					introCamera.GetComponent<CameraShaker>().camTransform = introCamera.transform;
 					var intro = Root("Intro", typeof(AnimationIntroController), typeof(Animator), typeof(AudioSource));
-					EngineHost.AnimationEvent(intro, "endAnimation", IntroAnimationSeconds);
+					// the roars' words, the egg and the dino that hatches from it, and the steps of their clips
+					intro.GetComponent<AnimationIntroController>().roar1 = Root("Roar_1", typeof(EggController));
+					foreach (var word in new[] { "Roar_2", "Grrr_1", "Grrr_2", "Wrrr_1", "Wrrr_2", "Roar_3" }) Root(word, typeof(EggController));
+					var egg = Root("Egg", typeof(EggController));
+					var hatched = Root("HatchedDino", typeof(HatchedDinoController));
+					Child(hatched, "Dino");
+					foreach (var (target, step, seconds) in new[] { (intro, "AnimatorPlayMusic", 0.5f), (egg, "showCrack", 1f), (egg, "showShake", 1.5f),
+						(intro, "roar1Start", 2f), (intro, "roar1End", 3f), (egg, "hide", 3.5f), (hatched, "unhide", 3.5f), (intro, "roar2Start", 4f),
+						(intro, "shortShakeScreen", 9f), (intro, "BlackScreen", 9.5f), (intro, "endAnimation", IntroAnimationSeconds) })
+						EngineHost.AnimationEvent(target, step, seconds);
 					Fader();
 					break;
 				case Constants.GAME_SCENE_OUTRO:
 					var outro = MainCamera(typeof(OutroGameController));
 					Child(outro, "ScreenFader", typeof(ScreenFaderController)).tag = "fader";
-					Root("IceCrack", typeof(IceCrackController), typeof(AudioSource));
+					var iceCrack = Root("IceCrack", typeof(IceCrackController), typeof(AudioSource));
 					Root("CreditsObject", typeof(CreditsController));
+					// the ice crack's clip starts the music, then the credits
+					iceCrack.GetComponent<AudioSource>().clip = new AudioClip { length = OutroMusicSeconds };
+					EngineHost.AnimationEvent(iceCrack, "AnimatorPlayMusic", 1f);
+					EngineHost.AnimationEvent(iceCrack, "AnimatorStartCredits", 5f);
 					break;
 				default:
 					Debug.LogError("Scene '" + scene + "' couldn't be loaded");
@@ -248,6 +306,89 @@ namespace Player
 			Child(Child(egg, "cracked", typeof(SpriteRenderer)), "shell", typeof(SpriteRenderer)).transform.parent.gameObject.SetActive(false);
 			return egg;
 		}
+
+		// What the unwritten prefabs of a runner level hold: the level (Levels/LevelN, the same for every N) with its
+		// spawners and patterns of platform blocks, bones and thorns, the hero (HeroStates/HeroState1), and the pool's
+		// prefabs that the patterns name. A boss level (every ninth) ends in a boss's VS trigger.
+		static void RunnerLevel(ObjectPool pool)
+		{
+			int number = GameManagerScript.CurrentLevelNumber;
+			var block = EngineHost.Prefab("PlatformBlock", typeof(BoxCollider2D), typeof(PlatformEdgeScript), typeof(RecyclerScript));
+			block.layer = GroundLayer;
+			block.GetComponent<BoxCollider2D>().size = new Vector2(Constants.MiddlePlatformWidth, 1f);
+			var edge = block.GetComponent<PlatformEdgeScript>();
+			edge.spriteRenderer = Part(block, "Sprite", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			edge.SpriteTransform = edge.spriteRenderer.transform;
+			var bonus = Pickup("Bonus", "BonusCollect", typeof(BonusCollectScript), typeof(SpriteRenderer), typeof(ParticleSystem));
+			var bone = Pickup("Bone", "BoneCollect", typeof(BoneCollectScript), typeof(ParticleSystem));
+			bone.GetComponent<BoneCollectScript>().bonusCollect = bonus;
+			var thorns = Pickup("Thorns", "Thorns");
+			var vsBoss = Pickup("VSTrigger", "Untagged", typeof(VSCollisionTrigger));
+			vsBoss.GetComponent<VSCollisionTrigger>().isBoss = true;
+			vsBoss.GetComponent<VSCollisionTrigger>().enemyType = number / 9;
+			pool.startupPools = new[] { block, bone, bonus, thorns, vsBoss, EngineHost.Prefab("ToughSkinFX") }.Select(p => new ObjectPool.StartupPool { prefab = p }).ToArray();
+
+			var level = EngineHost.Prefab("Level" + number, typeof(SpawnerManager), typeof(RandomObjectsSpawner));
+			var spawner = level.GetComponent<SpawnerManager>();
+			spawner.levelNo = number;
+			spawner.randomPatternWidth = 0f;
+			spawner.patternsArray = new[] { Pattern("Pattern", 14, (bone, 3f), (bone, 7f), (bone, 11f), (thorns, 17f)) };
+			if (number % 9 == 0) spawner.finalBoss = Pattern("PatternBoss", 14, (vsBoss, 12f));
+			level.GetComponent<RandomObjectsSpawner>().SpawnerObjectsArray = new List<SpawnerScript>();
+			level.GetComponent<RandomObjectsSpawner>().platforms = new[] { 0, 1 }.Select(i =>
+			{
+				var platform = Part(level, "PlatformSpawner" + i, typeof(PlatformSpawnerScript)).GetComponent<PlatformSpawnerScript>();
+				platform.transform.localPosition = new Vector3(0f, PlatformY, 0f);
+				platform.leftElement = platform.middleElement = platform.rightElement = block;
+				platform.spawnerManager = spawner;
+				return platform;
+			}).ToArray();
+			EngineHost.Resource(Constants.LoadLevelsPath + number, level);
+
+			var hero = EngineHost.Prefab("HeroState1", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Animator),
+				typeof(PlatformerCharacter2D), typeof(Platformer2DUserControl), typeof(CharacterBehaviourScript));
+			hero.tag = "Hero";
+			Part(hero, "GroundCheck").transform.localPosition = new Vector3(0f, -0.5f, 0f);
+			typeof(PlatformerCharacter2D).GetField("whatIsGround", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(hero.GetComponent<PlatformerCharacter2D>(), (LayerMask)(1 << GroundLayer));
+			var character = hero.GetComponent<CharacterBehaviourScript>();
+			var fx = EngineHost.Prefab("Fx", typeof(RecyclerScript));
+			fx.GetComponent<RecyclerScript>().recycleType = RecyclerScript.RecycleType.Time_;
+			character.BloodFx = character.ThornsFx = character.GeiserFx = character.BonesFx = character.BoneEatFx = character.LavaGeiserFx = fx;
+			EngineHost.Resource(Constants.LoadHeroesPath + 1, hero);
+		}
+		const int GroundLayer = 8;
+		// the top of the platforms is where the hero's feet stand at its start (Constants.heroStandardInitialPosition)
+		const float PlatformY = -3.5f;
+		static GameObject Pickup(string name, string tag, params Type[] scripts)
+		{
+			var pickup = EngineHost.Prefab(name, scripts);
+			pickup.AddComponent<BoxCollider2D>().isTrigger = true;
+			pickup.tag = tag;
+			return pickup;
+		}
+		static GameObject Part(GameObject prefab, string name, params Type[] scripts)
+		{
+			var part = EngineHost.Prefab(name, scripts);
+			part.transform.SetParent(prefab.transform, false);
+			return part;
+		}
+		// A pattern: a platform of the given blocks, and the pool's prefabs standing on it at the given x.
+		static GameObject Pattern(string name, int blocks, params (GameObject prefab, float x)[] items)
+		{
+			var pattern = EngineHost.Prefab(name);
+			var platform = Part(pattern, "Platform", typeof(PlatformBlockGenerator));
+			platform.transform.localPosition = new Vector3(0f, PlatformY, 0f);
+			var generator = platform.GetComponent<PlatformBlockGenerator>();
+			generator.length = blocks;
+			generator.finalPlatform = true;
+			generator.PlatfromEdgesType = PlatformBlockGenerator.edgeElements.none;
+			for (int i = 0; i < blocks; i++)
+				Part(platform, "PlatformBlock").transform.localPosition = new Vector3(i * Constants.MiddlePlatformWidth, 0f, 0f);
+			foreach (var item in items)
+				Part(pattern, item.prefab.name).transform.localPosition = new Vector3(item.x, PlatformY + 1f, 0f);
+			return pattern;
+		}
+
 		// An achievement row prefab at a Resources path (the main menu's popup, the scores table): an icon a category,
 		// the three bone medals and, under bar/GetPrize, the three blinks that AchievementRow and BlinksManager index by rank.
 		// The prize button (GetPrize) takes the popup's row to the scores; in the table it and the "complete" mark start hidden.
@@ -319,6 +460,17 @@ namespace Player
 			point.transform.position = new Vector3(2f * i - 6f, 0f);
 			EngineHost.AnimatorClip(point, "Loading", 5f, "AnimatorFullProgress");
 			return point;
+		}
+		// A game tutorial's prefab: its manager, the button that its demo waits for (at screen pixel 1072 108) and the demo's
+		// enemy, each with its script where it has one; the rest (the demo dino, the finger, the texts) is blank.
+		static GameObject GameTutorial(string button, Type buttonScript, string enemy, Type enemyScript)
+		{
+			var tutorial = EngineHost.Prefab("Tutorial" + button.Substring("Button".Length), typeof(TutorialManagerScript));
+			var buttonObject = EngineHost.SceneObject(button, tutorial.transform.Find("Buttons"), new[] { typeof(Animator), buttonScript }.Where(t => t != null).ToArray());
+			buttonObject.transform.localPosition = new Vector3(6f, -3.5f);
+			tutorial.GetComponent<TutorialManagerScript>().buttonAnimator = buttonObject.GetComponent<Animator>();
+			EngineHost.SceneObject(enemy, tutorial.transform.Find("SceneObjects/Enemy"), new[] { enemyScript }.Where(t => t != null).ToArray());
+			return tutorial;
 		}
 	}
 }
