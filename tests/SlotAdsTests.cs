@@ -268,6 +268,34 @@ namespace DinoRunner.Tests
 			Assert.Equal(shown, log.ToString().Contains("Interstitial ad"));
 		}
 
+		// A run started on an ad count of five shows its interstitial at its end, won or lost; the next run (the sixth)
+		// shows none.
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void ARunnersWinOrGameOverShowsTheInterstitialOfAnAllowedRunOnce(bool win)
+		{
+			StartToMainMenu();
+			GameManagerScript.Instance.gameLevels.gameLevelsArray[0].LevelStatus = LevelStatuses.Completed;
+			GameManagerScript.Instance.gameLevels.gameLevelsArray[1].LevelStatus = LevelStatuses.Unlocked;
+			while (Hero.currentAdCounter < 5) Hero.increaseAdCounter();
+			Run("click Play");
+			Run("click Stage_1");
+			Run("click Level_1_2");
+			StepUntil(Constants.GAME_SCENE_RUN);
+			for (int run = 0; run < 2; run++)
+			{
+				if (run > 0) Run("click RepeatLevel");
+				if (win) Run("call GUI LevelWin");
+				else
+				{
+					((RunnerGameController)GUIController.Instance).GameOver();
+					Run("click BtnResDialogContinue");
+				}
+				Assert.Equal(1, log.ToString().Split("Interstitial ad").Length - 1);
+			}
+		}
+
 		// Removing the ads in the store (paid only where a test makes the store pay) stops them for good.
 		[Theory]
 		[InlineData(false)]

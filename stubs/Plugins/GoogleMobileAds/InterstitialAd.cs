@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads plug-in's InterstitialAd (ad service): loading always succeeds
-// and raises AdLoaded; Show plays a blank ad, raising AdOpened, then AdClosing and AdClosed.
+// and raises AdLoaded; Show plays a blank ad, raising AdOpened, then AdClosing and AdClosed. A loaded ad is shown once:
+// a second Show does nothing until the next LoadAd.
 using System;
 using UnityEngine;
 
@@ -15,6 +16,7 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> AdLeftApplication;
 
         private readonly string adUnitId;
+        private bool loaded;
 
         public InterstitialAd(string adUnitId)
         {
@@ -23,11 +25,15 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
+            loaded = true;
             Raise(AdLoaded);
         }
 
         public void Show()
         {
+            if (!loaded)
+                return;
+            loaded = false;
             Debug.Log("Interstitial ad " + adUnitId + ": a blank ad is shown");
             Raise(AdOpened);
             Raise(AdClosing);
