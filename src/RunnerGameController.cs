@@ -628,6 +628,7 @@ public class RunnerGameController : GUIController
             else if (name.Equals("MenuLevels") || name.Equals("NextLevel"))
             {
                 isGUIActive = false;
+                Time.timeScale = 1;
 
                 GameManagerScript.Instance.previouslyLoadedScene = "RunnerScene";
 

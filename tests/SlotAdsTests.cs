@@ -81,22 +81,31 @@ namespace DinoRunner.Tests
 			Assert.Equal(won, Count(kind));
 		}
 
-		// Not where a way back to the menu last pointed (the runner's sets it to the runner).
+		// Not where a way back to the menu last pointed (the runner's sets it to the runner), and the lottery's time runs
+		// after a run, which stops time at its end.
 		[Theory]
-		[InlineData(Constants.GAME_SCENE_MAINMENU, null)]
+		[InlineData(Constants.GAME_SCENE_MAINMENU, "MenuLevels")]
 		[InlineData(Constants.GAME_SCENE_STORE, "Store")]
 		[InlineData(Constants.GAME_SCENE_CAVE, "CaveButton")]
 		public void TheSlotMachineGoesBackToTheSceneWhereTheEggWasTapped(string scene, string button)
 		{
 			StartToMainMenu();
-			GameManagerScript.Instance.previouslyLoadedScene = Constants.GAME_SCENE_RUN;
-			if (button != null)
+			GameManagerScript.Instance.gameLevels.gameLevelsArray[0].LevelStatus = LevelStatuses.Completed;
+			GameManagerScript.Instance.gameLevels.gameLevelsArray[1].LevelStatus = LevelStatuses.Unlocked;
+			Run("click Play");
+			Run("click Stage_1");
+			Run("click Level_1_2");
+			StepUntil(Constants.GAME_SCENE_RUN);
+			Run("call GUI LevelWin");
+			Run("click MenuLevels");
+			StepUntil(Constants.GAME_SCENE_MAINMENU);
+			if (scene != Constants.GAME_SCENE_MAINMENU)
 			{
 				Run("click " + button);
 				StepUntil(scene);
 			}
 			ToSlotMachine();
-			Run("click backButton");
+			Run("tap 640 360");
 			StepUntil(scene);
 			Assert.Equal(scene, Application.loadedLevelName);
 		}
