@@ -197,7 +197,7 @@ namespace DinoRunner.Tests
 			Assert.Equal(lots, Hero.lotsCount);
 			Assert.Equal(!paid, Slot.Find("BuyLots/ErrorTable").gameObject.activeSelf);
 			EngineHost.Step(150);
-			Assert.True(paid == (Application.loadedLevelName == Constants.GAME_SCENE_SLOTMACHINE), log.ToString());
+			Assert.Equal(paid, Application.loadedLevelName == Constants.GAME_SCENE_SLOTMACHINE);
 		}
 
 		[Fact]
