@@ -817,14 +817,14 @@ public class RunnerGameController : GUIController
 
         int a = 0;
         if (GameManagerScript.Instance.gameLevels.gameLevelsArray[3].LevelStatus != LevelStatuses.Locked &&
-            heroGameState.toughSkinState != HeroGameState.PowerUpState.unlimited)
+            heroGameState.doubleJumpState != HeroGameState.PowerUpState.unlimited)
             a++;
 
-        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[7].LevelStatus != LevelStatuses.Locked && heroGameState.doubleJumpState != HeroGameState.PowerUpState.unlimited)
+        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[7].LevelStatus != LevelStatuses.Locked && heroGameState.toughSkinState != HeroGameState.PowerUpState.unlimited)
         {
             a++;
         }
-        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[14].LevelStatus != LevelStatuses.Locked && heroGameState.timeSlowState != HeroGameState.PowerUpState.unlimited)
+        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[17].LevelStatus != LevelStatuses.Locked && heroGameState.timeSlowState != HeroGameState.PowerUpState.unlimited)
         {
             a++;
         }

@@ -25,7 +25,7 @@ namespace DinoRunner.Tests
 			Assert.Empty(ex.Select(e => e.ToString()));
 		}
 
-		// From the main menu into a level of the first stage: the levels before it completed, and the save as arranged.
+		// From the main menu into a level: the levels before it completed, and the save as arranged.
 		static void StartLevel(int number, Action<HeroGameState> arrange = null)
 		{
 			StartToMainMenu();
@@ -34,8 +34,8 @@ namespace DinoRunner.Tests
 			GameManagerScript.Instance.SaveGame();
 			UnityEngine.Random.seed = 1;
 			Run("click Play");
-			Run("click Stage_1");
-			Run("click Level_1_" + number);
+			Run("click Stage_" + ((number - 1) / 9 + 1));
+			Run("click Level_" + ((number - 1) / 9 + 1) + "_" + number);
 			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_RUN && Dino);
 			EngineHost.Step();
 		}
@@ -191,6 +191,19 @@ namespace DinoRunner.Tests
 			Assert.False(Open("PowerUpBuyDialoginGame"));
 			Assert.Equal(1f, Time.timeScale);
 			Assert.True(Runner.doubleJumpPowerUp.gameObject.activeSelf);
+		}
+
+		// The run asks for the dialog only when the dialog has a power-up to show: double jump from level 4, tough skin
+		// from level 8, time slow from level 18, each while it is not unlimited.
+		[Theory]
+		[InlineData(7, false, true, true)]
+		[InlineData(7, true, false, false)]
+		[InlineData(16, true, true, false)]
+		public void ThePowerUpDialogComesOnlyWithAPowerUpToOffer(int level, bool doubleJumpOwned, bool toughSkinOwned, bool offered)
+		{
+			StartLevel(level, hero => { if (doubleJumpOwned) hero.enableDoubleJump(); if (toughSkinOwned) hero.enableToughSkin(); });
+			Assert.Equal(offered, Open("PowerUpBuyDialoginGame"));
+			Assert.Equal(offered ? 0f : 1f, Time.timeScale);
 		}
 
 		[Fact]
