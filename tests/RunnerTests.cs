@@ -97,6 +97,25 @@ namespace DinoRunner.Tests
 			Assert.Equal(meats, Hero.currentMeatsCollected);
 		}
 
+		// On a touch device the screen's left edge is the jump zone; the middle of the screen controls nothing.
+		[Theory]
+		[InlineData(40f, true)]
+		[InlineData(640f, false)]
+		public void OnATouchDeviceATapInTheJumpZoneJumps(float x, bool jumps)
+		{
+			StartLevel(2);
+			var body = Dino.GetComponent<PlatformerCharacter2D>();
+			Until(() => body.grounded);
+			Environment.SetEnvironmentVariable("UNITY_TOUCH_SUPPORTED", "1");
+			try
+			{
+				EngineHost.Tap(x, 360f);
+				EngineHost.Step(5);
+				Assert.Equal(jumps, !body.grounded);
+			}
+			finally { Environment.SetEnvironmentVariable("UNITY_TOUCH_SUPPORTED", null); }
+		}
+
 		[Fact]
 		public void TimeSlowSlowsTheRunForTenSecondsOnlyWhenChargedThenRecharges()
 		{

@@ -95,6 +95,10 @@ namespace Player
 					runnerScript.doubleJumpPowerUp = Child(powerUps, "ButtonDoubleJump", typeof(PowerUpClick)).GetComponent<PowerUpClick>();
 					runnerScript.timeSlowPowerUp = Child(powerUps, "ButtonTimeSlow", typeof(PowerUpClick)).GetComponent<PowerUpClick>();
 					Child(powerUps, "ButtonImmortality", typeof(BoxCollider2D), typeof(ButtonImmortality)).transform.localPosition = new Vector3(8f, 4f, 0f);
+					// the touch control zones' buttons, left to right on screen: jump, crouch, slow, attack
+					runnerScript.ControlButtons = Child(runner, "ControlButtons");
+					foreach (string button in new[] { "ButtonJump", "ButtonCrouch", "ButtonSlow", "ButtonAttack" })
+						Child(runnerScript.ControlButtons, button, typeof(SpriteRenderer), typeof(ButtonRunnerTouchEffect));
 					RunnerLevel(pool);
 					// levels 3 and 5 open with a tutorial (the jump's, the attack's) that waits for its button
 					int level = GameManagerScript.CurrentLevelNumber;

@@ -45,7 +45,8 @@ namespace UnityEngine
 			if (current.mouseUp) mouseHeld = false;
 		}
 
-		public static bool touchSupported => false;
+		// a device without a touch screen (keys, mouse) unless UNITY_TOUCH_SUPPORTED=1 plays a touch device
+		public static bool touchSupported => Environment.GetEnvironmentVariable("UNITY_TOUCH_SUPPORTED") == "1";
 		public static int touchCount => current.touchPhase.HasValue ? 1 : 0;
 		public static Touch GetTouch(int index)
 		{
