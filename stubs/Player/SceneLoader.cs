@@ -50,7 +50,7 @@ namespace Player
 					MainCamera();
 					Fader();
 					var menu = Root("GUI", typeof(MainMenuGUIController));
-					Child(Child(menu, "PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
+					PointsFields(menu);
 					var menuPlay = Child(menu, "MenuPlay", typeof(WorldsWidgetScript), typeof(LevelsWidgetScript));
 					var stageButtons = Child(menuPlay, "goToStageButtons");
 					Child(stageButtons, "prevStageButton", typeof(SpriteRenderer), typeof(BoxCollider2D));
@@ -140,11 +140,11 @@ namespace Player
 				case Constants.GAME_SCENE_CAVE:
 					var caveCamera = MainCamera(typeof(CaveManager), typeof(CaveCameraScript)).GetComponent<CaveCameraScript>();
 					caveCamera.guiCave = Root("GUICave", typeof(GUICave)).GetComponent<GUICave>();
-					Child(Root("PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
+					PointsFields(null);
 					var caveIap = Root("IAP", typeof(DinoIAP)).GetComponent<DinoIAP>();
 					// the floor the dinos walk on (the arrows bring a dino in from the side), and the collection's nine finds
 					var caveFloor = Root("Floor", typeof(BoxCollider2D));
-					caveFloor.layer = CaveGroundLayer;
+					caveFloor.layer = GroundLayer;
 					caveFloor.transform.position = new Vector3(0, -3.5f, 0);
 					caveFloor.GetComponent<BoxCollider2D>().size = new Vector2(40, 1);
 					caveCamera.dinos = Enumerable.Range(1, 5).Select(i => CaveDino("HeroStateCave" + i)).ToArray();
@@ -174,8 +174,7 @@ namespace Player
 					store.meatScroll.GetComponent<MeatScrollView>().prefab = RowPrefab<SingleStoreRow>("MeatStoreRow");
 					store.socialScroll = Child(store.gameObject, "socialScroll", typeof(SocialScrollView));
 					store.socialScroll.GetComponent<SocialScrollView>().prefab = RowPrefab<SocialRow>("SocialRow");
-					var storePoints = Root("PointsFieldsManager", typeof(PointsManager));
-					Child(storePoints, "loading", typeof(LoadingIndicator));
+					PointsFields(null);
 					new GameObject("GUI"); // looked up by FacebookManager.Logged; the store's holds no main-menu controller
 					Root("IAP", typeof(DinoIAP));
 					Root("Facebook", typeof(FacebookManager));
@@ -203,7 +202,7 @@ namespace Player
 					AchievementRowResource("Scores/achievement_row", false);
 					// the scene's canvas, which FacebookManager looks up after a sign-in (it holds no MainMenuGUIController here)
 					new GameObject("GUI");
-					Child(Root("PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
+					PointsFields(null);
 					Root("IAP", typeof(DinoIAP));
 					slider.leaderboard.facebook = Root("Facebook", typeof(FacebookManager)).GetComponent<FacebookManager>();
 					Fader();
@@ -219,7 +218,7 @@ namespace Player
 					var buyLots = Child(slot, "BuyLots");
 					Child(buyLots, "ErrorTable").SetActive(false);
 					buyLots.SetActive(false);
-					Child(Child(slot, "PointsFieldsManager", typeof(PointsManager)), "loading", typeof(LoadingIndicator));
+					PointsFields(slot);
 					var eggs = Child(slot, "eggs", typeof(lotteryController), typeof(AudioController));
 					eggs.GetComponent<AudioController>().audioClip = new[] { new AudioClip { length = 1f } };
 					eggs.GetComponent<lotteryController>().eggs = new[] { Egg(eggs), Egg(eggs), Egg(eggs) };
@@ -296,6 +295,13 @@ namespace Player
 			return camera;
 		}
 		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
+		// The points bar (at the scene's root, or under parent) with its loading indicator: without one PointsManager
+		// switches its own object off.
+		static void PointsFields(GameObject parent)
+		{
+			var points = parent ? Child(parent, "PointsFieldsManager", typeof(PointsManager)) : Root("PointsFieldsManager", typeof(PointsManager));
+			Child(points, "loading", typeof(LoadingIndicator));
+		}
 		// The rewarded ad's prefab: its RewardInfo shows the prize an ad has won.
 		static GameObject RewardAdsPrefab()
 		{
@@ -353,14 +359,17 @@ namespace Player
 				typeof(PlatformerCharacter2D), typeof(Platformer2DUserControl), typeof(CharacterBehaviourScript));
 			hero.tag = "Hero";
 			Part(hero, "GroundCheck").transform.localPosition = new Vector3(0f, -0.5f, 0f);
-			typeof(PlatformerCharacter2D).GetField("whatIsGround", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(hero.GetComponent<PlatformerCharacter2D>(), (LayerMask)(1 << GroundLayer));
+			StandsOnGround(hero.GetComponent<PlatformerCharacter2D>());
 			var character = hero.GetComponent<CharacterBehaviourScript>();
 			var fx = EngineHost.Prefab("Fx", typeof(RecyclerScript));
 			fx.GetComponent<RecyclerScript>().recycleType = RecyclerScript.RecycleType.Time_;
 			character.BloodFx = character.ThornsFx = character.GeiserFx = character.BonesFx = character.BoneEatFx = character.LavaGeiserFx = fx;
 			EngineHost.Resource(Constants.LoadHeroesPath + 1, hero);
 		}
+		// the layer of the platforms and the cave's floor, which a dino's ground check looks for
 		const int GroundLayer = 8;
+		static void StandsOnGround(PlatformerCharacter2D dino) =>
+			typeof(PlatformerCharacter2D).GetField("whatIsGround", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dino, (LayerMask)(1 << GroundLayer));
 		// the top of the platforms is where the hero's feet stand at its start (Constants.heroStandardInitialPosition)
 		const float PlatformY = -3.5f;
 		static GameObject Pickup(string name, string tag, params Type[] scripts)
@@ -413,7 +422,6 @@ namespace Player
 		static T RowPrefab<T>(string name) where T : Component => EngineHost.Prefab(name, typeof(SpriteRenderer), typeof(T)).GetComponent<T>();
 		// A cave dino stands on the floor (its ground check at its feet); its controller is off until the camera's Start has
 		// picked the dino shown.
-		const int CaveGroundLayer = 8;
 		static GameObject CaveDino(string name)
 		{
 			var dino = Root(name, typeof(PlatformerController2dCave));
@@ -421,7 +429,7 @@ namespace Player
 			var controller = dino.GetComponent<PlatformerController2dCave>();
 			controller.enabled = false;
 			Child(dino, "GroundCheck").transform.localPosition = new Vector3(0, -0.5f, 0);
-			typeof(PlatformerCharacter2D).GetField("whatIsGround", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, (LayerMask)(1 << CaveGroundLayer));
+			StandsOnGround(controller);
 			return dino;
 		}
 		// A cave list: ListObject/ScrollView<kind>/ListContainer<kind> (tagged so) holds the generator; it waits left of

@@ -133,13 +133,9 @@ namespace UnityEngine
 			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Ended, position = p, mouseUp = true });
 		}
 		// A finger pressed at x1 y1, moved to x2 y2 over the given frames and lifted there (screen pixels).
-		public static void Drag(float x1, float y1, float x2, float y2, int frames)
-		{
-			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Began, position = new Vector2(x1, y1), mouseDown = true });
-			for (int i = 1; i <= frames; i++)
-				Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Moved, position = new Vector2(x1 + (x2 - x1) * i / frames, y1 + (y2 - y1) * i / frames) });
-			Input.Queue(new Input.FrameInput { touchPhase = TouchPhase.Ended, position = new Vector2(x2, y2), mouseUp = true });
-		}
+		public static void Drag(float x1, float y1, float x2, float y2, int frames) =>
+			Drag(Enumerable.Range(0, frames + 2).Select(i => Math.Min(i, frames) / (float)frames)
+				.Select(k => new Vector2(x1 + (x2 - x1) * k, y1 + (y2 - y1) * k)).ToArray());
 		// A finger put down on the first point, moved through the others a frame each, and lifted on the last.
 		public static void Drag(params Vector2[] points)
 		{
