@@ -114,6 +114,26 @@ namespace DinoRunner.Tests
 		}
 
 		[Fact]
+		public void ARowsInfoShowsItsTitleAndEscapeOrTheExitButtonHidesIt()
+		{
+			ToTheCave(0);
+			var popup = GameObject.Find("InfoDialog").transform.GetChild(0).gameObject;
+			Assert.False(popup.activeSelf);
+			Run("call GUICave AbilitiesButton");
+			Tap("Meat Magnet", "showInfo");
+			Assert.Equal("Meat Magnet", popup.activeSelf ? popup.transform.Find("Texts/TitleText").GetComponent<TypogenicText>().Text : "hidden");
+			Run("key Escape");
+			Assert.False(popup.activeSelf);
+			Run("call GUICave ItemsButton");
+			Tap("Power Pack", "showInfo");
+			Assert.Equal("Power Pack", popup.activeSelf ? popup.transform.Find("Texts/TitleText").GetComponent<TypogenicText>().Text : "hidden");
+			Run("tap 1000 576");
+			Assert.False(popup.activeSelf);
+			Assert.False(Camera.main.GetComponent<CaveCameraScript>().lockUI);
+			AssertNoExceptions();
+		}
+
+		[Fact]
 		public void TheCollectionTabMarksTheNewFindSeenAndANewDinoIsUnlockedOnce()
 		{
 			StartToMainMenu();

@@ -53,6 +53,23 @@ namespace DinoRunner.Tests
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
+		[Fact]
+		public void ATapOnATabPressesItAndATapElsewherePressesNone()
+		{
+			StartToMainMenu();
+			EnterStore();
+			EngineHost.Step(30);
+			Run("tap 640 360");
+			Run("tap 1180 432");
+			Assert.Equal(new[] { NORMAL, HOVER }, new[] { Store.storeButtonReference.state, Store.meatButtonReference.state });
+			Run("tap 1180 576");
+			Assert.Equal(new[] { HOVER, NORMAL }, new[] { Store.storeButtonReference.state, Store.meatButtonReference.state });
+			Assert.Empty(EngineHost.Exceptions);
+			Run("tap 100 648");
+			EngineHost.Step(100);
+			Assert.Equal(Constants.GAME_SCENE_MAINMENU, Application.loadedLevelName);
+		}
+
 		[Theory]
 		[InlineData("double jump", "dino.cave.powerups.double_jump")]
 		[InlineData("lives 9", "dino.shop.additional_lives")]

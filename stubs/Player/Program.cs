@@ -96,11 +96,17 @@ namespace Player
 		// The active children of an object (a list's rows), numbered by name as call counts them, with their scripts and texts.
 		static void PrintChildren(string path)
 		{
-			var children = GameObject.Find(path).transform.Cast<Transform>().Select(t => t.gameObject).Where(g => g.activeInHierarchy).ToList();
+			// looked up without GameObject.Find, which makes a blank object where none is
+			string[] parts = path.Trim('/').Split('/');
+			var found = EngineHost.Objects.Where(g => g.name == parts[0] && (parts.Length == 1 || g.transform.parent == null)).OrderBy(g => !g.activeInHierarchy).FirstOrDefault();
+			foreach (string part in parts.Skip(1)) found = found?.transform.Cast<Transform>().FirstOrDefault(t => t.name == part)?.gameObject;
+			if (found == null) { Console.WriteLine("no " + path + " in the scene"); return; }
+			var children = found.transform.Cast<Transform>().Select(t => t.gameObject).Where(g => g.activeInHierarchy).ToList();
 			foreach (var go in children)
 				Console.WriteLine("  " + go.name + " " + (children.Where(g => g.name == go.name).ToList().IndexOf(go) + 1) + ": "
 					+ string.Join(", ", go.GetComponents<MonoBehaviour>().Select(c => c.GetType().Name))
-					+ string.Concat(go.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => " | " + t.text)));
+					+ string.Concat(go.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => " | " + t.text))
+					+ string.Concat(go.GetComponentsInChildren<TypogenicText>().Select(t => " | " + t.Text)));
 		}
 
 		static void PrintScene()

@@ -159,6 +159,10 @@ namespace Player
 					CaveList<AbilitiesListGenerator>(caveLists, "Abilities", "AbilitiesListRow", typeof(RowScrollViewAbilities)).purchaseData = caveIap;
 					CaveList<ItemsListGenerator>(caveLists, "Items", "ItemsListRow", typeof(RowScrollViewItems)).purchaseData = caveIap;
 					CaveList<PowerupsListGenerator>(caveLists, "Powerups", "PowerupsListRow", typeof(RowScrollViewPowerups)).purchaseData = caveIap;
+					// the info popup (InfoDialog's first child, hidden by its name) shows when a row's info does; its ExitButton at pixel 1000 576
+					var caveInfo = Child(Root("InfoDialog"), "InfoDialogCave", typeof(PopupWindow));
+					Child(caveInfo, "ExitButton", typeof(ButtonClickCave), typeof(BoxCollider2D)).transform.position = new Vector3(5, 3, 0);
+					caveInfo.SetActive(false);
 					// the plus by the meats: a ButtonClickCave button to the Store (at screen pixel 136 648)
 					Root("grafikaPlus", typeof(ButtonClickCave), typeof(BoxCollider2D)).transform.position = new Vector3(-7, 4, 0);
 					Fader();
@@ -166,6 +170,11 @@ namespace Player
 				case Constants.GAME_SCENE_STORE:
 					MainCamera();
 					var store = Root("StoreManager", typeof(Shop.StoreManager)).GetComponent<Shop.StoreManager>();
+					store.storeButtonReference = Button(store.gameObject, "storeButton", 1180, 576);
+					store.meatButtonReference = Button(store.gameObject, "meatButton", 1180, 432);
+					store.socialButtonReference = Button(store.gameObject, "socialButton", 1180, 288);
+					store.adButtonReference = Button(store.gameObject, "adButton", 1180, 144);
+					store.backButtonReference = Button(store.gameObject, "backButton", 100, 648);
 					// the lists' rows are copies of these row prefabs
 					store.storeScroll = Child(store.gameObject, "storeScroll", typeof(StoreScrollView));
 					store.storeScroll.GetComponent<StoreScrollView>().prefab = RowPrefab<PackStoreRow>("PackStoreRow");
@@ -182,13 +191,16 @@ namespace Player
 					break;
 				case Constants.GAME_SCENE_SCORES:
 					MainCamera();
-					var scores = Root("Scores", typeof(ScoreController), typeof(ScoreGUI));
+					var scores = Root("Scores", typeof(ScoreGUI), typeof(ScoreController)); // ScoreGUI first: its tabs call the first script
 					var slider = Root("highscores_region", typeof(TableSlider)).GetComponent<TableSlider>();
 					// each table's TableAnimator switches on its first child, the table generator
 					slider.highscore = Child(Root("HighscoresTable", typeof(TableAnimator)), "Highscores", typeof(HighscoreTableGenerator)).GetComponent<HighscoreTableGenerator>();
 					slider.leaderboard = Child(Root("LeaderboardTable", typeof(TableAnimator)), "Leaderboard", typeof(LeaderboardTableGenerator)).GetComponent<LeaderboardTableGenerator>();
 					slider.achievements = Child(Root("AchievementsTable", typeof(TableAnimator)), "Achievements", typeof(AchievementsTableGenerator)).GetComponent<AchievementsTableGenerator>();
 					var scoreGUI = scores.GetComponent<ScoreGUI>();
+					scoreGUI.highscoreButton = Button(scores, "scores", 1180, 576);
+					scoreGUI.leaderboardButton = Button(scores, "leaderboard", 1180, 432);
+					scoreGUI.achievementButton = Button(scores, "achievements", 1180, 288);
 					scoreGUI.highscoreObj = slider.highscoreAnimator = slider.highscore.transform.parent.GetComponent<TableAnimator>();
 					scoreGUI.leaderboardObj = slider.leaderboardAnimator = slider.leaderboard.transform.parent.GetComponent<TableAnimator>();
 					scoreGUI.achievementsObj = slider.achievementsAnimator = slider.achievements.transform.parent.GetComponent<TableAnimator>();
@@ -295,6 +307,20 @@ namespace Player
 			return camera;
 		}
 		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
+		// A GUIManager button as the scene binds it: it calls method on trigger's first script; its collider is at screen pixel x y
+		// (72 pixels a unit from the middle). Not blank: it holds nothing else (TableSlider asks a tapped collider for a GetPrize).
+		static GUIManager Button(GameObject trigger, string method, float x, float y)
+		{
+			var button = new GameObject(method);
+			button.transform.SetParent(trigger.transform, false);
+			button.transform.position = new Vector3((x - 640) / 72f, (y - 360) / 72f, 0);
+			button.AddComponent<SpriteRenderer>();
+			button.AddComponent<BoxCollider2D>();
+			var manager = button.AddComponent<GUIManager>();
+			manager.trigger = trigger;
+			manager.MethodToCall = method;
+			return manager;
+		}
 		// The points bar (at the scene's root, or under parent) with its loading indicator: without one PointsManager
 		// switches its own object off.
 		static void PointsFields(GameObject parent)
