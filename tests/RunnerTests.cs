@@ -317,6 +317,24 @@ namespace DinoRunner.Tests
 			Assert.Equal(open != null ? 0f : 1f, Time.timeScale);
 		}
 
+		// From level 10 the run meets an ordinary enemy: the fight won, the run goes on from where it was to its win.
+		[Fact]
+		public void AnOrdinaryEnemyMetInTheRunIsFoughtAndTheRunGoesOnAfterTheWin()
+		{
+			StartLevel(10, hero => { hero.AddSlotSuperAttack(1); hero.vsTutorialShownFirstTime = false; });
+			Run("click backFromPowerUps");
+			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_VS, jumps: true);
+			Assert.Equal((6, 0), (GameManagerScript.CURRENT_VS_ENEMY, GameManagerScript.BOSS_VS));
+			float rage = Hero.rageBarValue;
+			Run("frames 30");
+			Run("click CloseButtonTutorial");
+			Run("click BtnVSPower");
+			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_RUN && Dino);
+			Assert.Equal((1, false, rage), (Hero.vsEnemiesKilled, Open("PowerUpBuyDialoginGame"), Hero.rageBarValue));
+			Until(() => Open("WinDialog"), jumps: true);
+			Assert.Equal(LevelStatuses.Completed, Level(10).LevelStatus);
+		}
+
 		[Fact]
 		public void TheBossAtTheEndOfTheNinthLevelOpensTheVSDialogThenTheFight()
 		{

@@ -137,6 +137,14 @@ namespace DinoRunner.Tests
 			Assert.Equal(1, Hero.totalDeaths);
 		}
 
+		[Fact]
+		public void LeftAloneTheResurrectionClockRunsOutToGameOver()
+		{
+			Lose(Fight(level: 5));
+			StepUntil(() => Shown("GameOverDialog"), 600);
+			Assert.Equal(1, Hero.totalDeaths);
+		}
+
 		// A boss won ends the level: the win dialog, the level completed and saved; NextLevel goes on from there.
 		[Theory]
 		[InlineData(45, 11, Constants.GAME_SCENE_OUTRO)]

@@ -112,6 +112,7 @@ namespace Player
 					foreach (var dialog in new[] { "PauseDialog", "SettingsDialog", "WinDialog", "GameOverDialog", "LowVSPowerDialog" })
 						Child(vsGui, dialog).SetActive(false);
 					Child(vsGui, "ResurrectionDialog", typeof(ResurrectionDialogScript)).SetActive(false);
+					Child(vsGui.transform.Find("ResurrectionDialog").gameObject, "clock", typeof(Animator), typeof(ResurrectionClock), typeof(ClipEvent)).GetComponent<ClipEvent>().message = "AnimatorEndTime"; // its clock, as in RunnerScene
 					Child(Root("Background", typeof(BackgroundMenuController)), "VolcanoMenu", typeof(VolcanoController), typeof(Animator));
 					Root("TopBarContainer", typeof(TopBarContainer), typeof(Animator));
 					Root("VS_heroLifeBar", typeof(VSBarScript), typeof(VSLifeBarController)).GetComponent<VSLifeBarController>().isHero = true;
@@ -336,7 +337,9 @@ namespace Player
 			var vsBoss = Pickup("VSTrigger", "Untagged", typeof(VSCollisionTrigger));
 			vsBoss.GetComponent<VSCollisionTrigger>().isBoss = true;
 			vsBoss.GetComponent<VSCollisionTrigger>().enemyType = number / 9;
-			pool.startupPools = new[] { block, bone, bonus, thorns, vsBoss, EngineHost.Prefab("ToughSkinFX") }.Select(p => new ObjectPool.StartupPool { prefab = p }).ToArray();
+			var vsEnemy = Pickup("VSEnemyTrigger", "Untagged", typeof(VSCollisionTrigger));
+			vsEnemy.GetComponent<VSCollisionTrigger>().enemyType = 6;
+			pool.startupPools = new[] { block, bone, bonus, thorns, vsBoss, vsEnemy, EngineHost.Prefab("ToughSkinFX") }.Select(p => new ObjectPool.StartupPool { prefab = p }).ToArray();
 
 			var level = EngineHost.Prefab("Level" + number, typeof(SpawnerManager), typeof(RandomObjectsSpawner));
 			var spawner = level.GetComponent<SpawnerManager>();
@@ -344,6 +347,8 @@ namespace Player
 			spawner.randomPatternWidth = 0f;
 			spawner.patternsArray = new[] { Pattern("Pattern", 14, (bone, 3f), (bone, 7f), (bone, 11f), (thorns, 17f)) };
 			if (number % 9 == 0) spawner.finalBoss = Pattern("PatternBoss", 14, (vsBoss, 12f));
+			// from level 10 an ordinary enemy's fight at x 120: the run resumed after it (from the start, its rage kept) is won before x 120
+			if (number >= 10) (spawner.patternsEnemiesArray, spawner.minEnemiesDistance, spawner.maxEnemiesDistance) = (new[] { Pattern("PatternEnemy", 14, (vsEnemy, 7f)) }, 120f, 120f);
 			level.GetComponent<RandomObjectsSpawner>().SpawnerObjectsArray = new List<SpawnerScript>();
 			level.GetComponent<RandomObjectsSpawner>().platforms = new[] { 0, 1 }.Select(i =>
 			{
