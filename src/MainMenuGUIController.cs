@@ -994,6 +994,7 @@ public class MainMenuGUIController : GUIController
                         else
                         {
                             GameManagerScript.Instance.PlaySoundEffect(SoundNames.BtnClickDisable);
+                            GameManagerScript.Instance.isMediaOpened = false;
                         }
                         break;
                     case "m_TutorialsButton":

@@ -288,7 +288,8 @@ public class PointsManager : MonoBehaviour
         // refreshLotsCount set it back to scale 1.
         Vector3 eggScale = eggPic.transform.localScale;
         eggPic.transform.localScale = eggScale * 0.9f;
-        GameManagerScript.Instance.previouslyLoadedScene = Application.loadedLevelName;
+        if (Application.loadedLevelName != "SlotMachine")
+            GameManagerScript.Instance.previouslyLoadedScene = Application.loadedLevelName;
         screenFader.GetComponent<ScreenFaderController>().goToNextScene("SlotMachine");
     }
 

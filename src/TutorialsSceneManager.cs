@@ -207,6 +207,7 @@ public class TutorialsSceneManager : MonoBehaviour
                 
             case "Back":
                 GameManagerScript.Instance.PlaySoundEffect(SoundNames.BtnClickSound);
+                Time.timeScale = 1;
                 screenFader.goToNextScene("MainMenuScene");
                 
                 break;

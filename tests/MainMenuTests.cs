@@ -14,6 +14,7 @@ namespace DinoRunner.Tests
 		static void StartToMenu()
 		{
 			StartToMainMenu();
+			EngineHost.Step(120);
 			Run("click CloseAdsButtonTutorial");
 		}
 
@@ -111,6 +112,23 @@ namespace DinoRunner.Tests
 			Assert.Equal(completed + 1, GameManagerScript.CurrentLevelNumber);
 			Run("frames 90");
 			Assert.Equal(scene, Application.loadedLevelName);
+		}
+
+		// The outro refused (levels incomplete) leaves the menu where it is, so level 1's intro still goes on to the run.
+		[Fact]
+		public void AfterARefusedOutroLevel1sIntroGoesOnToTheRun()
+		{
+			StartToMenu();
+			Run("click MediaButton");
+			Run("click m_OutroButton");
+			Run("click Back");
+			Run("click Play");
+			Run("click Stage_1");
+			Run("click Level_1_1");
+			Run("frames 90");
+			Assert.Equal(Constants.GAME_SCENE_INTRO, Application.loadedLevelName);
+			EngineHost.Step(700);
+			Assert.Equal(Constants.GAME_SCENE_RUN, Application.loadedLevelName);
 		}
 
 		[Fact]

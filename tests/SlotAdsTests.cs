@@ -200,6 +200,37 @@ namespace DinoRunner.Tests
 			Assert.Equal(paid, Application.loadedLevelName == Constants.GAME_SCENE_SLOTMACHINE);
 		}
 
+		// The egg on the slot machine's own points bar keeps the way back to where the slot machine was opened.
+		[Fact]
+		public void TheEggInTheSlotMachineKeepsTheWayBack()
+		{
+			StartToMainMenu();
+			ToSlotMachine();
+			Run("click backButton");
+			StepUntil(Constants.GAME_SCENE_MAINMENU);
+			ToSlotMachine();
+			Assert.True(Slot.Find("BuyLots").gameObject.activeSelf);
+			Run("call PointsFieldsManager slotMachineClicked");
+			EngineHost.Step(90);
+			Run("key Escape");
+			StepUntil(Constants.GAME_SCENE_MAINMENU);
+			Assert.Equal(Constants.GAME_SCENE_MAINMENU, Application.loadedLevelName);
+		}
+
+		// The ad service is ready a moment after the menu starts it: the first menu shows one ads-button tip, and its
+		// close button removes it for good.
+		[Fact]
+		public void TheFirstMenuShowsOneAdsButtonTipWhichCloseRemovesForGood()
+		{
+			StartToMainMenu();
+			EngineHost.Step(150);
+			Assert.Single(EngineHost.Objects, go => go.name == "AdsButtonTutorial(Clone)");
+			Run("click CloseAdsButtonTutorial");
+			Assert.DoesNotContain(EngineHost.Objects, go => go.name == "AdsButtonTutorial(Clone)");
+			StartToMainMenu();
+			Assert.True(GameManagerScript.Instance.settings.isAdsButtonTutorialShow);
+		}
+
 		[Fact]
 		public void TheMenusFreeGiftShowsAnAdAndGivesThePrizeWhichIsShownAndSaved()
 		{
@@ -226,6 +257,7 @@ namespace DinoRunner.Tests
 		public void AWatchedAdGivesItsPrize(AwardKind prize)
 		{
 			StartToMainMenu();
+			EngineHost.Step(90);
 			GameManagerScript.Instance.prizeForAds = prize;
 			Run("click getFree");
 			Assert.Equal(prize == AwardKind.Meat ? 1000 : 1, Count(prize));

@@ -164,7 +164,7 @@ namespace DinoRunner.Tests
 		{
 			StartToMainMenu();
 			EnterStore();
-			EngineHost.Step(30);
+			EngineHost.Step(90);
 			GameManagerScript.Instance.prizeForAds = AwardKind.Extra_Life;
 			Run("call StoreManager adButton");
 			StartToMainMenu();

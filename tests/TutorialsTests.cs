@@ -121,6 +121,19 @@ namespace DinoRunner.Tests
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
+		[Fact]
+		public void BackAfterTheSlowDemoLeavesNormalTime()
+		{
+			StartToMainMenu();
+			OpenFromMedia("m_TutorialsButton");
+			Run(TutorialButton);
+			Assert.Equal(0.5f, Time.timeScale);
+			Run(Back);
+			EngineHost.Step(60);
+			Assert.Equal(Constants.GAME_SCENE_MAINMENU, Application.loadedLevelName);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
 		[Theory]
 		[InlineData(false, false, Constants.GAME_SCENE_RUN)]
 		[InlineData(true, true, Constants.GAME_SCENE_MAINMENU)]

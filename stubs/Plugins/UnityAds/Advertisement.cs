@@ -1,10 +1,12 @@
-// Stand-in for Unity Ads' Advertisement (ad service): supported, ready in every zone once initialised;
-// Show plays a blank ad and reports Finished through the options' resultCallback.
+// Stand-in for Unity Ads' Advertisement (ad service): supported, ready in every zone a load time (1.5 s of real time,
+// Time.realtimeSinceStartup) after Initialize, as it fetches an ad; Show plays a blank ad and reports Finished through
+// the options' resultCallback (Failed before it is ready).
 namespace UnityEngine.Advertisements
 {
     public static class Advertisement
     {
-        private static bool initialized;
+        private const float LoadTime = 1.5f;
+        private static float readyAt = float.MaxValue;
 
         public static bool isSupported
         {
@@ -15,18 +17,18 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string appId, bool testMode)
         {
-            initialized = true;
+            readyAt = Time.realtimeSinceStartup + LoadTime;
         }
 
         public static bool isReady(string zoneId)
         {
-            return initialized;
+            return Time.realtimeSinceStartup >= readyAt;
         }
 
         public static void Show(string zoneId, ShowOptions options)
         {
             Debug.Log("Unity Ads zone " + zoneId + ": a blank ad is shown");
-            options.resultCallback(initialized ? ShowResult.Finished : ShowResult.Failed);
+            options.resultCallback(isReady(zoneId) ? ShowResult.Finished : ShowResult.Failed);
         }
     }
 }
