@@ -45,6 +45,17 @@ namespace DinoRunner.Tests
 
 		static Transform Slot => UnityEngine.Object.FindObjectOfType<SlotMachineController>().transform;
 
+		// From a new start to the slot machine, back, and to it again: with no ticket it offers tickets.
+		static void ToTheTicketOffer()
+		{
+			StartToMainMenu();
+			ToSlotMachine();
+			Run("click backButton");
+			StepUntil(Constants.GAME_SCENE_MAINMENU);
+			ToSlotMachine();
+			Assert.True(Slot.Find("BuyLots").gameObject.activeSelf);
+		}
+
 		static int Count(AwardKind kind) => kind switch
 		{
 			AwardKind.Meat => Hero.currentMeatsCollected,
@@ -184,12 +195,7 @@ namespace DinoRunner.Tests
 		[InlineData(true, 4)]
 		public void WithNoTicketTheSlotMachineSellsFourAndAnUnpaidPurchaseShowsTheErrorAndGoesBack(bool paid, int lots)
 		{
-			StartToMainMenu();
-			ToSlotMachine();
-			Run("click backButton");
-			StepUntil(Constants.GAME_SCENE_MAINMENU);
-			ToSlotMachine();
-			Assert.True(Slot.Find("BuyLots").gameObject.activeSelf);
+			ToTheTicketOffer();
 			Assert.False(Slot.GetComponent<ScreenTap>().enabled);
 
 			Unibiller.storePays = item => paid;
@@ -204,12 +210,7 @@ namespace DinoRunner.Tests
 		[Fact]
 		public void TheEggInTheSlotMachineKeepsTheWayBack()
 		{
-			StartToMainMenu();
-			ToSlotMachine();
-			Run("click backButton");
-			StepUntil(Constants.GAME_SCENE_MAINMENU);
-			ToSlotMachine();
-			Assert.True(Slot.Find("BuyLots").gameObject.activeSelf);
+			ToTheTicketOffer();
 			Run("call PointsFieldsManager slotMachineClicked");
 			EngineHost.Step(90);
 			Run("key Escape");

@@ -82,8 +82,7 @@ namespace Player
 					runner.transform.Find("VSDialog").gameObject.AddComponent<VSDialogController>();
 					var resurrection = runner.transform.Find("ResurrectionDialog").gameObject;
 					resurrection.AddComponent<ResurrectionDialogScript>();
-					// the clock's clip (1 s at the speed ResurrectionClock gives it) ends in AnimatorEndTime
-					Child(resurrection, "clock", typeof(Animator), typeof(ResurrectionClock), typeof(ClipEvent)).GetComponent<ClipEvent>().message = "AnimatorEndTime";
+					Clock(resurrection);
 					runner.transform.Find("PowerUpBuyDialoginGame").gameObject.AddComponent<PowerUpBuyDialogController>().runnerGameController = runner.GetComponent<RunnerGameController>();
 					var ui = Child(runner, "UI", typeof(UIScript));
 					Child(ui, "RageBar", typeof(BarScript), typeof(BarShakeController));
@@ -111,8 +110,9 @@ namespace Player
 					var vsGui = Child(vs.gameObject, "GUI"); // under the camera: the dialogs find their controller (GetComponentInParent)
 					foreach (var dialog in new[] { "PauseDialog", "SettingsDialog", "WinDialog", "GameOverDialog", "LowVSPowerDialog" })
 						Child(vsGui, dialog).SetActive(false);
-					Child(vsGui, "ResurrectionDialog", typeof(ResurrectionDialogScript)).SetActive(false);
-					Child(vsGui.transform.Find("ResurrectionDialog").gameObject, "clock", typeof(Animator), typeof(ResurrectionClock), typeof(ClipEvent)).GetComponent<ClipEvent>().message = "AnimatorEndTime"; // its clock, as in RunnerScene
+					var vsResurrection = Child(vsGui, "ResurrectionDialog", typeof(ResurrectionDialogScript));
+					vsResurrection.SetActive(false);
+					Clock(vsResurrection);
 					Child(Root("Background", typeof(BackgroundMenuController)), "VolcanoMenu", typeof(VolcanoController), typeof(Animator));
 					Root("TopBarContainer", typeof(TopBarContainer), typeof(Animator));
 					Root("VS_heroLifeBar", typeof(VSBarScript), typeof(VSLifeBarController)).GetComponent<VSLifeBarController>().isHero = true;
@@ -308,13 +308,17 @@ namespace Player
 			return camera;
 		}
 		static void Fader() => Root("ScreenFader", typeof(ScreenFaderController)).tag = "fader";
-		// A GUIManager button as the scene binds it: it calls method on trigger's first script; its collider is at screen pixel x y
-		// (72 pixels a unit from the middle). Not blank: it holds nothing else (TableSlider asks a tapped collider for a GetPrize).
+		// A resurrection dialog's clock (the runner's and the VS fight's): its clip (1 s at the speed ResurrectionClock gives
+		// it) ends in AnimatorEndTime.
+		static void Clock(GameObject dialog) =>
+			Child(dialog, "clock", typeof(Animator), typeof(ResurrectionClock), typeof(ClipEvent)).GetComponent<ClipEvent>().message = "AnimatorEndTime";
+		// A GUIManager button as the scene binds it: it calls method on trigger's first script; its collider is where the main
+		// camera shows screen pixel x y. Not blank: it holds nothing else (TableSlider asks a tapped collider for a GetPrize).
 		static GUIManager Button(GameObject trigger, string method, float x, float y)
 		{
 			var button = new GameObject(method);
 			button.transform.SetParent(trigger.transform, false);
-			button.transform.position = new Vector3((x - 640) / 72f, (y - 360) / 72f, 0);
+			button.transform.position = (Vector2)Camera.main.ScreenToWorldPoint(new Vector3(x, y, 0));
 			button.AddComponent<SpriteRenderer>();
 			button.AddComponent<BoxCollider2D>();
 			var manager = button.AddComponent<GUIManager>();
