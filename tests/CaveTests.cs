@@ -175,9 +175,39 @@ namespace DinoRunner.Tests
 			AssertNoExceptions();
 		}
 
+		// The scene's buttons where README puts them: a tab opens its list, another switches, a second tap closes, the house
+		// closes what is open, the items' left list opens the items, the arrows switch the dino.
+		[Fact]
+		public void TapsOnTheTabsOpenSwitchAndCloseTheListsAndTheArrowsSwitchTheDino()
+		{
+			ToTheCave(0);
+			var gui = GameObject.Find("GUICave").GetComponent<GUICave>();
+			bool[] Open() => new[] { gui.buttonAbilities, gui.buttonCollection, gui.buttonItems, gui.buttonPowerups };
+			Run("tap 1180 576");
+			Assert.Equal(new[] { true, false, false, false }, Open());
+			Run("tap 1180 144");
+			Assert.Equal(new[] { false, false, false, true }, Open());
+			Run("tap 1180 144");
+			Run("tap 100 216");
+			Assert.Equal(new[] { false, false, true, false }, Open());
+			Run("tap 1180 648");
+			Run("tap 1180 432");
+			Assert.Equal(new[] { false, true, false, false }, Open());
+			Run("tap 1180 432");
+			EngineHost.Step(400);
+			Run("tap 1180 360");
+			EngineHost.Step(400);
+			Assert.Equal("HeroStateCave2", Camera.main.GetComponent<CaveCameraScript>().actualHero.name);
+			Run("tap 100 360");
+			EngineHost.Step(400);
+			Assert.Equal("HeroStateCave1", Camera.main.GetComponent<CaveCameraScript>().actualHero.name);
+			AssertNoExceptions();
+		}
+
 		[Theory]
 		[InlineData("call GUICave BackButton", Constants.GAME_SCENE_MAINMENU)]
 		[InlineData("tap 136 648", Constants.GAME_SCENE_STORE)]
+		[InlineData("tap 100 72", Constants.GAME_SCENE_MAINMENU)]
 		public void TheCaveLeadsBackToTheMenuOrOnToTheStore(string command, string scene)
 		{
 			ToTheCave(0);
@@ -195,6 +225,12 @@ namespace DinoRunner.Tests
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<ErrorDialogScript>());
 			var tabs = new[] { "abilities_btn", "items_btn", "powerups_btn", "collection_btn" }.Select(b => GameObject.Find(b).GetComponent<GUIManager>().state);
 			Assert.Equal(new[] { GUIManager.BUTTON_STATE.DISABLE, GUIManager.BUTTON_STATE.DISABLE, GUIManager.BUTTON_STATE.DISABLE, GUIManager.BUTTON_STATE.NORMAL }, tabs);
+			// a tap on a shop tab or the items' left list does nothing; the collection tab opens
+			var gui = GameObject.Find("GUICave").GetComponent<GUICave>();
+			foreach (var tap in new[] { "tap 1180 576", "tap 1180 288", "tap 1180 144", "tap 100 216" }) Run(tap);
+			Assert.False(gui.buttonAbilities || gui.buttonItems || gui.buttonPowerups);
+			Run("tap 1180 432");
+			Assert.True(gui.buttonCollection);
 		}
 
 		[Theory]

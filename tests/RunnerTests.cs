@@ -344,5 +344,21 @@ namespace DinoRunner.Tests
 			Assert.Equal((true, 1), (GameManagerScript.IsResumedOrRessurect, GameManagerScript.BOSS_VS));
 			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_VS);
 		}
+
+		// Level 45's boss, after its ordinary enemy, is the final boss (enemy 11) in its own fight.
+		[Fact]
+		public void LevelFortyFiveEndsInTheFinalBossFight()
+		{
+			StartLevel(45, hero => { hero.AddSlotSuperAttack(1); hero.vsTutorialShownFirstTime = false; });
+			Run("click backFromPowerUps");
+			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_VS, jumps: true);
+			Run("frames 30");
+			Run("click CloseButtonTutorial");
+			Run("click BtnVSPower");
+			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_RUN && Dino);
+			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_VS, jumps: true);
+			Run("frames 1");
+			Assert.Equal((11, true), (GameManagerScript.BOSS_VS, UnityEngine.Object.FindObjectOfType<GameVSController>().isFinalBossFight));
+		}
 	}
 }

@@ -110,6 +110,7 @@ namespace Player
 					var vsGui = Child(vs.gameObject, "GUI"); // under the camera: the dialogs find their controller (GetComponentInParent)
 					foreach (var dialog in new[] { "PauseDialog", "SettingsDialog", "WinDialog", "GameOverDialog", "LowVSPowerDialog" })
 						Child(vsGui, dialog).SetActive(false);
+					vsGui.transform.Find("GameOverDialog").gameObject.AddComponent<ScoreDialogScript>().winDialog = false;
 					var vsResurrection = Child(vsGui, "ResurrectionDialog", typeof(ResurrectionDialogScript));
 					vsResurrection.SetActive(false);
 					Clock(vsResurrection);
@@ -162,10 +163,24 @@ namespace Player
 					CaveList<PowerupsListGenerator>(caveLists, "Powerups", "PowerupsListRow", typeof(RowScrollViewPowerups)).purchaseData = caveIap;
 					// the info popup (InfoDialog's first child, hidden by its name) shows when a row's info does; its ExitButton at pixel 1000 576
 					var caveInfo = Child(Root("InfoDialog"), "InfoDialogCave", typeof(PopupWindow));
-					Child(caveInfo, "ExitButton", typeof(ButtonClickCave), typeof(BoxCollider2D)).transform.position = new Vector3(5, 3, 0);
+					CaveButton(caveInfo, "ExitButton", 5, 3, typeof(ButtonClickCave));
 					caveInfo.SetActive(false);
 					// the plus by the meats: a ButtonClickCave button to the Store (at screen pixel 136 648)
-					Root("grafikaPlus", typeof(ButtonClickCave), typeof(BoxCollider2D)).transform.position = new Vector3(-7, 4, 0);
+					CaveButton(null, "grafikaPlus", -7, 4, typeof(ButtonClickCave));
+					// over the lists (made after ListObject, so a tap there meets the button): the tabs, GUIManager buttons that call
+					// GUICave, down the right edge at pixels 1180 576 / 432 / 288 / 144, dino_home_btn above them (1180 648),
+					// arrowRight between (1180 360); back_btn at 100 72, arrowLeft at 100 360, ItemsLeftList at 100 216
+					var caveButtons = Root("Buttons");
+					foreach (var (tab, y) in new[] { ("Abilities", 3f), ("Collection", 1f), ("Items", -1f), ("Powerups", -3f) })
+					{
+						var caveTab = CaveButton(caveButtons, tab.ToLower() + "_btn", 7.5f, y, typeof(GUIManager)).GetComponent<GUIManager>();
+						(caveTab.trigger, caveTab.MethodToCall) = (caveCamera.guiCave.gameObject, tab + "Button");
+					}
+					CaveButton(caveButtons, "dino_home_btn", 7.5f, 4, typeof(ButtonClickCave));
+					CaveButton(caveButtons, "back_btn", -7.5f, -4, typeof(ButtonClickCave));
+					caveCamera.guiCave.guiLeftObject = CaveButton(null, "arrowLeft", -7.5f, 0, typeof(ButtonClickCave));
+					caveCamera.guiCave.guiRightObject = CaveButton(null, "arrowRight", 7.5f, 0, typeof(ButtonClickCave));
+					CaveButton(null, "ItemsLeftList", -7.5f, -2, typeof(ButtonClickCave));
 					Fader();
 					break;
 				case Constants.GAME_SCENE_STORE:
@@ -202,6 +217,7 @@ namespace Player
 					scoreGUI.highscoreButton = Button(scores, "scores", 1180, 576);
 					scoreGUI.leaderboardButton = Button(scores, "leaderboard", 1180, 432);
 					scoreGUI.achievementButton = Button(scores, "achievements", 1180, 288);
+					Button(scores, "back", 100, 648);
 					scoreGUI.highscoreObj = slider.highscoreAnimator = slider.highscore.transform.parent.GetComponent<TableAnimator>();
 					scoreGUI.leaderboardObj = slider.leaderboardAnimator = slider.leaderboard.transform.parent.GetComponent<TableAnimator>();
 					scoreGUI.achievementsObj = slider.achievementsAnimator = slider.achievements.transform.parent.GetComponent<TableAnimator>();
@@ -326,6 +342,15 @@ namespace Player
 			manager.MethodToCall = method;
 			return manager;
 		}
+		// A cave button at world x y (screen pixel 640 + 72x, 360 + 72y), under parent or at the root; its collider a
+		// trigger, which the dinos walk through.
+		static GameObject CaveButton(GameObject parent, string name, float x, float y, Type script)
+		{
+			var button = parent ? Child(parent, name, script, typeof(BoxCollider2D)) : Root(name, script, typeof(BoxCollider2D));
+			button.GetComponent<BoxCollider2D>().isTrigger = true;
+			button.transform.position = new Vector3(x, y, 0);
+			return button;
+		}
 		// The points bar (at the scene's root, or under parent) with its loading indicator: without one PointsManager
 		// switches its own object off.
 		static void PointsFields(GameObject parent)
@@ -366,7 +391,7 @@ namespace Player
 			var thorns = Pickup("Thorns", "Thorns");
 			var vsBoss = Pickup("VSTrigger", "Untagged", typeof(VSCollisionTrigger));
 			vsBoss.GetComponent<VSCollisionTrigger>().isBoss = true;
-			vsBoss.GetComponent<VSCollisionTrigger>().enemyType = number / 9;
+			vsBoss.GetComponent<VSCollisionTrigger>().enemyType = number == 45 ? 11 : number / 9; // level 45's boss is the final boss
 			var vsEnemy = Pickup("VSEnemyTrigger", "Untagged", typeof(VSCollisionTrigger));
 			vsEnemy.GetComponent<VSCollisionTrigger>().enemyType = 6;
 			pool.startupPools = new[] { block, bone, bonus, thorns, vsBoss, vsEnemy, EngineHost.Prefab("ToughSkinFX") }.Select(p => new ObjectPool.StartupPool { prefab = p }).ToArray();

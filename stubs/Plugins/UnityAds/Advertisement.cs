@@ -27,8 +27,9 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string zoneId, ShowOptions options)
         {
-            Debug.Log("Unity Ads zone " + zoneId + ": a blank ad is shown");
-            options.resultCallback(isReady(zoneId) ? ShowResult.Finished : ShowResult.Failed);
+            bool ready = isReady(zoneId);
+            if (ready) Debug.Log("Unity Ads zone " + zoneId + ": a blank ad is shown");
+            options.resultCallback(ready ? ShowResult.Finished : ShowResult.Failed);
         }
     }
 }
