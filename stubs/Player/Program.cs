@@ -45,7 +45,7 @@ namespace Player
 					var points = words.Skip(1).Select(float.Parse).Chunk(2).Select(p => new Vector2(p[0], p[1])).ToArray();
 					if (points.Length == 2) EngineHost.Drag(points[0].x, points[0].y, points[1].x, points[1].y, FramesPerCommand / 2); else EngineHost.Drag(points);
 					break;
-				case "key": EngineHost.Key(Enum.Parse<KeyCode>(arg, true)); break;
+				case "key": EngineHost.Key(Enum.Parse<KeyCode>(words[1], true), words.Length > 2 ? int.Parse(words[2]) : 1); break;
 				case "load": EngineHost.LoadScene(arg); break;
 				case "scene": if (words.Length > 1) PrintChildren(arg); else PrintScene(); return true;
 				case "quit": return false;

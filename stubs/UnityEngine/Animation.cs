@@ -1,8 +1,9 @@
 // Part of the stand-in for the Unity engine: Animator and legacy Animation. Nothing is drawn: they keep the parameters,
 // triggers and state names the game sets, and report the state that was last played. The clips of the unwritten scene
 // that the game's logic rests on are put in by the host (EngineHost.AnimatorClip, EngineHost.AnimationClip): an Animator
-// clip (a state played, a trigger or a bool parameter set) sends its event when it has played to its end, unless another
-// state or clip was started before; a legacy clip moves its object there and back between two local positions while it
+// clip (a state played, a trigger or a bool parameter set) sends its events (by default one at its end) when it has played
+// to them, unless another state or clip was started before; a state the host names (EngineHost.AnimatorState) is reported
+// while its bool parameter is true; a legacy clip moves its object there and back between two local positions while it
 // plays.
 using System.Collections;
 using System.Collections.Generic;
@@ -24,7 +25,9 @@ namespace UnityEngine
 		internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		internal string state = "";
 		float stateStart;
-		internal readonly Dictionary<string, (float length, string method)> clips = new Dictionary<string, (float, string)>();
+		internal readonly Dictionary<string, (float length, (float time, string method, object value)[] events)> clips = new Dictionary<string, (float, (float, string, object)[])>();
+		// states that the unwritten controller is in while a bool parameter is true (EngineHost.AnimatorState)
+		internal readonly Dictionary<string, string> boolStates = new Dictionary<string, string>();
 		int played;
 		public float speed { get; set; } = 1f;
 		public void SetBool(string name, bool value) { parameters[name] = value; if (value && clips.ContainsKey(name)) Begin(name); }
@@ -34,11 +37,12 @@ namespace UnityEngine
 		public void Play(string stateName, int layer) { state = stateName; stateStart = Time.time; Begin(stateName); }
 		public void Play(string stateName, int layer, float normalizedTime) { Play(stateName, layer); stateStart = Time.time - normalizedTime; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) =>
-			new AnimatorStateInfo { state = state, normalized = (Time.time - stateStart) * speed / (clips.TryGetValue(state, out var c) ? c.length : 1f) };
+			new AnimatorStateInfo { state = boolStates.FirstOrDefault(b => parameters.TryGetValue(b.Key, out var on) && on is true).Value ?? state, normalized = (Time.time - stateStart) * speed / (clips.TryGetValue(state, out var c) ? c.length : 1f) };
 		void Begin(string name)
 		{
 			int n = ++played;
-			if (clips.TryGetValue(name, out var clip)) EngineHost.AnimationEvent(gameObject, clip.method, clip.length, () => played == n);
+			if (clips.TryGetValue(name, out var clip))
+				foreach (var e in clip.events) EngineHost.AnimationEvent(gameObject, e.method, e.time, () => played == n, e.value);
 		}
 	}
 

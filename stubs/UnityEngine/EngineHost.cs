@@ -59,13 +59,18 @@ namespace UnityEngine
 		// An event of an animation clip that the unwritten scene holds: after the given seconds of game time the message
 		// goes to the scripts on target, as Unity's animation events do.
 		public static void AnimationEvent(GameObject target, string method, float seconds) => AnimationEvent(target, method, seconds, () => true);
-		internal static void AnimationEvent(GameObject target, string method, float seconds, Func<bool> stillPlaying) =>
-			animationEvents.Add((target, method, Time.time + seconds, stillPlaying));
-		static readonly List<(GameObject target, string method, float time, Func<bool> stillPlaying)> animationEvents = new List<(GameObject, string, float, Func<bool>)>();
+		internal static void AnimationEvent(GameObject target, string method, float seconds, Func<bool> stillPlaying, object value = null) =>
+			animationEvents.Add((target, method, Time.time + seconds, stillPlaying, value));
+		static readonly List<(GameObject target, string method, float time, Func<bool> stillPlaying, object value)> animationEvents = new List<(GameObject, string, float, Func<bool>, object)>();
 		// A clip of the Animator on target (a prefab's or a scene object's): played as the state or set as the trigger name,
 		// after its length in seconds it sends its event method to the scripts on target.
-		public static void AnimatorClip(GameObject target, string name, float seconds, string method) =>
-			target.GetComponent<Animator>().clips[name] = (seconds, method);
+		public static void AnimatorClip(GameObject target, string name, float seconds, string method) => AnimatorClip(target, name, seconds, (seconds, method, null));
+		// A clip whose events come at the given seconds from its start, each with its parameter (null: none).
+		public static void AnimatorClip(GameObject target, string name, float seconds, params (float time, string method, object value)[] events) =>
+			target.GetComponent<Animator>().clips[name] = (seconds, events);
+		// A state of the Animator on target that its controller is in while the bool parameter is true.
+		public static void AnimatorState(GameObject target, string boolParameter, string state) =>
+			target.GetComponent<Animator>().boolStates[boolParameter] = state;
 		// The clip of the legacy Animation on target: while it plays, it moves target between two local positions and back,
 		// one way in the given seconds.
 		public static void AnimationClip(GameObject target, string name, float seconds, Vector3 from, Vector3 to) =>
@@ -105,7 +110,7 @@ namespace UnityEngine
 			foreach (var e in animationEvents.Where(e => Time.time >= e.time).ToList())
 			{
 				animationEvents.Remove(e);
-				if (e.target && e.target.activeInHierarchy && e.stillPlaying()) Runtime.Send(e.target, e.method, null);
+				if (e.target && e.target.activeInHierarchy && e.stillPlaying()) Runtime.Send(e.target, e.method, e.value);
 			}
 			foreach (var a in Animation.moving.ToList()) a.Sample(Time.delta);
 			foreach (var mb in Behaviours()) if (mb.started && Live(mb)) Runtime.Call(mb, "LateUpdate");
@@ -143,7 +148,11 @@ namespace UnityEngine
 				Input.Queue(new Input.FrameInput { touchPhase = i == 0 ? TouchPhase.Began : i < points.Length - 1 ? TouchPhase.Moved : TouchPhase.Ended,
 					position = points[i], mouseDown = i == 0, mouseUp = i == points.Length - 1 });
 		}
-		public static void Key(KeyCode key) => Input.Queue(new Input.FrameInput { key = key });
+		// A key held for the given frames (pressed on the first, released on the last).
+		public static void Key(KeyCode key, int frames = 1)
+		{
+			for (int i = 0; i < frames; i++) Input.Queue(new Input.FrameInput { key = key, keyDown = i == 0, keyUp = i == frames - 1 });
+		}
 
 		public static void ReportException(Exception e)
 		{

@@ -1,4 +1,5 @@
-// Part of the stand-in for the Unity engine: Input. The host queues what a finger, the mouse or a key does, one frame each.
+// Part of the stand-in for the Unity engine: Input. The host queues what a finger, the mouse or a key does, one frame each
+// (a key held for several frames is down on the first and up on the last).
 using System;
 using System.Collections.Generic;
 
@@ -29,6 +30,7 @@ namespace UnityEngine
 			public Vector2 position;
 			public bool mouseDown, mouseUp;
 			public KeyCode key;
+			public bool keyDown = true, keyUp = true;
 		}
 		static readonly Queue<FrameInput> queue = new Queue<FrameInput>();
 		static FrameInput current = new FrameInput();
@@ -58,8 +60,8 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) => button == 0 && current.mouseDown;
 		public static bool GetMouseButtonUp(int button) => button == 0 && current.mouseUp;
 		public static bool GetKey(KeyCode key) => key != KeyCode.None && current.key == key;
-		public static bool GetKeyDown(KeyCode key) => GetKey(key);
-		public static bool GetKeyUp(KeyCode key) => GetKey(key);
+		public static bool GetKeyDown(KeyCode key) => GetKey(key) && current.keyDown;
+		public static bool GetKeyUp(KeyCode key) => GetKey(key) && current.keyUp;
 		public static bool GetKey(string name) => Enum.TryParse(name, true, out KeyCode k) && GetKey(k);
 		public static bool GetKeyDown(string name) => GetKey(name);
 		public static bool GetKeyUp(string name) => GetKey(name);
