@@ -26,13 +26,13 @@ namespace DinoRunner.Tests
 		}
 
 		// From the main menu into a level: the levels before it completed, and the save as arranged.
-		static void StartLevel(int number, Action<HeroGameState> arrange = null)
+		static void StartLevel(int number, Action<HeroGameState> arrange = null, int seed = 1)
 		{
 			StartToMainMenu();
 			for (int i = 1; i < number; i++) Level(i).LevelStatus = LevelStatuses.Completed;
 			arrange?.Invoke(Hero);
 			GameManagerScript.Instance.SaveGame();
-			UnityEngine.Random.seed = 1;
+			UnityEngine.Random.seed = seed;
 			Run("click Play");
 			Run("click Stage_" + ((number - 1) / 9 + 1));
 			Run("click Level_" + ((number - 1) / 9 + 1) + "_" + number);
@@ -40,13 +40,13 @@ namespace DinoRunner.Tests
 			EngineHost.Step();
 		}
 
-		// Steps the run until the condition holds; with jumps, the dino jumps each thorn bush it comes to.
-		static void Until(Func<bool> done, bool jumps = false, int frames = 5000)
+		// Steps the run until the condition holds; with jumps, the dino jumps each thorn bush it comes to; with hops, it jumps
+		// again each time it lands.
+		static void Until(Func<bool> done, bool jumps = false, int frames = 5000, bool hops = false)
 		{
 			for (int frame = 0; frame < frames && !done(); frame++)
 			{
-				if (jumps && Dino && Dino.GetComponent<PlatformerCharacter2D>().grounded && EngineHost.Objects.Any(g => g.name == "Thorns(Clone)"
-					&& g.activeInHierarchy && g.transform.position.x - Dino.transform.position.x is > 1f and < 4f))
+				if (Dino && Dino.GetComponent<PlatformerCharacter2D>().grounded && (hops || jumps && Near("Thorns", 1f, 4f)))
 					EngineHost.Key(KeyCode.Space);
 				EngineHost.Step();
 			}
@@ -54,6 +54,9 @@ namespace DinoRunner.Tests
 		}
 
 		static void Die() => Until(() => Open("ResurrectionDialog"));
+		// Whether an object of the pool (a thorn bush, a runner enemy, a pterodactyl) is between min and max ahead of the dino.
+		static bool Near(string name, float min, float max) => EngineHost.Objects.Any(g => g.name == name + "(Clone)" && g.activeInHierarchy
+			&& g.transform.position.x - Dino.transform.position.x > min && g.transform.position.x - Dino.transform.position.x < max);
 
 		[Fact]
 		public void JumpingTheThornsWinsTheLevelAndOpensTheNextOneForGood()
@@ -343,6 +346,83 @@ namespace DinoRunner.Tests
 			Until(() => Open("VSDialog"), jumps: true);
 			Assert.Equal((true, 1), (GameManagerScript.IsResumedOrRessurect, GameManagerScript.BOSS_VS));
 			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_VS);
+		}
+
+		// Level 3's find (with this seed, before the level's end): saved, shown big in the cave's collection, and not met again.
+		[Fact]
+		public void AFindMetInARunIsSavedShownInTheCaveAndComesOnce()
+		{
+			StartLevel(3, hero => Level(3).tutorialShowed = true, seed: 5);
+			Until(() => Open("WinDialog"), jumps: true);
+			StartToMainMenu();
+			Assert.Equal((true, 1), (Hero.collectionObject[0], Hero.trophiesCollected));
+			Run("click CaveButton");
+			EngineHost.Step(60);
+			Assert.True(GameObject.Find("collection_btn").transform.GetChild(0).gameObject.activeSelf);
+			Assert.Equal((1.5f, 1f), (GameObject.Find("Collection1").transform.localScale.x, GameObject.Find("Collection2").transform.localScale.x));
+
+			StartLevel(3, seed: 5);
+			Run("click backFromPowerUps");
+			Until(() => Open("WinDialog"), jumps: true);
+			Assert.Equal(1, Hero.trophiesCollected);
+		}
+
+		// From level 19 a runner enemy: the attack (Z) as the dino reaches it eats it for 20 meats.
+		[Fact]
+		public void AnAttackEatsARunnerEnemyForTwentyMeats()
+		{
+			StartLevel(20);
+			Run("click backFromPowerUps");
+			Until(() => Near("EnemyRunner", 0f, 1.5f));
+			int meats = Hero.levelMeatsCollected;
+			EngineHost.Key(KeyCode.Z);
+			Until(() => UnityEngine.Object.FindObjectOfType<EatEnemyScript>(), frames: 30);
+			Assert.InRange(Hero.levelMeatsCollected - meats, 20, 21);
+		}
+
+		// From level 19 a pterodactyl swoops at the dino: crouching (C held) it passes under, standing it is hit.
+		[Theory]
+		[InlineData(true, 3)]
+		[InlineData(false, 2)]
+		public void ACrouchPassesUnderAPterodactylThatHitsAStandingDino(bool crouch, int lives)
+		{
+			StartLevel(20);
+			Run("click backFromPowerUps");
+			Until(() => Near("Pterodactyl", 0f, 6f));
+			if (crouch) EngineHost.Key(KeyCode.C, 60);
+			Until(() => Near("Pterodactyl", -20f, -1f));
+			Assert.Equal(lives, Hero.currentLifePoints);
+		}
+
+		// Level 19: the chasing enemy behind, the run bar up (an immortal run at full speed) wins; the bar drained by a dino
+		// long in the air lets the chaser catch it.
+		[Fact]
+		public void AnEscapeIsWonByKeepingTheRunBarUpAndLostWhenItEmpties()
+		{
+			StartLevel(19, hero => hero.AddSlotIndestructibility(1));
+			Run("click backFromPowerUps");
+			Run("tap 1202 641");
+			Assert.True(GameObject.Find("SliderRunner").activeSelf);
+			Until(() => Open("WinDialog"));
+			Assert.Equal((100f, LevelStatuses.Completed), (Hero.runBarValue, Level(19).LevelStatus));
+
+			StartLevel(19);
+			Run("click backFromPowerUps");
+			Until(() => Hero.currentState == HeroGameState.HeroStates.deadRun, hops: true);
+			Until(() => Open("ResurrectionDialog"));
+			var chaser = UnityEngine.Object.FindObjectOfType<EnemyChasingController>().transform.position;
+			Assert.InRange(chaser.x - Dino.transform.position.x, -6.5f, 3f);
+		}
+
+		// Level 27: the chase's full run bar brings the boss's VS trigger, and the fight with it.
+		[Fact]
+		public void AChaseWithTheRunBarFilledLeadsToItsBossFight()
+		{
+			StartLevel(27, hero => hero.AddSlotIndestructibility(1));
+			Run("click backFromPowerUps");
+			Run("tap 1202 641");
+			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_VS);
+			Assert.Equal((3, 100f), (GameManagerScript.BOSS_VS, Hero.runBarValue));
 		}
 	}
 }

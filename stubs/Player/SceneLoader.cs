@@ -349,8 +349,9 @@ namespace Player
 		}
 
 		// What the unwritten prefabs of a runner level hold: the level (Levels/LevelN, the same for every N) with its
-		// spawners and patterns of platform blocks, bones and thorns, the hero (HeroStates/HeroState1), and the pool's
-		// prefabs that the patterns name. A boss level (every ninth) ends in a boss's VS trigger.
+		// spawners and patterns of platform blocks, bones and thorns (from level 19 a runner enemy and a pterodactyl too) and
+		// the collection's find, the hero (HeroStates/HeroState1), and the pool's prefabs that the patterns name. A boss level
+		// (every ninth) ends in a boss's VS trigger; level 19 is an escape, level 27 a chase.
 		static void RunnerLevel(ObjectPool pool)
 		{
 			int number = GameManagerScript.CurrentLevelNumber;
@@ -369,16 +370,38 @@ namespace Player
 			vsBoss.GetComponent<VSCollisionTrigger>().enemyType = number / 9;
 			var vsEnemy = Pickup("VSEnemyTrigger", "Untagged", typeof(VSCollisionTrigger));
 			vsEnemy.GetComponent<VSCollisionTrigger>().enemyType = 6;
-			pool.startupPools = new[] { block, bone, bonus, thorns, vsBoss, vsEnemy, EngineHost.Prefab("ToughSkinFX") }.Select(p => new ObjectPool.StartupPool { prefab = p }).ToArray();
+			var fx = EngineHost.Prefab("Fx", typeof(RecyclerScript), typeof(ParticleSystem));
+			fx.GetComponent<RecyclerScript>().recycleType = RecyclerScript.RecycleType.Time_;
+			// the collection's find (its nine sprites blank); a runner enemy, slower than the hero, that the hero's attack eats;
+			// a pterodactyl, whose claws reach down to a standing hero
+			var find = Pickup("Collection", "Untagged", typeof(CollectionCollect), typeof(SpriteRenderer));
+			find.GetComponent<CollectionCollect>().Sprites = Enumerable.Range(0, 9).Select(i => new Sprite()).ToArray();
+			var enemy = EngineHost.Prefab("EnemyRunner", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Animator), typeof(EnemyRunnerController));
+			Part(enemy, "GroundCheck").transform.localPosition = new Vector3(0f, -0.5f, 0f);
+			enemy.GetComponent<EnemyRunnerController>().maxSpeed = 2f;
+			StandsOnGround(enemy.GetComponent<EnemyRunnerController>());
+			var ptero = Pickup("Pterodactyl", "Ptero", typeof(Rigidbody2D), typeof(Animator), typeof(PterodactylController));
+			ptero.GetComponent<Rigidbody2D>().gravityScale = 0f;
+			(ptero.GetComponent<BoxCollider2D>().size, ptero.GetComponent<BoxCollider2D>().offset) = (new Vector2(2f, 3f), new Vector2(0f, -1.5f));
+			var eatFx = EngineHost.Prefab("EatEnemyEffect", typeof(SpriteRenderer), typeof(TypogenicText), typeof(EatEnemyScript));
+			// the blood that EnemyRunnerController spawns is startupPools[5]
+			pool.startupPools = new[] { block, bone, bonus, thorns, vsBoss, fx, vsEnemy, EngineHost.Prefab("ToughSkinFX"), find, enemy, ptero, eatFx }
+				.Select(p => new ObjectPool.StartupPool { prefab = p }).ToArray();
 
 			var level = EngineHost.Prefab("Level" + number, typeof(SpawnerManager), typeof(RandomObjectsSpawner));
 			var spawner = level.GetComponent<SpawnerManager>();
 			spawner.levelNo = number;
 			spawner.randomPatternWidth = 0f;
-			spawner.patternsArray = new[] { Pattern("Pattern", 14, (bone, 3f), (bone, 7f), (bone, 11f), (thorns, 17f)) };
+			// from level 19 the stretch holds a runner enemy and a pterodactyl too, which flies at the height its script gives it (y 2.6)
+			spawner.patternsArray = new[] { Pattern("Pattern", 14, new[] { (bone, 3f), (bone, 7f), (bone, 11f), (thorns, 17f) }
+				.Concat(number >= 19 ? new[] { (enemy, 2f), (ptero, 34f) } : new (GameObject, float)[0]).ToArray()) };
+			if (number >= 19) spawner.patternsArray[0].transform.Find("Pterodactyl").localPosition += Vector3.up * 5.1f;
+			spawner.bonusPrefab = Pattern("PatternCollection", 14, (find, 11f));
 			if (number % 9 == 0) spawner.finalBoss = Pattern("PatternBoss", 14, (vsBoss, 12f));
-			// from level 10 an ordinary enemy's fight at x 120: the run resumed after it (from the start, its rage kept) is won before x 120
-			if (number >= 10) (spawner.patternsEnemiesArray, spawner.minEnemiesDistance, spawner.maxEnemiesDistance) = (new[] { Pattern("PatternEnemy", 14, (vsEnemy, 7f)) }, 120f, 120f);
+			// level 19 an escape from a chasing enemy, level 27 a chase after it
+			if (number == 19 || number == 27) (spawner.initialGameState, spawner.chasingEnemy) = (number == 19 ? Model.GameStates.State_Escape : Model.GameStates.State_Chase, Chaser());
+			// from level 10 (but for those two) an ordinary enemy's fight at x 120: the run resumed after it (from the start, its rage kept) is won before x 120
+			if (number >= 10 && !spawner.chasingEnemy) (spawner.patternsEnemiesArray, spawner.minEnemiesDistance, spawner.maxEnemiesDistance) = (new[] { Pattern("PatternEnemy", 14, (vsEnemy, 7f)) }, 120f, 120f);
 			level.GetComponent<RandomObjectsSpawner>().SpawnerObjectsArray = new List<SpawnerScript>();
 			level.GetComponent<RandomObjectsSpawner>().platforms = new[] { 0, 1 }.Select(i =>
 			{
@@ -395,18 +418,29 @@ namespace Player
 			hero.tag = "Hero";
 			Part(hero, "GroundCheck").transform.localPosition = new Vector3(0f, -0.5f, 0f);
 			StandsOnGround(hero.GetComponent<PlatformerCharacter2D>());
+			// the head's trigger eats while the attack's clip holds the jaws open; a crouch runs in the CrouchRun state
+			var head = Part(hero, "HeroHead", typeof(BoxCollider2D));
+			(head.tag, head.GetComponent<BoxCollider2D>().isTrigger, head.transform.localPosition) = ("HeroHead", true, new Vector3(0.7f, 0.4f, 0f));
+			EngineHost.AnimatorClip(hero, "Attack", 0.5f, (0f, "setIsAttack", 1), (0.5f, "setIsAttack", 0));
+			EngineHost.AnimatorState(hero, "Crouch", "CrouchRun");
 			var character = hero.GetComponent<CharacterBehaviourScript>();
-			var fx = EngineHost.Prefab("Fx", typeof(RecyclerScript));
-			fx.GetComponent<RecyclerScript>().recycleType = RecyclerScript.RecycleType.Time_;
 			character.BloodFx = character.ThornsFx = character.GeiserFx = character.BonesFx = character.BoneEatFx = character.LavaGeiserFx = fx;
 			EngineHost.Resource(Constants.LoadHeroesPath + 1, hero);
 		}
 		// the layer of the platforms and the cave's floor, which a dino's ground check looks for
 		const int GroundLayer = 8;
-		static void StandsOnGround(PlatformerCharacter2D dino) =>
-			typeof(PlatformerCharacter2D).GetField("whatIsGround", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dino, (LayerMask)(1 << GroundLayer));
+		static void StandsOnGround(Component dino) =>
+			(dino is PlatformerCharacter2D ? typeof(PlatformerCharacter2D) : dino.GetType()).GetField("whatIsGround", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dino, (LayerMask)(1 << GroundLayer));
 		// the top of the platforms is where the hero's feet stand at its start (Constants.heroStandardInitialPosition)
 		const float PlatformY = -3.5f;
+		// The chasing enemy of the escape and chase levels.
+		static GameObject Chaser()
+		{
+			var chaser = EngineHost.Prefab("EnemyChasing", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Animator), typeof(ParticleSystem), typeof(EnemyChasingController));
+			Part(chaser, "GroundCheck").transform.localPosition = new Vector3(0f, -0.5f, 0f);
+			StandsOnGround(chaser.GetComponent<EnemyChasingController>());
+			return chaser;
+		}
 		static GameObject Pickup(string name, string tag, params Type[] scripts)
 		{
 			var pickup = EngineHost.Prefab(name, scripts);
