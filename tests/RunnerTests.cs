@@ -348,7 +348,8 @@ namespace DinoRunner.Tests
 			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_VS);
 		}
 
-		// Level 3's find (with this seed, before the level's end): saved, shown big in the cave's collection, and not met again.
+		// Level 3's find (with this seed, before the level's end): saved, counted by the collector's goal, shown big in the
+		// cave's collection, and not met again.
 		[Fact]
 		public void AFindMetInARunIsSavedShownInTheCaveAndComesOnce()
 		{
@@ -356,6 +357,10 @@ namespace DinoRunner.Tests
 			Until(() => Open("WinDialog"), jumps: true);
 			StartToMainMenu();
 			Assert.Equal((true, 1), (Hero.collectionObject[0], Hero.trophiesCollected));
+			Run("click Score");
+			Run("frames 60");
+			Assert.Equal(100f / 3, UnityEngine.Object.FindObjectsOfType<AchievementRow>().Single(r => r.title == "Collector I").progress, 2);
+			StartToMainMenu();
 			Run("click CaveButton");
 			EngineHost.Step(60);
 			Assert.True(GameObject.Find("collection_btn").transform.GetChild(0).gameObject.activeSelf);

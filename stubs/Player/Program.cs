@@ -79,6 +79,8 @@ namespace Player
 			Console.WriteLine("power-ups: double jump " + hero.doubleJumpState + " x" + hero.doubleJumpCount + ", tough skin " + hero.toughSkinState + " x" + hero.toughSkinCount
 				+ ", time slow " + hero.timeSlowState + " x" + hero.timeSlowCount);
 			Console.WriteLine("items: indestructibility " + hero.indestructibilityCount + ", super attack " + hero.superAttackCount + ", extra life " + hero.extraLifeCount + ", lots " + hero.lotsCount);
+			Console.WriteLine("collection: " + hero.trophiesCollected + " found: " + string.Join(", ", Enumerable.Range(0, 9).Where(i => hero.collectionObject[i]).Select(i => (DinoRunner.Constants.collectionObjects)i)));
+			Console.WriteLine("run: " + hero.currentState + ", lives " + hero.currentLifePoints + ", rage bar " + hero.rageBarValue.ToString("0") + ", run bar " + hero.runBarValue.ToString("0"));
 			Console.WriteLine("abilities: magnet " + hero.magnetLevel + ", score booster " + hero.scoreBoosterLevel + ", vs power " + hero.vsPowerLevel
 				+ ", fearless killer " + hero.fearlessKillerLevel + ", unbeatable sprinter " + hero.unbeatableSprinterLevel);
 			Console.WriteLine("settings: music " + manager.settings.MusicVolume + ", effects " + manager.settings.EffectsVolume + ", vibrations " + manager.settings.VibrationsEnabled
