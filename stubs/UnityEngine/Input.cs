@@ -63,7 +63,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) => GetKey(key) && current.keyDown;
 		public static bool GetKeyUp(KeyCode key) => GetKey(key) && current.keyUp;
 		public static bool GetKey(string name) => Enum.TryParse(name, true, out KeyCode k) && GetKey(k);
-		public static bool GetKeyDown(string name) => GetKey(name);
-		public static bool GetKeyUp(string name) => GetKey(name);
+		public static bool GetKeyDown(string name) => Enum.TryParse(name, true, out KeyCode k) && GetKeyDown(k);
+		public static bool GetKeyUp(string name) => Enum.TryParse(name, true, out KeyCode k) && GetKeyUp(k);
 	}
 }
