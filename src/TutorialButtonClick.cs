@@ -116,6 +116,7 @@ public class TutorialButtonClick : MonoBehaviour
 			rect.height = rect.height * value;
 
 			Sprite sprite = Sprite.Create(barTexture, rect, new Vector2(0.5f, 0), pixelsToUnits);
+			if (barRenderer.sprite != barSprite) Destroy(barRenderer.sprite);
 			barRenderer.sprite = sprite;
 		}
 	}

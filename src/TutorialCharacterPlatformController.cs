@@ -17,11 +17,13 @@ public class TutorialCharacterPlatformController : PlatformerCharacter2D {
         if (other.CompareTag("BoneTunnel"))
         {
 			GameObject bone = ObjectPoolExtensions.Spawn(BonesFx, new Vector3(other.transform.position.x, other.transform.position.y, 0));
-			bone.transform.gameObject.AddComponent<ParticleSystemSortingLayerScript>();
+			if (bone.transform.gameObject.GetComponent<ParticleSystemSortingLayerScript>() == null)
+				bone.transform.gameObject.AddComponent<ParticleSystemSortingLayerScript>();
 			bone.transform.gameObject.GetComponent<ParticleSystemSortingLayerScript>().SortingOrder = 2;
 			bone.transform.gameObject.GetComponent<ParticleSystemSortingLayerScript>().LayerName = "UI";
 			bone.transform.gameObject.GetComponent<ParticleSystemSortingLayerScript>().UpdateSortingLayer();
-			bone.transform.GetChild(0).gameObject.AddComponent<ParticleSystemSortingLayerScript>();
+			if (bone.transform.GetChild(0).gameObject.GetComponent<ParticleSystemSortingLayerScript>() == null)
+				bone.transform.GetChild(0).gameObject.AddComponent<ParticleSystemSortingLayerScript>();
 			bone.transform.GetChild(0).gameObject.GetComponent<ParticleSystemSortingLayerScript>().SortingOrder = 2;
 			bone.transform.GetChild(0).gameObject.GetComponent<ParticleSystemSortingLayerScript>().LayerName = "UI";
 			bone.transform.GetChild(0).gameObject.GetComponent<ParticleSystemSortingLayerScript>().UpdateSortingLayer();

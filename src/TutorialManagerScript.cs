@@ -19,6 +19,7 @@ public class TutorialManagerScript : GUIController
 
     private float startSpeed;
     private bool flag;
+    private int sceneLoop;
 
     private bool tutorialEnded;
     public bool vsTutorial;
@@ -88,7 +89,9 @@ public class TutorialManagerScript : GUIController
 
     IEnumerator startScene(float delay)
     {
+        int loop = ++sceneLoop;
         yield return new WaitForSeconds(delay);
+        if (loop != sceneLoop) yield break;
         if (hero != null && enemy != null)
         {
             hero.Move(dinoSpeed, crouch, false, false, false, true);

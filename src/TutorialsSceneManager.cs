@@ -145,6 +145,7 @@ public class TutorialsSceneManager : MonoBehaviour
                     if (listCounter == 0)
                     {
                         blockLeftArrow();
+                        unblockRightArrow();
                     }
                     else
                     {
@@ -180,6 +181,7 @@ public class TutorialsSceneManager : MonoBehaviour
                     if (listCounter == tutorialsList.Length - 1)
                     {
                         blockRightArrow();
+                        unblockLeftArrow();
                     }
                     else
                     {

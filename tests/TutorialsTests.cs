@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Linq;
+using System.Reflection;
 using DinoRunner;
 using UnityEngine;
 using Xunit;
@@ -13,6 +16,15 @@ namespace DinoRunner.Tests
 		static bool FingerShown => Shown.transform.Find("Buttons/FingerObject").GetChild(0).gameObject.activeSelf;
 		static bool MediaPanelOpen => GameObject.Find("GUI").transform.Find("MediaButtons").gameObject.activeSelf
 			&& !GameObject.Find("GUI").transform.Find("MenuStart").gameObject.activeSelf;
+
+		// How many of the demo's scene loops (startScene) the engine runs for its tutorial manager.
+		static int SceneLoops(TutorialManagerScript manager)
+		{
+			const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+			var coroutines = (IEnumerable)typeof(Coroutine).Assembly.GetType("UnityEngine.Runtime").GetField("coroutines", flags).GetValue(null);
+			return coroutines.Cast<Coroutine>().Count(c => typeof(Coroutine).GetField("owner", flags).GetValue(c) == (object)manager
+				&& typeof(Coroutine).GetField("root", flags).GetValue(c).GetType().Name.Contains("startScene"));
+		}
 
 		public override void Dispose()
 		{
@@ -91,8 +103,9 @@ namespace DinoRunner.Tests
 			Run("click ButtonJump");
 			Assert.True(dino.localPosition.x > start);
 			EngineHost.Step(120);
-			Assert.Equal(start, dino.localPosition.x);
+			Assert.Equal(start, dino.localPosition.x, 0.05f); // back at the start, where one frame's run stops it
 			Assert.True(FingerShown);
+			Assert.Equal(1, SceneLoops(Shown.GetComponent<TutorialManagerScript>()));
 		}
 
 		[Theory]
