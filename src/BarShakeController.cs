@@ -28,6 +28,7 @@ public class BarShakeController : MonoBehaviour {
 		if(value){ 
 			if(isShakeActive != value){
 				isShakeActive = value;
+				StopAllCoroutines();
 				StartCoroutine(ShakeLevelUpdate(1f));
 			}
 		}else{

@@ -68,6 +68,7 @@ public class BonusIconScript : MonoBehaviour {
 			vector2.y = 0f;
 			// Finally generating the new sprite
 			Sprite runtimeSprite = Sprite.Create(barTexture, uvRect, vector2 , pixelsToUnits);
+			if(barRenderer.sprite != barSprite) Destroy(barRenderer.sprite);
 			barRenderer.sprite = runtimeSprite;
 			runtimeSprite = null;
 		}

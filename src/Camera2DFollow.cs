@@ -92,7 +92,7 @@ public class Camera2DFollow : MonoBehaviour {
 		{
 			transform.position = transform.position + Random.insideUnitSphere * shakeAmount;
 			shake -= IndependentTime.deltaTime * decreaseFactor;
-			StartCoroutine (MakeShake());
+			StartCoroutine ("MakeShake");
 		}
 	}
 
@@ -172,6 +172,7 @@ public class Camera2DFollow : MonoBehaviour {
 
 	public void ZoomCamera (float camSize = 5.12f, bool isIndependentTime = false)
 	{
+		zoomInitial = camera.orthographicSize;
 		if (isIndependentTime) 
 		{
 			zoomStartTime = 0.0f;
@@ -197,7 +198,7 @@ public class Camera2DFollow : MonoBehaviour {
 	
 	private IEnumerator ZoomToIndependentTime (float camSize)
 	{
-		while(camera.orthographicSize != camSize)
+		if(camera.orthographicSize != camSize)
 		{
 			yield return 0;
 			float t = (zoomStartTime += IndependentTime.deltaTime) / zoomDuration;

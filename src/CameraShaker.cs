@@ -43,7 +43,7 @@ public class CameraShaker : MonoBehaviour
 				yield return new WaitForSeconds(0.05f);
 				camTransform.localPosition = originalPos + Random.insideUnitSphere * shakeAmount;
 				shake -= (Time.realtimeSinceStartup - shakeTime) * decreaseFactor;
-				StartCoroutine(MakeShake());
+				yield return StartCoroutine("MakeShake");
 			}
 			camTransform.localPosition = originalPos;
 			makeShake = false;

@@ -99,9 +99,9 @@ public class EnemyRunnerController : MonoBehaviour {
 		var bloodObject = ObjectPool.instance.startupPools[5].prefab.Spawn(bloodPos);
 
 		Vector2 eatEnemyFxPos = new Vector2(transform.position.x - 1f, transform.position.y + 2f);
-		eatEnemyFx = eatEnemyFx.Spawn(eatEnemyFxPos);
+		var eatFx = eatEnemyFx.Spawn(eatEnemyFxPos);
 
-		eatEnemyFx.transform.parent = Camera.main.transform;
+		eatFx.transform.parent = Camera.main.transform;
 		GameManagerScript.Instance.heroGameState.collectMeats(20);
 
 		bloodObject.transform.parent = Camera.main.transform;

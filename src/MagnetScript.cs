@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 public class MagnetScript : MonoBehaviour {
 	private CircleCollider2D collider2d;
@@ -8,19 +9,20 @@ public class MagnetScript : MonoBehaviour {
 	private float timeLeft;
 	private float forceRadius = 10;
 	private float forceMultiplier = 12;
+	private Dictionary<Transform, IEnumerator> pulls = new Dictionary<Transform, IEnumerator>();
 
 	void OnTriggerEnter2D(Collider2D other)
 	{
 		if(other.tag.Equals("BoneCollect"))
 		{
-			StartCoroutine(Magnet(other.transform));
+			StartCoroutine(pulls[other.transform] = Magnet(other.transform));
 		}
 	}
 
 	void OnTriggerExit2D(Collider2D other){
 		if(other.tag.Equals("BoneCollect"))
 		{
-			StopCoroutine(Magnet(other.transform));
+			StopCoroutine(pulls[other.transform]);
 		}
 	}
 
@@ -58,8 +60,8 @@ public class MagnetScript : MonoBehaviour {
 		if(target == null){
 			target = FindObjectOfType<CharacterBehaviourScript>().transform;	
 		}
-		StopAllCoroutines();
+		StopCoroutine("ZasysaczMiesa");
 		timeLeft = 6f + level;
-		StartCoroutine(ZasysaczMiesa());
+		StartCoroutine("ZasysaczMiesa");
 	}
 }

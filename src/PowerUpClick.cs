@@ -115,6 +115,7 @@ public class PowerUpClick : MonoBehaviour {
 		
 		// Finally generating the new sprite
 		Sprite runtimeSprite = Sprite.Create(barTexture, uvRect, new Vector2(0.5f, 0.0f), pixelsToUnits);
+		if(barRenderer.sprite != barSprite) Destroy(barRenderer.sprite);
 		barRenderer.sprite = runtimeSprite;
 		runtimeSprite = null;
 	}
@@ -148,10 +149,11 @@ public class PowerUpClick : MonoBehaviour {
 		do{
 			yield return new WaitForSeconds(rechargeStep); 		// wait for a while
 			currentValue += (step/time)*maxValue; 				// charging the bar
-		}while(currentValue <= maxValue);
+		}while(currentValue <= maxValue && currentValue >= 0f);
 
 		currentValue = maxValue;
 		symbolRenderer.color = Color.white;						// set the color like available
+		RefreshView();
 		StopAllCoroutines ();
 	}
 

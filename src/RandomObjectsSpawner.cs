@@ -43,6 +43,9 @@ public class RandomObjectsSpawner : MonoBehaviour
         if(script.type == SpawnerScript.SpawnType.Ornaments) {
             platforms[platform].SpawnOrnamentOnPlatform(script.gameObject.Spawn(platforms[platform].transform.position));
             StartCoroutine(Spawn(script));
+        } else if(SpawnMode == SpawnModes.All || SpawnMode == SpawnModes.OrnamentsAndCollectibles && script.type == SpawnerScript.SpawnType.Collectible) {
+            platforms[platform].SpawnObjectOnPlatform(script.gameObject.Spawn(platforms[platform].transform.position));
+            StartCoroutine(Spawn(script));
         }
     }
 

@@ -10,11 +10,11 @@ public class RandomOrnamentsScript : MonoBehaviour
 
     public void spawnOrnaments(int length, Vector3 position, Transform root)
     {
-        StartCoroutine(Spawn(length, position));
+        StartCoroutine(Spawn(length, position, root));
         this.root = root;
     }
 
-    IEnumerator Spawn(int length, Vector3 position)
+    IEnumerator Spawn(int length, Vector3 position, Transform root)
     {
         float platformEndX = position.x + length * 1.5325f;
         float lastSpawnOrnamentX = position.x - 0.76625f - minFree;

@@ -206,7 +206,7 @@ public class RunnerGameController : GUIController
         if (GameManagerScript.Instance.heroGameState.currentState == HeroGameState.HeroStates.alive
             && !afterAwake
             && !pauseStatus            
-            && Time.timeScale <= 0.1f
+            && Time.timeScale > 0.1f
             && !PowerUpDialogController().gameObject.activeInHierarchy)
         {
             PauseGame();
@@ -660,10 +660,11 @@ public class RunnerGameController : GUIController
                 if (Time.timeScale == 1 && timeSlowPowerUp.currentValue == timeSlowPowerUp.maxValue)
                 {
                     timeSlowPowerUp.currentValue = 0;
-                    StartCoroutine(SlowTime());
+                    StartCoroutine("SlowTime");
                 }
                 else if (Time.timeScale!=1)
                 {
+                    StopCoroutine("SlowTime");
                     Time.timeScale = 1;
                     GameManagerScript.Instance.SetMusicTempo(1f);
                     timeSlowPowerUp.startRecharging(15, 0);
@@ -1304,6 +1305,8 @@ public class RunnerGameController : GUIController
       
       
 
+        if (this.interstitial != null) this.interstitial.Destroy();
+        interestialLoaded = false;
         // Initialize an InterstitialAd.
         this.interstitial = new GoogleMobileAds.Api.InterstitialAd(adUnitId);
 

@@ -46,7 +46,7 @@ public class ScoreDialogScript : MonoBehaviour
     {
         
         this.teethsCount = Mathf.Clamp(teeths,0,3);
-        targetScore = Mathf.Max(10,score);
+        targetScore = score;
         targetTime = time;
         targetThighsCount = thighsCount;
        
@@ -70,7 +70,7 @@ public class ScoreDialogScript : MonoBehaviour
             score = Mathf.MoveTowards( score, targetScore, maxDelta1 * IndependentTime.deltaTime );
             scoreText.Text = "Score " + Mathf.Round( score );
             time = Mathf.MoveTowards( time, targetTime, maxDelta2 * IndependentTime.deltaTime );
-            timeText.Text = string.Format( "{0:0}:{1:00}", Mathf.Floor( time / 60 ), ( time % 60 ) );
+            timeText.Text = string.Format( "{0:0}:{1:00}", Mathf.Floor( time / 60 ), Mathf.Floor( time % 60 ) );
             thighsCount = Mathf.MoveTowards( thighsCount, targetThighsCount, maxDelta3 * IndependentTime.deltaTime );
             thighText.Text = Mathf.Round(thighsCount) + "";
 

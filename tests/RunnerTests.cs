@@ -137,6 +137,17 @@ namespace DinoRunner.Tests
 			Assert.True(button.currentValue < button.maxValue);
 		}
 
+		// A power-up bar unloaded (as the lobby shows it) stops at its end and shows the power-up available again.
+		[Fact]
+		public void AnUnloadedPowerUpBarStopsAtItsEnd()
+		{
+			StartLevel(2, hero => hero.enableTimeSlow());
+			var button = Runner.timeSlowPowerUp;
+			button.startUnloading(1f);
+			Until(() => button.transform.Find("Symbol").GetComponent<SpriteRenderer>().color == Color.white, frames: 120);
+			Assert.InRange(button.currentValue, 0f, button.maxValue);
+		}
+
 		[Fact]
 		public void ATapOnImmortalityUsesAnItemAndTheDinoRunsThroughTheThornsWhileNoItemLeftRefusesIt()
 		{
@@ -322,6 +333,22 @@ namespace DinoRunner.Tests
 			Assert.Equal(open != null ? 0f : 1f, Time.timeScale);
 		}
 
+		// A level's random spawners of obstacles and collectibles spawn on its platforms, again and again, as the spawn mode
+		// lets them: everything in the default mode, collectibles but no obstacles with the ornaments.
+		[Theory]
+		[InlineData(SpawnerScript.SpawnType.PlatformObstacle, RandomObjectsSpawner.SpawnModes.All, true)]
+		[InlineData(SpawnerScript.SpawnType.Collectible, RandomObjectsSpawner.SpawnModes.OrnamentsAndCollectibles, true)]
+		[InlineData(SpawnerScript.SpawnType.PlatformObstacle, RandomObjectsSpawner.SpawnModes.OrnamentsAndCollectibles, false)]
+		public void ARandomSpawnerSpawnsWhatTheSpawnModeLets(SpawnerScript.SpawnType type, RandomObjectsSpawner.SpawnModes mode, bool spawns)
+		{
+			StartLevel(2);
+			var spawner = UnityEngine.Object.FindObjectOfType<RandomObjectsSpawner>();
+			spawner.SpawnerObjectsArray.Add(new SpawnerScript { type = type, gameObject = EngineHost.Prefab("Rock", typeof(SpriteRenderer)), minTime = 0.2f, maxTime = 0.2f });
+			spawner.StartSpawning(mode);
+			EngineHost.Step(30);
+			Assert.Equal(spawns ? 2 : 0, EngineHost.Objects.Count(g => g.name == "Rock(Clone)"));
+		}
+
 		// From level 10 the run meets an ordinary enemy: the fight won, the run goes on from where it was to its win.
 		[Fact]
 		public void AnOrdinaryEnemyMetInTheRunIsFoughtAndTheRunGoesOnAfterTheWin()
@@ -340,13 +367,16 @@ namespace DinoRunner.Tests
 			Assert.Equal(LevelStatuses.Completed, Level(10).LevelStatus);
 		}
 
+		// The VS dialog zooms the camera in over its 0.05 s (three frames) in unscaled time, then the fight comes.
 		[Fact]
-		public void TheBossAtTheEndOfTheNinthLevelOpensTheVSDialogThenTheFight()
+		public void TheBossAtTheEndOfTheNinthLevelOpensTheVSDialogZoomingInThenTheFight()
 		{
 			StartLevel(9);
 			Run("click backFromPowerUps");
 			Until(() => Open("VSDialog"), jumps: true);
 			Assert.Equal((true, 1), (GameManagerScript.IsResumedOrRessurect, GameManagerScript.BOSS_VS));
+			var sizes = Enumerable.Range(0, 10).Select(frame => { EngineHost.Step(); return Camera.main.orthographicSize; }).ToList();
+			Assert.Equal((2, 3.5f), (sizes.Count(size => size > 3.5f && size < 5.12f), sizes.Last()));
 			Until(() => Application.loadedLevelName == Constants.GAME_SCENE_VS);
 		}
 
@@ -390,9 +420,10 @@ namespace DinoRunner.Tests
 			Assert.Equal(1, Hero.trophiesCollected);
 		}
 
-		// From level 19 a runner enemy: the attack (Z) as the dino reaches it eats it for 20 meats.
+		// From level 19 a runner enemy: the attack (Z) as the dino reaches it eats it for 20 meats; after the eat effect has gone
+		// back to the pool and the level is restarted, the pool's same enemy eaten again shows the pool's same eat effect.
 		[Fact]
-		public void AnAttackEatsARunnerEnemyForTwentyMeats()
+		public void AnAttackEatsARunnerEnemyForTwentyMeatsAgainAfterARestart()
 		{
 			StartLevel(20);
 			Run("click backFromPowerUps");
@@ -401,6 +432,16 @@ namespace DinoRunner.Tests
 			EngineHost.Key(KeyCode.Z);
 			Until(() => UnityEngine.Object.FindObjectOfType<EatEnemyScript>(), frames: 30);
 			Assert.InRange(Hero.levelMeatsCollected - meats, 20, 21);
+			var effect = UnityEngine.Object.FindObjectOfType<EatEnemyScript>().gameObject;
+			Until(() => !effect.activeSelf, frames: 300);
+
+			Run("click ButtonPause");
+			Run("click RepeatLevel");
+			Run("click backFromPowerUps");
+			Until(() => Near("EnemyRunner", 0f, 1.5f));
+			EngineHost.Key(KeyCode.Z);
+			Until(() => UnityEngine.Object.FindObjectOfType<EatEnemyScript>(), frames: 30);
+			Assert.Same(effect, UnityEngine.Object.FindObjectOfType<EatEnemyScript>().gameObject);
 		}
 
 		// From level 19 a pterodactyl swoops at the dino: crouching (C held) it passes under, standing it is hit.

@@ -158,6 +158,20 @@ namespace DinoRunner.Tests
 			if (fromMedia) Assert.True(MediaPanelOpen);
 		}
 
+		// The intro's first roar shakes the screen (camera shake on) for its two seconds up to the next roar, its shake decaying
+		// at its own rate.
+		[Fact]
+		public void TheIntrosRoarShakesTheScreenUntilTheNextRoar()
+		{
+			StartToMainMenu();
+			OpenFromMedia("m_IntroButton");
+			var camera = Camera.main.transform;
+			for (int frame = 0; frame < 300 && camera.localPosition == Vector3.zero; frame++) EngineHost.Step();
+			int shaking = 0;
+			for (int frame = 0; frame < 100; frame++) { EngineHost.Step(); if (camera.localPosition != Vector3.zero) shaking++; }
+			Assert.Equal(100, shaking);
+		}
+
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]

@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads plug-in's InterstitialAd (ad service): loading always succeeds
 // and raises AdLoaded; Show plays a blank ad, raising AdOpened, then AdClosing and AdClosed. A loaded ad is shown once:
-// a second Show does nothing until the next LoadAd.
+// a second Show does nothing until the next LoadAd. Destroy releases the ad.
 using System;
 using UnityEngine;
 
@@ -38,6 +38,11 @@ namespace GoogleMobileAds.Api
             Raise(AdOpened);
             Raise(AdClosing);
             Raise(AdClosed);
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
         }
 
         private void Raise(EventHandler<EventArgs> handler)
