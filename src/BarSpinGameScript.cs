@@ -53,6 +53,7 @@ public class BarSpinGameScript : MonoBehaviour {
                 Sprite tmpSprite = Sprite.Create(barTexture, test, new Vector2(0f, 0.5f), pixelsToUnits);
                 barRenderer.sprite = tmpSprite;
             }
+            oldValue = CurrentValue;
         }
     }
     //--------------------------------------------------------------

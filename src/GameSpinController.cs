@@ -84,9 +84,10 @@ public class GameSpinController : Game {
 
     
     private IEnumerator UpdateTimer() {
+        float waitStart = Time.time;
         yield return new WaitForSeconds(0.05f);
         if (isRun) {
-            timer += Time.deltaTime;
+            timer += Time.time - waitStart;
             if (timer >= timeLimit) {
                 EndTimer();
             } else {
@@ -98,6 +99,7 @@ public class GameSpinController : Game {
 	private void EndTimer() {
 		audio.Stop();
 		isRun = false;
+		spinner.enabled = false;
 		StopAllCoroutines();
 		VSModel.ATTACK_EFFECTIVNESS_HERO = spinner.GetEffectivenes();
 		Camera.main.SendMessage("Attack", true);
@@ -123,6 +125,7 @@ public class GameSpinController : Game {
 	
 	private void InitGame() {
 		timer = 0;
+		spinner.enabled = true;
 		spinner.Init();
 		audio.Play();
 		isRun = true;

@@ -536,7 +536,7 @@ public class GameVSController : GUIController {
 				this.isCriticHit = false;
 			}
 			//enemy is stronger about his attackEffectivnes. Hero is weaker.
-			float damageToHero = VSModel.ATTACK_POWER_HERO * (2 - VSModel.ATTACK_EFFECTIVNESS_HERO) * damagePlus - VSModel.DEF_HERO;
+			float damageToHero = VSModel.ATTACK_POWER_ENEMY * (2 - VSModel.ATTACK_EFFECTIVNESS_HERO) * damagePlus - VSModel.DEF_HERO;
 			return damageToHero;	
 		}
 	}

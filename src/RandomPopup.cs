@@ -14,6 +14,8 @@ public class RandomPopup : MonoBehaviour
 
 	public void Show()
 	{
+		Hide();
+		StopAllCoroutines();
 		currentEffect = UnityEngine.Random.Range(0, effects.Length);
 		effects[currentEffect].SetActive(true);
 		StartCoroutine(AutoHide());

@@ -170,9 +170,9 @@ public class Spinner : MonoBehaviour {
 			}
 
 
-			// Below 100 the drain applies every running frame, so at 60 fps decreaseFactor 0.1
+			// Between 0 and 100 the drain applies every running frame, so at 60 fps decreaseFactor 0.1
 			// removes 6 per second.
-			if(bar.CurrentValue >= 100)
+			else if(bar.CurrentValue >= 100)
 			{
 				isRun = false;
 				transform.parent.gameObject.SendMessage("SuperAttack");

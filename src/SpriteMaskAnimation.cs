@@ -41,12 +41,14 @@ public class SpriteMaskAnimation : MonoBehaviour
 		ObjectState objectState;
 		
 		private Vector3 basePosBar;
+		private Color baseColor;
 	
 		void Start () 
 		{
 			renderer = GetComponent<SpriteRenderer>();
 			sprite = renderer.sprite;
 			texture = sprite.texture;
+			baseColor = renderer.color;
 
 			Vector3 originalScale = transform.localScale;
 			transform.localScale = Vector3.one;
@@ -89,6 +91,7 @@ public class SpriteMaskAnimation : MonoBehaviour
 					
 					Sprite funSprite = Sprite.Create(texture, spriteRect,new Vector2(0, 0.5f),pixelsToUnits);
 					
+					if(renderer.sprite != sprite) Destroy(renderer.sprite);
 					renderer.sprite = funSprite;
 					
 				}
@@ -130,9 +133,9 @@ public class SpriteMaskAnimation : MonoBehaviour
 		public void ResetBar (float newMaxValue, float value)
 		{
 			MaxValue = newMaxValue;
-			// The shift is relative, so each call moves the renderer left again by the sprite's
-			// half-width in world units.
-			renderer.gameObject.transform.position = renderer.gameObject.transform.position - new Vector3(sprite.bounds.max.x*transform.lossyScale.x,0);
+			// The shift is from the position cached at Start, so each call puts the renderer left of
+			// it by the sprite's half-width in world units.
+			renderer.gameObject.transform.position = basePosBar - new Vector3(sprite.bounds.max.x*transform.lossyScale.x,0);
 
 			CurrentValue = oldValue = value;
 			Rect spriteRect = sprite.rect;
@@ -171,6 +174,8 @@ public class SpriteMaskAnimation : MonoBehaviour
 		{
 			CurrentValue = 100;
 			objectState = ObjectState.SHOW;
+			renderer.color = baseColor;
+			StopAllCoroutines();
 			StartCoroutine(HideSprite(hideAfterTime));
 		}
 

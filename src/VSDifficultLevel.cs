@@ -54,7 +54,7 @@ public class VSDifficultLevel : MonoBehaviour {
         {
             VS_DIFFICULT_LVL = gamesDifficultLevel.easy;
         }
-        else if (lvl >= -0.2f  && lvl <= 0.2f)
+        else if (lvl >= -0.2f  && lvl <= 0.125f)
         {
             VS_DIFFICULT_LVL = gamesDifficultLevel.normal;
         }

@@ -95,7 +95,8 @@ namespace DinoRunner.Tests
 			Assert.Equal(1, Hero.vsEnemiesKilled);
 		}
 
-		// Each mini-game's touch at the right or the wrong moment, and what the hero's attack then is.
+		// Each mini-game's touch at the right or the wrong moment, and what the hero's attack then is (the spin game left
+		// alone ends at its time limit, before its bar has drained out).
 		[Theory]
 		[InlineData(0, true, "SuperAttackTextContainer")]
 		[InlineData(0, false, null)]
@@ -104,7 +105,7 @@ namespace DinoRunner.Tests
 		[InlineData(2, true, "SuperAttackTextContainer")]
 		[InlineData(2, false, "MissTextContainer")]
 		[InlineData(3, true, "SuperAttackTextContainer")]
-		[InlineData(3, false, "MissTextContainer")]
+		[InlineData(3, false, null)]
 		public void EachMiniGameEndsInAnAttackASuperAttackOrAMiss(int game, bool well, string popup)
 		{
 			var vs = Fight();
@@ -115,6 +116,50 @@ namespace DinoRunner.Tests
 			foreach (var text in new[] { "SuperAttackTextContainer", "MissTextContainer" }) Assert.Equal(text == popup, Popup(text));
 			if (popup == null) Assert.True(VSModel.LIFE_ENEMY < life);
 			if (popup == "MissTextContainer") Assert.Equal(life, VSModel.LIFE_ENEMY);
+		}
+
+		// The spin game's time limit (4 s at level 1 without VS power) counts from its start, once it has been shown; its
+		// attack is the round's only one, also when the finger goes on circling (10 degrees a frame: the bar near full at 4 s).
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void TheSpinGameEndsAtItsTimeLimit(bool spinning)
+		{
+			var vs = Fight();
+			vs.gamesArray = new[] { vs.gamesArray[3] };
+			VSModel.MISS_CHANCE_HERO = 0f;
+			float life = VSModel.LIFE_ENEMY;
+			StepUntil(() => vs.gamesArray[0].activeSelf);
+			EngineHost.Step(31);
+			if (spinning)
+				EngineHost.Drag(Enumerable.Range(0, 400).Select(k => new Vector2(
+					640 + 100 * (float)Math.Sin(k * Math.PI / 18), 360 + 100 * (float)Math.Cos(k * Math.PI / 18))).ToArray());
+			EngineHost.Step(233); // just short of 4 s
+			Assert.Equal(life, VSModel.LIFE_ENEMY);
+			StepUntil(() => VSModel.LIFE_ENEMY < life, 18);
+			life = VSModel.LIFE_ENEMY;
+			StepUntil(() => !vs.gamesArray[0].activeSelf, 120);
+			Assert.Equal(life, VSModel.LIFE_ENEMY);
+			foreach (var text in new[] { "MissTextContainer", "SuperAttackTextContainer" }) Assert.False(Popup(text));
+		}
+
+		// The spin game's bar is drawn again only when its value changes: not while it stays full after a super attack.
+		[Fact]
+		public void TheSpinBarIsRedrawnOnlyWhenItsValueChanges()
+		{
+			var vs = Fight();
+			vs.gamesArray = new[] { vs.gamesArray[3] };
+			StepUntil(() => vs.gamesArray[0].activeSelf);
+			EngineHost.Step(31);
+			EngineHost.Drag(Enumerable.Range(0, 60).Select(k => new Vector2(
+				640 + 100 * (float)Math.Sin((1 + 2 * k) * Math.PI / 4), 360 + 100 * (float)Math.Cos((1 + 2 * k) * Math.PI / 4))).ToArray());
+			StepUntil(() => Popup("SuperAttackTextContainer"), 60);
+			var bar = GameObject.Find("PowerBarSpinGame/BarTexture").GetComponent<SpriteRenderer>();
+			EngineHost.Step(12);
+			var sprite = bar.sprite;
+			EngineHost.Step(24);
+			Assert.True(vs.gamesArray[0].activeSelf);
+			Assert.Same(sprite, bar.sprite);
 		}
 
 		// Lost: the resurrection dialog, then Continue (or its clock running out) records the death.
@@ -276,6 +321,7 @@ namespace DinoRunner.Tests
 		[InlineData(1, 3, false, VSDifficultLevel.gamesDifficultLevel.veryEasy)]
 		[InlineData(1, 1, false, VSDifficultLevel.gamesDifficultLevel.easy)]
 		[InlineData(13, 2, false, VSDifficultLevel.gamesDifficultLevel.normal)]
+		[InlineData(11, 0, false, VSDifficultLevel.gamesDifficultLevel.hard)]
 		[InlineData(14, 0, false, VSDifficultLevel.gamesDifficultLevel.veryHard)]
 		[InlineData(25, 1, false, VSDifficultLevel.gamesDifficultLevel.impossible)]
 		[InlineData(9, 0, true, VSDifficultLevel.gamesDifficultLevel.normal)]
@@ -306,6 +352,40 @@ namespace DinoRunner.Tests
 			vs.Attack(true);
 			Assert.Equal(life - damage, VSModel.LIFE_ENEMY, 3);
 			foreach (var text in new[] { "MissTextContainer", "CriticTextContainer" }) Assert.Equal(text == popup, Popup(text));
+		}
+
+		// The enemy's attack hits with the enemy's attack power (with the difficulty's boosts), weakened by the hero's mini-game.
+		[Fact]
+		public void TheEnemysAttackHitsWithItsOwnAttackPower()
+		{
+			var vs = Fight();
+			VSModel.MISS_CHANCE_ENEMY = VSModel.CRITIC_CHANCE_ENEMY = 0f;
+			VSModel.ATTACK_EFFECTIVNESS_HERO = 1.5f;
+			VSModel.ATTACK_POWER_ENEMY = 14f;
+			float life = VSModel.LIFE_HERO;
+			vs.SecondAttack(true);
+			Assert.Equal(life - 7f, VSModel.LIFE_HERO, 3);
+		}
+
+		// A bar drawn by SpriteMaskAnimation: reset again (at a new round) it stays in place; shown again after it has
+		// faded out, it is seen again.
+		[Fact]
+		public void AMaskBarResetAgainStaysInPlaceAndShownAgainAfterItsFadeIsSeen()
+		{
+			StartToMainMenu();
+			var bar = EngineHost.SceneObject("MaskBar", typeof(SpriteRenderer), typeof(SpriteMaskAnimation)).GetComponent<SpriteMaskAnimation>();
+			var renderer = bar.GetComponent<SpriteRenderer>();
+			EngineHost.Step();
+			bar.ResetBar(100, 0);
+			var place = bar.transform.position;
+			bar.ResetBar(100, 50);
+			Assert.Equal(place, bar.transform.position);
+			bar.ShowSprite(SpriteMaskAnimation.AnimationType.LeftToRight, 1f, 1f);
+			EngineHost.Step(480); // hidden after 1 s, then faded out in about 6 s
+			Assert.Equal(Color.clear, renderer.color);
+			bar.ShowSprite(SpriteMaskAnimation.AnimationType.LeftToRight, 1f, 1f);
+			EngineHost.Step();
+			Assert.Equal(Color.white, renderer.color);
 		}
 	}
 }
