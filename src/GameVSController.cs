@@ -1185,6 +1185,10 @@ public class GameVSController : GUIController {
 		this.interstitial.AdLeftApplication += HandleInterstitialLeftApplication;
 		this.interstitial.LoadAd(new AdRequest.Builder().Build());
 	}
+
+	private void OnDestroy() {
+		if (this.interstitial != null) this.interstitial.Destroy();
+	}
 	
 	public void HandleInterstitialLoaded(object sender, EventArgs args) {
 		this.interestialLoaded = true;
