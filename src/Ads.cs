@@ -22,7 +22,8 @@ abstract public class Ads : MonoBehaviour
     private string ANDROID_GAME_ID = "YOUR_ANDROID_GAME_ID";
     private string IOS_GAME_ID = "YOUR_IOS_GAME_ID";
     /// <summary>
-    /// Static, so all Ads instances share one id; Awake always assigns the Android value.
+    /// Static, so all Ads instances share one id; Awake assigns the iOS value on an iOS device and the
+    /// Android value otherwise.
     /// </summary>
     static private string GAME_ID;
 
@@ -43,7 +44,7 @@ abstract public class Ads : MonoBehaviour
     /// </summary>
     protected virtual void Awake()
     {
-        GAME_ID = ANDROID_GAME_ID;
+        GAME_ID = Application.platform == RuntimePlatform.IPhonePlayer ? IOS_GAME_ID : ANDROID_GAME_ID;
         init();
     }
 

@@ -71,7 +71,7 @@ public class FacebookManager : MonoBehaviour
 			GameManagerScript.Instance.SaveHero();
 			
 			// przeładowanie popupa jesli jest
-			MainMenuGUIController mmgc = GameObject.Find ("GUI").gameObject.GetComponent<MainMenuGUIController>();
+			MainMenuGUIController mmgc = FindObjectOfType<MainMenuGUIController>();
 			// Unity's null check on the component, so an open main menu re-checks its popups and
 			// shows the prize at once.
 			if (mmgc)
@@ -292,8 +292,7 @@ public class FacebookManager : MonoBehaviour
 	
 	public void FacebookInitBg ()
 	{
-		initFB.Start ();
-		initFB.Join ();
+		FacebookInit ();
 	}
 
 	public void FacebookInit ()
@@ -456,14 +455,12 @@ public class FacebookManager : MonoBehaviour
 	#endregion "getters"
 
 	/// <summary>
-	/// Runs logUser on a new thread and blocks until that thread returns; the login itself finishes
-	/// later in LoginCallback.
+	/// Runs logUser on the calling (main) thread, where the SDK's engine calls work; the login itself
+	/// finishes later in LoginCallback.
 	/// </summary>
 	public void loguseringBg ()
 	{
-		System.Threading.Thread tryLogUser = new System.Threading.Thread (logUser);
-		tryLogUser.Start ();
-		tryLogUser.Join ();
+		logUser ();
 	}
 
 	/// <summary>
@@ -769,7 +766,7 @@ public class FacebookManager : MonoBehaviour
 			{
 				LoadPictureAPI(FacebookUtil.Util.GetPictureURL(userId, 128, 128), delegate(Texture pictureTexture) {
 					if (pictureTexture != null)
-						_friendImages.Add(userId, pictureTexture);
+						_friendImages[userId] = pictureTexture;
 				});
 			}
 		}

@@ -113,9 +113,9 @@ public class LeaderboardTableGenerator : TableGenerator<LeaderboardRow>, ISocial
 			
 			Texture2D texture = friendObject as Texture2D;
 			
-			Rect rect = new Rect(0,0,texture.width,texture.height);
+			Rect rect = texture ? new Rect(0,0,texture.width,texture.height) : new Rect();
 			
-			Sprite sprite = Sprite.Create(texture, rect, new Vector2(0.5f, 0.5f));
+			Sprite sprite = texture ? Sprite.Create(texture, rect, new Vector2(0.5f, 0.5f)) : null;
 			
 			go.index = childCount + 1;
 			go.score = score.ToString();

@@ -377,14 +377,14 @@ public class PointsManager : MonoBehaviour
     /// </summary>
     public void StartTimer(int seconds)
     {
-        // beginTime becomes day-of-month times 86400 plus hour, minute and second seconds, and the
-        // clock coroutine builds the current time the same way. For example, StartTimer(3600) at
-        // 10:00:00 on day 5 stores 468000, so at 10:30:00 the elapsed time is 1800 and the display
-        // reads 30:00.
+        // beginTime becomes the days since 1 January of the year 1 times 86400 plus hour, minute and
+        // second seconds, and the clock coroutine builds the current time the same way, so a countdown
+        // runs on across a month's end. For example, StartTimer(3600) at 10:00:00 stores D * 86400 +
+        // 36000, so at 10:30:00 the same day the elapsed time is 1800 and the display reads 30:00.
         GameManagerScript.Instance.heroGameState.beginTime = 0;
 
         DateTime t = DateTime.Now;
-        GameManagerScript.Instance.heroGameState.beginTime += t.Day * 24 * 60 * 60;
+        GameManagerScript.Instance.heroGameState.beginTime += t.Ticks / TimeSpan.TicksPerDay * 24 * 60 * 60;
         GameManagerScript.Instance.heroGameState.beginTime += t.Hour * 60 * 60;
         GameManagerScript.Instance.heroGameState.beginTime += t.Minute * 60;
         GameManagerScript.Instance.heroGameState.beginTime += t.Second;
@@ -518,7 +518,7 @@ public class PointsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Every 0.1 s it rebuilds the current time in StartTimer's day-of-month form and shows
+    /// Every 0.1 s it rebuilds the current time in StartTimer's form and shows
     /// initSecondsLeft minus the time elapsed since beginTime. The do-while ends after the first
     /// pass that yields zero or less.
     /// </summary>
@@ -528,7 +528,7 @@ public class PointsManager : MonoBehaviour
         {
             long nowSeconds = 0;
             DateTime t = DateTime.Now;
-            nowSeconds += t.Day * 24 * 60 * 60;
+            nowSeconds += t.Ticks / TimeSpan.TicksPerDay * 24 * 60 * 60;
             nowSeconds += t.Hour * 60 * 60;
             nowSeconds += t.Minute * 60;
             nowSeconds += t.Second;

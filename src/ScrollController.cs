@@ -123,7 +123,7 @@ public class ScrollController : MonoBehaviour {
 						}
 					}
 					
-					if (Finger.state == Finger.State.MOVED || Finger.state == Finger.State.STATIONARY) {
+					if ((Finger.state == Finger.State.MOVED || Finger.state == Finger.State.STATIONARY) && wasTouched) {
 						
 						slideEndedPosition = Finger.realPosition;
 						lastY = Finger.realPosition.y;

@@ -179,6 +179,7 @@ public class SlotMachineController : GUIController {
 			break;
 		}
 		GameManagerScript.Instance.SaveHero ();
+		wonAward = null;
 	}
 	
 	private void blink() {
@@ -266,7 +267,7 @@ public class SlotMachineController : GUIController {
 		if (award != null) {
 			yield return new WaitForSeconds (wait);
 			if (!show) {
-				if (award.GetComponent<SpriteRenderer> ().color == new Color (1, 1, 1, 1)) {
+				if (award.GetComponentsInChildren<SpriteRenderer> () [1].color.a >= 1) {
 					show = true;
 				} else {
 					award.GetComponentsInChildren<SpriteRenderer> () [1].color = new Color (1, 1, 1, alpha);

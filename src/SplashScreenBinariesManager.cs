@@ -118,7 +118,12 @@ public class SplashScreenBinariesManager : GUIController {
 			yield return www;
 			
 			if (www.error != null)
+			{
 				log("wwww error " + www.error);
+				downloadStarted = false;
+				InfoText.gameObject.SetActive(true);
+				DownloadButton.SetActive(true);
+			}
 			else
 				LoadMainMenuScene();
 		}

@@ -87,6 +87,7 @@ public class TableSlider : MonoBehaviour {
 
 	void Update () {
 
+		tapTimer += Time.deltaTime;
 		UpdateList ();
 
 		}

@@ -78,6 +78,7 @@ public class UIScrollView<T> : MonoBehaviour {
 		}
 		else
 		{
+			_startPosition = Finger.realPosition;
 			if (transform.localPosition.y - zeroPosition.y <= 0.01)
 			{
 				float newPosition = Mathf.SmoothDamp(transform.localPosition.y, zeroPosition.y, ref yVelocity, smoothTime);
@@ -180,7 +181,8 @@ public class UIScrollView<T> : MonoBehaviour {
 	protected void createScrollCollider()
 	{
 		float boxLenght = boxColliderHeight;
-		gameObject.AddComponent<BoxCollider2D>();
+		if (!gameObject.GetComponent<BoxCollider2D>())
+			gameObject.AddComponent<BoxCollider2D>();
 		gameObject.GetComponent<BoxCollider2D>().size = new Vector2(8f, boxLenght);
 		gameObject.GetComponent<BoxCollider2D>().center = new Vector2(0f, -(boxLenght / 2) + 3f);
 		ended = boxLenght - Camera.main.orthographicSize;

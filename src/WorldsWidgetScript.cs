@@ -99,7 +99,7 @@ public class WorldsWidgetScript : MonoBehaviour {
             int completedLvlCountInStage = 0;
 
             //Completed
-            if (temp < completedLvlCount)
+            if (temp <= completedLvlCount)
             {
                 completedLvlCountInStage = 9;
                 stages[i].StageStatus = StageStatuses.Completed;

@@ -133,6 +133,20 @@ namespace DinoRunner.Tests
 			AssertNoExceptions();
 		}
 
+		// A swipe that begins on the house button and slides over the open list leaves the list where it is.
+		[Fact]
+		public void ASwipeBegunOffTheListDoesNotMoveIt()
+		{
+			ToTheCave(0);
+			Run("call GUICave AbilitiesButton");
+			var list = GameObject.Find("ListContainerAbilities").transform;
+			float y = list.position.y;
+			Run("tap 640 144");
+			Run("drag 1180 648 640 648");
+			Assert.Equal(y, list.position.y);
+			AssertNoExceptions();
+		}
+
 		[Fact]
 		public void TheCollectionTabMarksTheNewFindSeenAndANewDinoIsUnlockedOnce()
 		{

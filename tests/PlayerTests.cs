@@ -20,6 +20,29 @@ namespace DinoRunner.Tests
 			Assert.Equal(LevelStatuses.Unlocked, GameManagerScript.Instance.gameLevels.gameLevelsArray[0].LevelStatus);
 		}
 
+		// On an Android device whose expansion file fails to load, the splash shows the download button, which tries again.
+		[Fact]
+		public void AFailedExpansionLoadShowsTheDownloadButtonWhichTriesAgain()
+		{
+			var log = new StringWriter();
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+			Directory.CreateDirectory(Path.Combine(saveFolder, "obb"));
+			File.WriteAllText(Path.Combine(saveFolder, "obb", "main.1.com.example.dino.obb"), "data");
+			try
+			{
+				EngineHost.Reset();
+				EngineHost.Log = log;
+				EngineHost.LoadScene(Constants.GAME_SCENE_SPLASHSCREEN);
+				EngineHost.Step(120);
+				Assert.True(GameObject.Find("DownloadButton").activeSelf);
+				Run("click DownloadButton");
+				EngineHost.Step(60);
+				Assert.Equal(2, log.ToString().Split("MYLOG downloading").Length - 1);
+				Assert.Equal(Constants.GAME_SCENE_SPLASHSCREEN, Application.loadedLevelName);
+			}
+			finally { Environment.SetEnvironmentVariable("UNITY_PLATFORM", null); }
+		}
+
 		[Fact]
 		public void WhatTheGameSavedIsReadBackOnTheNextStart()
 		{

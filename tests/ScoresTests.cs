@@ -206,6 +206,38 @@ namespace DinoRunner.Tests
 			Assert.Equal(1000, Hero.currentMeatsCollected);
 		}
 
+		// A friend's picture still on its way when the table is made: the row is listed without it.
+		[Fact]
+		public void ALeaderboardRowWhosePictureHasNotComeYetIsListedWithoutIt()
+		{
+			Environment.SetEnvironmentVariable("FB_FRIENDS", "2:Ann:4200,3:Bob:900");
+			StartToMainMenu();
+			ToScores();
+			Run("call Scores leaderboard");
+			FacebookManager.friendImages.Remove("3");
+			Run("frames 60");
+
+			var rows = UnityEngine.Object.FindObjectsOfType<LeaderboardRow>().OrderBy(r => r.index).ToArray();
+			Assert.Equal(new[] { "Ann 4200", "Bob 900", "Player 0" }, rows.Select(r => r.name + " " + r.score));
+			Assert.Null(rows[1].transform.Find("avatar").GetComponent<SpriteRenderer>().sprite);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// The SDK's start and sign-in "in the background" run on the calling (main) thread, where its engine calls work.
+		[Fact]
+		public void TheBackgroundStartAndSignInRunTheSdkOnTheMainThread()
+		{
+			StartToMainMenu();
+			System.Threading.Thread signedInOn = null;
+			UnityEngine.Object.FindObjectOfType<FacebookManager>().LoginHandler += (sender, e) => signedInOn = System.Threading.Thread.CurrentThread;
+			Run("call Facebook FacebookInitBg");
+			Assert.True(FB.IsInitialized);
+			Run("call Facebook loguseringBg");
+			Assert.Same(System.Threading.Thread.CurrentThread, signedInOn);
+			Assert.True(FB.IsLoggedIn);
+			Assert.Equal(1000, Hero.currentMeatsCollected);
+		}
+
 		// Invites count the friends asked; at 10 invited the prize of 500 meats is paid once and saved, with the count.
 		[Theory]
 		[InlineData(9, 18)]

@@ -26,6 +26,7 @@ namespace DinoRunner.Tests
 		public override void Dispose()
 		{
 			nextAdShowTime.SetValue(null, default(DateTime));
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
 			Unibiller.storePays = item => false;
 			GameManagerScript.CurrentLevelNumber = 1;
 			base.Dispose();
@@ -56,6 +57,15 @@ namespace DinoRunner.Tests
 			Assert.True(Slot.Find("BuyLots").gameObject.activeSelf);
 		}
 
+		// The award the slot machine shows: its kind (by its icon) and number.
+		static (AwardKind kind, int number) ShownAward()
+		{
+			var shown = Slot.Find("award");
+			var kinds = new[] { AwardKind.Meat, AwardKind.VS_Power, AwardKind.Indestructibility, AwardKind.Extra_Life, AwardKind.Lots };
+			return (kinds[Array.IndexOf(Slot.GetComponent<SlotMachineController>().awardSprite, shown.GetComponentsInChildren<SpriteRenderer>()[1].sprite)],
+				int.Parse(shown.GetComponentsInChildren<TypogenicText>()[1].Text));
+		}
+
 		static int Count(AwardKind kind) => kind switch
 		{
 			AwardKind.Meat => Hero.currentMeatsCollected,
@@ -78,10 +88,7 @@ namespace DinoRunner.Tests
 
 			Run("tap 640 360");
 			EngineHost.Step(60);
-			var shown = Slot.Find("award");
-			var kinds = new[] { AwardKind.Meat, AwardKind.VS_Power, AwardKind.Indestructibility, AwardKind.Extra_Life, AwardKind.Lots };
-			var kind = kinds[Array.IndexOf(Slot.GetComponent<SlotMachineController>().awardSprite, shown.GetComponentsInChildren<SpriteRenderer>()[1].sprite)];
-			int number = int.Parse(shown.GetComponentsInChildren<TypogenicText>()[1].Text);
+			var (kind, number) = ShownAward();
 			Assert.Contains(Slot.Find("eggs").GetComponent<lotteryController>().eggs, egg => egg.transform.GetChild(0).gameObject.activeSelf);
 			int before = Count(kind);
 
@@ -90,6 +97,22 @@ namespace DinoRunner.Tests
 			int won = Count(kind);
 			StartToMainMenu();
 			Assert.Equal(won, Count(kind));
+		}
+
+		// Escape pressed while the lottery's own way back is still due: the award is credited once.
+		[Fact]
+		public void EscapeWhileTheWayBackIsDueCreditsTheAwardOnce()
+		{
+			StartToMainMenu();
+			ToSlotMachine();
+			Run("tap 640 360");
+			EngineHost.Step(60);
+			var (kind, number) = ShownAward();
+			int before = Count(kind);
+			EngineHost.Step(210);
+			Run("key Escape");
+			StepUntil(Constants.GAME_SCENE_MAINMENU);
+			Assert.Equal(before + number, Count(kind));
 		}
 
 		// Not where a way back to the menu last pointed (the runner's sets it to the runner), and the lottery's time runs
@@ -189,6 +212,22 @@ namespace DinoRunner.Tests
 			Assert.Equal(1, Hero.lotsCount);
 		}
 
+		// A four-hour countdown saved at 20:00 on the last day of last month (in the clock's seconds) ran out at the
+		// month's end: its ticket comes.
+		[Fact]
+		public void ACountdownRunsOnAcrossTheMonthsEnd()
+		{
+			StartToMainMenu();
+			Hero.startedSlotMachine = 4;
+			ToSlotMachine();
+			Run("click backButton");
+			StepUntil(Constants.GAME_SCENE_MAINMENU);
+			Assert.Equal(14400, Hero.initSecondsLeft);
+			Hero.beginTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddHours(-4).Ticks / TimeSpan.TicksPerSecond;
+			EngineHost.Step(30);
+			Assert.Equal(1, Hero.lotsCount);
+		}
+
 		// With no ticket the egg opens the ticket offer; the biller's answer decides.
 		[Theory]
 		[InlineData(false, 0)]
@@ -216,6 +255,14 @@ namespace DinoRunner.Tests
 			Run("key Escape");
 			StepUntil(Constants.GAME_SCENE_MAINMENU);
 			Assert.Equal(Constants.GAME_SCENE_MAINMENU, Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void OnAnIosDeviceTheAdsStartWithTheIosGameId()
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "IPhonePlayer");
+			StartToMainMenu();
+			Assert.Contains("GAME_ID: YOUR_IOS_GAME_ID", log.ToString());
 		}
 
 		// The ad service is ready a moment after the menu starts it: the first menu shows one ads-button tip, and its

@@ -167,6 +167,7 @@ namespace DinoRunner.Tests
 			Assert.Equal(new[] { "fb://page/1000000000000001", "http://www.studio.example" }, EngineHost.OpenedUrls);
 			Assert.Equal(HOVER, Store.socialButtonReference.state);
 			Assert.Equal(10, Hero.friendsInvited);
+			Assert.Single(Store.socialScroll.GetComponents<BoxCollider2D>()); // the list rebuilt after each row taken off keeps its one collider
 			Assert.Empty(EngineHost.Exceptions);
 
 			StartToMainMenu();

@@ -29,7 +29,9 @@ namespace UnityEngine
 		internal static string loadedLevel = "";
 		public static string loadedLevelName => loadedLevel;
 		public static bool isPlaying => true;
-		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+		// UNITY_PLATFORM = Android or IPhonePlayer plays that device.
+		public static RuntimePlatform platform =>
+			Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.LinuxPlayer;
 		// UNITY_PERSISTENT_DATA_PATH points the save folder elsewhere (tests use a temporary folder).
 		public static string persistentDataPath
 		{

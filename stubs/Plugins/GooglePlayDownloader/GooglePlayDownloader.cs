@@ -1,7 +1,8 @@
-// Stand-in for the GooglePlayDownloader plug-in (Android APK expansion files): this is not an Android
-// device, so nothing waits for an expansion file. The paths answer as a device without expansion files
-// does: the expansion folder is obb/ under the persistent data folder, and an .obb file is found
-// only if one lies there.
+// Stand-in for the GooglePlayDownloader plug-in (Android APK expansion files): unless the engine stand-in
+// plays an Android device (UNITY_PLATFORM=Android), nothing waits for an expansion file. The paths answer
+// as a device without expansion files does: the expansion folder is obb/ under the persistent data folder,
+// and an .obb file is found only if one lies there (the engine stand-in's WWW loads no file:// address, so
+// loading it fails).
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -10,7 +11,7 @@ public static class GooglePlayDownloader
 {
 	public static bool RunningOnAndroid()
 	{
-		return false;
+		return Application.platform == RuntimePlatform.Android;
 	}
 
 	public static string GetExpansionFilePath()
