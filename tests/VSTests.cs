@@ -60,11 +60,16 @@ namespace DinoRunner.Tests
 				EngineHost.Tap(640, 360);
 			}
 			if (game is GameSpinController && well) // circles clockwise around the spinner
-				EngineHost.Drag(Enumerable.Range(0, 60).Select(k => new Vector2(
-					640 + 100 * (float)Math.Sin((1 + 2 * k) * Math.PI / 4), 360 + 100 * (float)Math.Cos((1 + 2 * k) * Math.PI / 4))).ToArray());
+				Circle(60, 90, 45);
 			StepUntil(() => !game.gameObject.activeSelf);
 			return Array.IndexOf(vs.gamesArray, game.gameObject);
 		}
+
+		// A finger circling clockwise around the spinner (100 px from the screen's middle): the points, degrees apart from the
+		// first one's angle.
+		static void Circle(int points, double degrees, double first = 0) =>
+			EngineHost.Drag(Enumerable.Range(0, points).Select(k => (first + k * degrees) * Math.PI / 180)
+				.Select(angle => new Vector2(640 + 100 * (float)Math.Sin(angle), 360 + 100 * (float)Math.Cos(angle))).ToArray());
 
 		// Plays badly until the hero has died and the dialog that comes then is shown.
 		static void Lose(GameVSController vs, string dialog = "ResurrectionDialog")
@@ -132,8 +137,7 @@ namespace DinoRunner.Tests
 			StepUntil(() => vs.gamesArray[0].activeSelf);
 			EngineHost.Step(31);
 			if (spinning)
-				EngineHost.Drag(Enumerable.Range(0, 400).Select(k => new Vector2(
-					640 + 100 * (float)Math.Sin(k * Math.PI / 18), 360 + 100 * (float)Math.Cos(k * Math.PI / 18))).ToArray());
+				Circle(400, 10);
 			EngineHost.Step(233); // just short of 4 s
 			Assert.Equal(life, VSModel.LIFE_ENEMY);
 			StepUntil(() => VSModel.LIFE_ENEMY < life, 18);
@@ -151,8 +155,7 @@ namespace DinoRunner.Tests
 			vs.gamesArray = new[] { vs.gamesArray[3] };
 			StepUntil(() => vs.gamesArray[0].activeSelf);
 			EngineHost.Step(31);
-			EngineHost.Drag(Enumerable.Range(0, 60).Select(k => new Vector2(
-				640 + 100 * (float)Math.Sin((1 + 2 * k) * Math.PI / 4), 360 + 100 * (float)Math.Cos((1 + 2 * k) * Math.PI / 4))).ToArray());
+			Circle(60, 90, 45);
 			StepUntil(() => Popup("SuperAttackTextContainer"), 60);
 			var bar = GameObject.Find("PowerBarSpinGame/BarTexture").GetComponent<SpriteRenderer>();
 			EngineHost.Step(12);
