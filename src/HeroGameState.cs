@@ -197,7 +197,7 @@ public class HeroGameState
     public HeroGameState()
     {
         //Public variables
-        initialLifePoints = 3;
+        initialLifePoints = Constants.initialLifePoints;
 
         //Private variables
         this.lifePointsLost = 0;
@@ -277,16 +277,16 @@ public class HeroGameState
         switch ( Model.GAME_STATE )
         {
             case DinoRunner.Model.GameStates.State_Standard:
-                this.AddRageBarValue( distance * 0.05f);
+                this.AddRageBarValue( distance * Constants.distanceRageBarChangeFactor);
                 break;
             case DinoRunner.Model.GameStates.State_VS:
                 break;
             case DinoRunner.Model.GameStates.State_Chase:
             case DinoRunner.Model.GameStates.State_Escape:
                 if ( speed > 8f )
-                    AddRunBarValue( distance * 0.05f );
+                    AddRunBarValue( distance * Constants.distanceRunBarChangeFactor );
                 else
-                    AddRunBarValue( -distance * 0.05f * 10 );
+                    AddRunBarValue( -distance * Constants.distanceRunBarChangeFactor * 10 );
                 break;
             default:
                 break;
@@ -344,11 +344,11 @@ public class HeroGameState
             }
         }
 
-        if ( Time < 100 )
+        if ( Time < Constants.FastFinishedLevelTime )
         {
             if ( CurrentLevel().bestTime != 0 )
             {
-                if ( CurrentLevel().bestTime >= 100 )
+                if ( CurrentLevel().bestTime >= Constants.FastFinishedLevelTime )
                     fastFinishedLevels++;
             }
             else
@@ -361,13 +361,13 @@ public class HeroGameState
             float bonus = Time - CurrentLevel().timeLimit;
             if ( bonus <= 0 )
             {
-                currentScore += 1000;
-                totalScore += 1000;
+                currentScore += Constants.maxTimeBonus;
+                totalScore += Constants.maxTimeBonus;
             }
-            else if ( bonus < 60 ) //One minute
+            else if ( bonus < Constants.bonusSecondsCount ) //One minute
             {
-                currentScore += (1000*(60 - bonus)/60);
-                totalScore += (1000*(60 - bonus)/60);
+                currentScore += (Constants.maxTimeBonus*(Constants.bonusSecondsCount - bonus)/Constants.bonusSecondsCount);
+                totalScore += (Constants.maxTimeBonus*(Constants.bonusSecondsCount - bonus)/Constants.bonusSecondsCount);
             }
         }
 
@@ -381,7 +381,7 @@ public class HeroGameState
         {
             earnedSilverDinosaurs = LevelProgress.ThreeCanine;
         }
-        else if ( currentScore >= CurrentLevel().scoreLimit*0.6f )
+        else if ( currentScore >= CurrentLevel().scoreLimit*Constants.MiddleScoreLimit )
         {
             earnedSilverDinosaurs = LevelProgress.TwoCanine;
         }
@@ -411,8 +411,8 @@ public class HeroGameState
         currentLifePoints = initialLifePoints;
         
         lifePointsLost = 0;
-        rageBarValue = 0;
-        runBarValue = 30;
+        rageBarValue = Constants.initialRageBarValue;
+        runBarValue = Constants.initialRunBarValue;
         levelDeaths = 0;
         currentDistance = 0;
         currentScore = 0;
@@ -425,7 +425,7 @@ public class HeroGameState
     public void ResetLevelBetweenBigBossFight()
     {
         currentState = HeroStates.alive;
-        runBarValue = 30;
+        runBarValue = Constants.initialRunBarValue;
     }
     public void HardResetHero()
     {
@@ -512,8 +512,8 @@ public class HeroGameState
         levelMeatsCollected+=increaseValue;
         currentMeatsCollected+=increaseValue;
         totalMeatsCollected+=increaseValue;
-        currentScore += 10;
-        totalScore += 10;
+        currentScore += Constants.meatPoints;
+        totalScore += Constants.meatPoints;
     }
 
     public void enableDoubleJump()
@@ -544,7 +544,7 @@ public class HeroGameState
     public void AddLifePoint()
     {           
         currentLifePoints++;
-        currentLifePoints = Mathf.Min(currentLifePoints, 10);
+        currentLifePoints = Mathf.Min(currentLifePoints, Constants.maxLifePoints);
     }
 
     public void setNewDinoUnlocked(bool state)
@@ -630,7 +630,7 @@ public class HeroGameState
     }
     public bool addInitialLifePoint(int count)
     {
-        if (initialLifePoints + count <= 10)
+        if (initialLifePoints + count <= Constants.maxLifePoints)
         {
             initialLifePoints += count;
             return true;
