@@ -62,9 +62,9 @@ public class StoneScript : MonoBehaviour
         rigidbody2D.isKinematic = true;
 	
 		
-		ParticleSystem exploison = StoneExplosion.Spawn(transform.position).GetComponent<ParticleSystem>();
-        exploison.startColor = this.SpritesColors[this.stoneVersion];
-		exploison.Play();
+		ParticleSystem explosion = StoneExplosion.Spawn(transform.position).GetComponent<ParticleSystem>();
+        explosion.startColor = this.SpritesColors[this.stoneVersion];
+		explosion.Play();
 	
 	
 		
