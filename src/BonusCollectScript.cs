@@ -12,7 +12,7 @@ public class BonusCollectScript : MonoBehaviour
 		initScale = transform.localScale;
 		runnerGameController = FindObjectOfType<RunnerGameController>();
 		systemParticles = GetComponentInChildren<ParticleSystem>();
-		spriteRendrer = GetComponent<SpriteRenderer>();
+		spriteRenderer = GetComponent<SpriteRenderer>();
 	}
 	private void OnEnable()
 	{
@@ -25,13 +25,13 @@ public class BonusCollectScript : MonoBehaviour
 	{
 		float random = Random.Range(0f, GetProbabilitiesSum()); //Random between probabilities of life and bonus drop 
 		float sum = 0;
-		for (int i = 0; i < probabilites.Length; i++)
+		for (int i = 0; i < probabilities.Length; i++)
 		{
-			sum += probabilites[i];
+			sum += probabilities[i];
 			if (random < sum ) 
 			{
 				currentBonus = (Bonuses) i;
-				spriteRendrer.sprite = sprites[i];
+				spriteRenderer.sprite = sprites[i];
 				if(currentBonus == Bonuses.LifePoint)
 				{
 					HeartSpawned = true;
@@ -74,8 +74,8 @@ public class BonusCollectScript : MonoBehaviour
 	private Vector3 initScale;
 	private RunnerGameController runnerGameController;
 	private ParticleSystem systemParticles;
-	private SpriteRenderer spriteRendrer;
-	float[] probabilites = new float[] {0.01f,0.01f,0.01f,0.01f,0.02f}; //probabilities that each bonus will be collected. Additional probability to collect a heart doesnt belong here
+	private SpriteRenderer spriteRenderer;
+	float[] probabilities = new float[] {0.01f,0.01f,0.01f,0.01f,0.02f}; //probabilities that each bonus will be collected. Additional probability to collect a heart doesnt belong here
 	public Sprite[] sprites = new Sprite[5]; //sprite array with sprites related to bonuses
 	public Bonuses currentBonus; 
 	public static bool HeartSpawned; //if heart was spawned recently
