@@ -28,10 +28,10 @@ public class Platformer2DUserControl : MonoBehaviour {
     }
 
     void OnEnable() {
-        StartCoroutine(SetButonMode());
+        StartCoroutine(SetButtonMode());
     }
 
-    IEnumerator SetButonMode() {
+    IEnumerator SetButtonMode() {
         yield return 0;
         if (FindObjectOfType<SpawnerManager>()) {
             buttonMode = FindObjectOfType<SpawnerManager>().activeButtonsMode;
