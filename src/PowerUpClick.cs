@@ -64,8 +64,8 @@ public class PowerUpClick : MonoBehaviour {
 			{
 				if(Input.GetMouseButton(0))
 				{
-					Vector2 mousePref = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-					if (GetComponent<Collider2D>() == Physics2D.OverlapPoint(mousePref))
+					Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+					if (GetComponent<Collider2D>() == Physics2D.OverlapPoint(mousePos))
 					{
 						transform.localScale = initialScale * 0.9f;
 					}else
