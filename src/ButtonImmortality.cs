@@ -63,7 +63,7 @@ public class ButtonImmortality : MonoBehaviour {
 				if(Input.GetMouseButton(0)) {
 					Vector2 touch = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 					if(collider2D == Physics2D.OverlapPoint(touch)){
-						transform.localScale = transform.localScale = initialScale*0.9f;
+						transform.localScale = initialScale*0.9f;
 					}else{
 						transform.localScale = initialScale;
 					}
