@@ -41,7 +41,7 @@ public class PlatformerCharacter2D : MonoBehaviour {
 	private bool doubleJumpEnabled;
 
 	private HeroGameState heroGameState;
-	private GameManagerScript gameMangerScript;
+	private GameManagerScript gameManagerScript;
 
 	private bool isFirstStep;
 
@@ -77,8 +77,8 @@ public class PlatformerCharacter2D : MonoBehaviour {
 
 	void Start()
 	{
-		gameMangerScript = GameManagerScript.Instance;
-		heroGameState = gameMangerScript.heroGameState;
+		gameManagerScript = GameManagerScript.Instance;
+		heroGameState = gameManagerScript.heroGameState;
 	}
 	
 	public void SetDoubleJump(bool value) {
@@ -227,7 +227,7 @@ public class PlatformerCharacter2D : MonoBehaviour {
 				
 				doubleJump = true;
 				DoubleJumpFx.Play();
-				gameMangerScript.PlayDinoSound(SoundNames.DinoJump);
+				gameManagerScript.PlayDinoSound(SoundNames.DinoJump);
 			}
 			if (grounded)
 			{
