@@ -268,7 +268,7 @@ public class PlatformerCharacter2D : MonoBehaviour {
 		
 		switch(heroState)
 		{
-		case 1:
+		case Constants.CharaterState.Normal:
 			GameManagerScript.Instance.PlayDinoSound(SoundNames.DinoS1Roar_1);
 			break;
 		default:
@@ -310,7 +310,7 @@ public class PlatformerCharacter2D : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(blinkTime);		
 		
-		if((int)GameManagerScript.Instance.heroGameState.currentState==0)
+		if(GameManagerScript.Instance.heroGameState.currentState==HeroGameState.HeroStates.alive)
 			anim.SetTrigger("Blink");
 		
 		StartCoroutine("Blink");
