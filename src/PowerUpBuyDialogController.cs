@@ -69,7 +69,7 @@ public class PowerUpBuyDialogController : MonoBehaviour {
 	{
 
 		amountOfActive = 0;
-		if ((int)gm.gameLevels.gameLevelsArray[3].LevelStatus != 0 && heroGameState.doubleJumpState != HeroGameState.PowerUpState.unlimited)
+		if (gm.gameLevels.gameLevelsArray[3].LevelStatus != DinoRunner.LevelStatuses.Locked && heroGameState.doubleJumpState != HeroGameState.PowerUpState.unlimited)
 		{
 			jumpPanelEnable = true;
 			amountOfActive++;
@@ -79,7 +79,7 @@ public class PowerUpBuyDialogController : MonoBehaviour {
 			jumpPanelEnable = false;
 		}
 
-		if ((int)gm.gameLevels.gameLevelsArray[7].LevelStatus != 0 && heroGameState.toughSkinState != HeroGameState.PowerUpState.unlimited)
+		if (gm.gameLevels.gameLevelsArray[7].LevelStatus != DinoRunner.LevelStatuses.Locked && heroGameState.toughSkinState != HeroGameState.PowerUpState.unlimited)
 		{
 			skinPanelEnable = true;
 			amountOfActive++;
@@ -90,7 +90,7 @@ public class PowerUpBuyDialogController : MonoBehaviour {
 		}
 
 		
-		if ((int)gm.gameLevels.gameLevelsArray[17].LevelStatus != 0 && heroGameState.timeSlowState != HeroGameState.PowerUpState.unlimited)
+		if (gm.gameLevels.gameLevelsArray[17].LevelStatus != DinoRunner.LevelStatuses.Locked && heroGameState.timeSlowState != HeroGameState.PowerUpState.unlimited)
 		{
 			timePanelEnable = true;
 			amountOfActive++;
