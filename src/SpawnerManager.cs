@@ -323,9 +323,9 @@ public class SpawnerManager : MonoBehaviour
             int toSpawn = 0;
             if (patternsArray.Length > 3)
             {
-                toSpawn = (int)UnityEngine.Random.Range(0, patternsArray.Length);
+                toSpawn = UnityEngine.Random.Range(0, patternsArray.Length);
                 while (lastRandoms.Contains(toSpawn))
-                    toSpawn = (int)UnityEngine.Random.Range(0, patternsArray.Length);
+                    toSpawn = UnityEngine.Random.Range(0, patternsArray.Length);
 		
                 lastRandoms.Add(toSpawn);
                 if (lastRandoms.Count > 2)
@@ -333,14 +333,14 @@ public class SpawnerManager : MonoBehaviour
             }
             else
             {
-                toSpawn = (int)UnityEngine.Random.Range(0, patternsArray.Length);
+                toSpawn = UnityEngine.Random.Range(0, patternsArray.Length);
             }
             return patternsArray[toSpawn];
 
         }else{
 		
             this.currentEnemiesSpawnX += UnityEngine.Random.Range(minEnemiesDistance,maxEnemiesDistance);
-            return patternsEnemiesArray[(int)UnityEngine.Random.Range(0, patternsEnemiesArray.Length)];
+            return patternsEnemiesArray[UnityEngine.Random.Range(0, patternsEnemiesArray.Length)];
         }
     }
 	
