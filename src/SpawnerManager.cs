@@ -506,12 +506,12 @@ public class SpawnerManager : MonoBehaviour
 
     public bool day = true;
 
-    public void SpawnSpecialPattern(GameObject pattern, bool stopGeneratePatter = false)
+    public void SpawnSpecialPattern(GameObject pattern, bool stopGeneratePattern = false)
     {
         if (pattern != null)
         {
             StartCoroutine(SpecialPatternCoroutine(pattern));
-            if (stopGeneratePatter)
+            if (stopGeneratePattern)
             randomObjectsSpawnerScript.stopSpawning();
         }
         else
