@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 public class RunnerGameController : GUIController
 {
-    public static string interesitialId = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
+    public static string interstitialId = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
     private GameObject GameOverDialog, PauseDialog, WinDialog, SettingsDialog, VSDialog, ResurrectionDialog, ButtonPause, Night, Day, PowerUpDialog;
     public PowerUpClick toughPowerUp, doubleJumpPowerUp, timeSlowPowerUp;
     private SpawnerManager spawnerManager;
@@ -47,7 +47,7 @@ public class RunnerGameController : GUIController
 
 
     private GoogleMobileAds.Api.InterstitialAd interstitial;
-    private bool interestialLoaded=false, interstialShowed=false;
+    private bool interstitialLoaded=false, interstitialShowed=false;
     private bool showAdmob;
     private static Dictionary<string, int> im;
 
@@ -688,10 +688,10 @@ public class RunnerGameController : GUIController
                 {
                     if (showAdmob)
                     {
-                    if (interestialLoaded)
+                    if (interstitialLoaded)
                     {
                         interstitial.Show();
-                        interstialShowed = true;
+                        interstitialShowed = true;
 
                     }
 
@@ -1004,10 +1004,10 @@ public class RunnerGameController : GUIController
 
         if (showAdmob)
         {
-            if (interestialLoaded)
+            if (interstitialLoaded)
             {
                 interstitial.Show();
-                interstialShowed = true;
+                interstitialShowed = true;
 
             }
         }
@@ -1301,12 +1301,12 @@ public class RunnerGameController : GUIController
     #region AdMob
     private void RequestInterstitial()
     {
-        string adUnitId = RunnerGameController.interesitialId;
+        string adUnitId = RunnerGameController.interstitialId;
       
       
 
         if (this.interstitial != null) this.interstitial.Destroy();
-        interestialLoaded = false;
+        interstitialLoaded = false;
         // Initialize an InterstitialAd.
         this.interstitial = new GoogleMobileAds.Api.InterstitialAd(adUnitId);
 
@@ -1332,7 +1332,7 @@ public class RunnerGameController : GUIController
 
     public void HandleInterstitialLoaded(object sender, System.EventArgs args)
     {
-        interestialLoaded = true;
+        interstitialLoaded = true;
         print("HandleInterstitialLoaded event received.");
     }
 
