@@ -257,29 +257,29 @@ public class RunnerGameController : GUIController
         UIobject.SetActive(false);
 
         TutorialManagerScript.automaticCloseTutorial = true;
-        GameObject TutorialPrefab;
+        GameObject tutorialObject;
         if (tutorial == null)
         {
-            TutorialPrefab = (GameObject)Instantiate(spawnerManager.TutorialPrefab);
+            tutorialObject = (GameObject)Instantiate(spawnerManager.TutorialPrefab);
         }
         else
         {
-            TutorialPrefab = (GameObject)Instantiate(tutorial);
+            tutorialObject = (GameObject)Instantiate(tutorial);
         }
 
-        TutorialPrefab.transform.parent = camera2dFollowScript.transform; /* keeps the tutorial in the middle of the screen */
-        TutorialPrefab.transform.localPosition = new Vector3(0, 0, 100);
+        tutorialObject.transform.parent = camera2dFollowScript.transform; /* keeps the tutorial in the middle of the screen */
+        tutorialObject.transform.localPosition = new Vector3(0, 0, 100);
 
-        StartCoroutine(WaitForTutotrial(TutorialPrefab));
+        StartCoroutine(WaitForTutorial(tutorialObject));
     }
 
-    private IEnumerator WaitForTutotrial(GameObject gameObject)
+    private IEnumerator WaitForTutorial(GameObject tutorialObject)
     {
         ControlButtons.SetActive(false);
         PowerUpButtons.SetActive(false);
 
 
-        while (gameObject.activeInHierarchy)
+        while (tutorialObject.activeInHierarchy)
         {
             yield return 0;
         }
