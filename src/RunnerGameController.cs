@@ -816,21 +816,21 @@ public class RunnerGameController : GUIController
             return false;
         }
 
-        int a = 0;
+        int powerUpsToOffer = 0;
         if (GameManagerScript.Instance.gameLevels.gameLevelsArray[3].LevelStatus != LevelStatuses.Locked &&
             heroGameState.doubleJumpState != HeroGameState.PowerUpState.unlimited)
-            a++;
+            powerUpsToOffer++;
 
         if (GameManagerScript.Instance.gameLevels.gameLevelsArray[7].LevelStatus != LevelStatuses.Locked && heroGameState.toughSkinState != HeroGameState.PowerUpState.unlimited)
         {
-            a++;
+            powerUpsToOffer++;
         }
         if (GameManagerScript.Instance.gameLevels.gameLevelsArray[17].LevelStatus != LevelStatuses.Locked && heroGameState.timeSlowState != HeroGameState.PowerUpState.unlimited)
         {
-            a++;
+            powerUpsToOffer++;
         }
 
-        if (a == 0)
+        if (powerUpsToOffer == 0)
         {
             return false;
         }
