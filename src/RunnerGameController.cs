@@ -980,9 +980,9 @@ public class RunnerGameController : GUIController
 
 	public void LevelWin()
 	{
-        var loosedLevelState = heroGameState.Win(LevelTime());
+        var levelProgress = heroGameState.Win(LevelTime());
 
-        int loosedState = (int)(loosedLevelState);
+        int canines = (int)(levelProgress);
 
         Time.timeScale = 0;
         ButtonPause.SetActive(false);
@@ -998,7 +998,7 @@ public class RunnerGameController : GUIController
         WinDialog.GetComponentInChildren<ScoreDialogScript>().ShowScore(heroGameState.currentScore, 
                                                                                                               LevelTime(),
                                                                                                               heroGameState.levelMeatsCollected, 
-                                                                                                              loosedState);
+                                                                                                              canines);
         GameManagerScript.Instance.SaveGame();
 
 
