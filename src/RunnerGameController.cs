@@ -1022,9 +1022,7 @@ public class RunnerGameController : GUIController
 
     public static float LevelTime()
     {
-        float result = Time.time - startTime - vsTime;
-
-        return result;
+        return Time.time - startTime - vsTime;
     }
 
     private IEnumerator DelayedGameOver(float delay = 0, bool isSetFade = true)
