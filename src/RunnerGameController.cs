@@ -588,7 +588,7 @@ public class RunnerGameController : GUIController
 		GameObject levelFromRes = Resources.Load<GameObject>("Levels/Level"+level);
 		if(levelFromRes != null)
 		{
-			levelFromRes = (GameObject)Instantiate(levelFromRes,Vector3.zero,Quaternion.identity)as GameObject;
+			levelFromRes = (GameObject)Instantiate(levelFromRes,Vector3.zero,Quaternion.identity);
 			levelFromRes.name = "ObjectSpawner";
 		}
 		else
