@@ -22,12 +22,12 @@ public class ResurrectionDialogScript : MonoBehaviour
 
         transform.Find("egg").gameObject.SetActive(!isExtraLifeLeft);
         //-buttons--------------------------------------------------------
-        GameObject buttonResurrection = transform.Find("BtnResDialogExtraLife").gameObject;
-        GameObject buttonGoToMenu = transform.Find("BtnResDialogResurrection").gameObject;
+        GameObject buttonExtraLife = transform.Find("BtnResDialogExtraLife").gameObject;
+        GameObject buttonResurrection = transform.Find("BtnResDialogResurrection").gameObject;
         GameObject buttonGetAltLife = transform.Find("BtnResDialogGetFree").gameObject;
 
-        buttonResurrection.SetActive(isExtraLifeLeft);
-        buttonGoToMenu.SetActive(!isExtraLifeLeft);
+        buttonExtraLife.SetActive(isExtraLifeLeft);
+        buttonResurrection.SetActive(!isExtraLifeLeft);
 
         if (isExtraLifeLeft)
         {
@@ -45,19 +45,19 @@ public class ResurrectionDialogScript : MonoBehaviour
         if(GameManagerScript.Instance.resurrectAdsCounter == 0 && RewardAds.instance.adIsReady)
         {
             buttonGetAltLife.SetActive(true);
+            buttonExtraLife.transform.localPosition = Vector3.down * 0.41f;
             buttonResurrection.transform.localPosition = Vector3.down * 0.41f;
-            buttonGoToMenu.transform.localPosition = Vector3.down * 0.41f;
 
+            buttonExtraLife.GetComponent<Animator>().enabled = false;
             buttonResurrection.GetComponent<Animator>().enabled = false;
-            buttonGoToMenu.GetComponent<Animator>().enabled = false;
         }
         else
         {
             buttonGetAltLife.SetActive(false);
+            buttonExtraLife.transform.localPosition = Vector3.down * 1.4f;
             buttonResurrection.transform.localPosition = Vector3.down * 1.4f;
-            buttonGoToMenu.transform.localPosition = Vector3.down * 1.4f;
+            buttonExtraLife.GetComponent<Animator>().enabled = true;
             buttonResurrection.GetComponent<Animator>().enabled = true;
-            buttonGoToMenu.GetComponent<Animator>().enabled = true;
         }
     }
 
