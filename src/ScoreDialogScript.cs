@@ -58,20 +58,20 @@ public class ScoreDialogScript : MonoBehaviour
     {
         score = time = thighsCount = 0;
 
-        float maxDelta1, maxDelta2, maxDelta3;
+        float scoreSpeed, timeSpeed, thighsSpeed;
 
-        maxDelta1 = Mathf.Max( 10, targetScore );
-        maxDelta2 = Mathf.Max( 1, targetTime );
-        maxDelta3 = Mathf.Max( 0.1f, targetThighsCount );
+        scoreSpeed = Mathf.Max( 10, targetScore );
+        timeSpeed = Mathf.Max( 1, targetTime );
+        thighsSpeed = Mathf.Max( 0.1f, targetThighsCount );
         do
         {
             yield return 0;
 
-            score = Mathf.MoveTowards( score, targetScore, maxDelta1 * IndependentTime.deltaTime );
+            score = Mathf.MoveTowards( score, targetScore, scoreSpeed * IndependentTime.deltaTime );
             scoreText.Text = "Score " + Mathf.Round( score );
-            time = Mathf.MoveTowards( time, targetTime, maxDelta2 * IndependentTime.deltaTime );
+            time = Mathf.MoveTowards( time, targetTime, timeSpeed * IndependentTime.deltaTime );
             timeText.Text = string.Format( "{0:0}:{1:00}", Mathf.Floor( time / 60 ), Mathf.Floor( time % 60 ) );
-            thighsCount = Mathf.MoveTowards( thighsCount, targetThighsCount, maxDelta3 * IndependentTime.deltaTime );
+            thighsCount = Mathf.MoveTowards( thighsCount, targetThighsCount, thighsSpeed * IndependentTime.deltaTime );
             thighText.Text = Mathf.Round(thighsCount) + "";
 
         } while ( score != targetScore || time != targetTime || thighsCount != targetThighsCount );
