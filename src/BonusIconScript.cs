@@ -15,7 +15,7 @@ public class BonusIconScript : MonoBehaviour {
 	Color colorBlink = new Color(1,1,1,0.5f);
 	private bool blinking = false; //bonus will start blinking some time before finishing
 
-	Vector2 vector2 = new Vector2();
+	Vector2 pivot = new Vector2();
 
 	void Awake()
 	{
@@ -64,10 +64,10 @@ public class BonusIconScript : MonoBehaviour {
 			fillingRatio = Mathf.Clamp(fillingRatio, 0f, 1f);
 			uvRect.height *= fillingRatio;
 			
-			vector2.x = 0.5f;
-			vector2.y = 0f;
+			pivot.x = 0.5f;
+			pivot.y = 0f;
 			// Finally generating the new sprite
-			Sprite runtimeSprite = Sprite.Create(barTexture, uvRect, vector2 , pixelsToUnits);
+			Sprite runtimeSprite = Sprite.Create(barTexture, uvRect, pivot , pixelsToUnits);
 			if(barRenderer.sprite != barSprite) Destroy(barRenderer.sprite);
 			barRenderer.sprite = runtimeSprite;
 			runtimeSprite = null;
