@@ -51,11 +51,11 @@ public class Camera2DFollow : MonoBehaviour {
 		Vector3 followPos = targetPos;
 		followPos.x += (followTranslateVector+6);
 
-		float tmp = Mathf.Abs(followPos.y+2.5f);
+		float targetHeight = Mathf.Abs(followPos.y+2.5f);
 
-		followPos.y = -1.25f + (tmp/7.5f)*2;
+		followPos.y = -1.25f + (targetHeight/7.5f)*2;
 
-		if (tmp > 7.5f) 
+		if (targetHeight > 7.5f) 
 		{
 			followPos.y = followPos.y + targetPos.y - 4.8f;
 		}
