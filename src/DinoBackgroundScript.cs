@@ -5,7 +5,7 @@ public class DinoBackgroundScript : MonoBehaviour {
 
 	float lastCameraX;
 		public float speed = 2;
-		float tileWidth = 20.48f;
+		float tileWidth = DinoRunner.Constants.backgroundTileWidth;
 	Transform cameraTransform;
 	
 	public float minScale = 0.8f;

@@ -6,7 +6,7 @@ public class LianeScript : MonoBehaviour {
 	public float speed = 2;
 
 	private Vector3 startPosition;
-	float tileWidth = 20.48f; //with faktically 20.48 !!! (FOR BACKGROUND WIDTH)
+	float tileWidth = DinoRunner.Constants.backgroundTileWidth; //with faktically 20.48 !!! (FOR BACKGROUND WIDTH)
 	
 	private float lastCameraX;
 

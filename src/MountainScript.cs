@@ -5,7 +5,7 @@ public class MountainScript : MonoBehaviour {
 	
 	public float speed = 2;
 	
-	float tileWidth = 20.48f; //with faktically widht of background
+	float tileWidth = DinoRunner.Constants.backgroundTileWidth; //with faktically widht of background
 	
 	private float lastCameraX;
 

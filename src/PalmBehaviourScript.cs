@@ -6,7 +6,7 @@ public class PalmBehaviourScript : MonoBehaviour {
 	float lastCameraX;
 	float startPositionX;
 	Transform cameraTransform;
-	float tileWidth = 20.48f; //with faktically 20.48 !!! (FOR BACKGROUND WIDTH)
+	float tileWidth = DinoRunner.Constants.backgroundTileWidth; //with faktically 20.48 !!! (FOR BACKGROUND WIDTH)
 	
 	public float speed = 2;
 

@@ -4,7 +4,7 @@ using System.Collections;
 public class ParalaxBackgroundScript : MonoBehaviour {
 
     public float speed = 2.0f;
-    private float tileWidth = 20.48f;
+    private float tileWidth = DinoRunner.Constants.backgroundTileWidth;
     private Vector3 startPosition;
     private float lastCameraX;
 

@@ -6,7 +6,7 @@ public class PterodactylBackground : MonoBehaviour {
 
  	public float animationSpeed = 0.7f;
 
-	private float tileWidth = 20.48f;
+	private float tileWidth = DinoRunner.Constants.backgroundTileWidth;
 
 	public float speed = 2;
 	public float minScale = 0.8f;
