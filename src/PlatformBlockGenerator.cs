@@ -16,8 +16,8 @@ public class PlatformBlockGenerator : MonoBehaviour {
     public GameObject leftElement;
     public GameObject middleElement;
     public GameObject rightElement;
-    float outsideElementsWidth = 0.7225f;
-    float middleElementWidth = 1.5325f;
+    float outsideElementsWidth = DinoRunner.Constants.OutsidePlatformWidth;
+    float middleElementWidth = DinoRunner.Constants.MiddlePlatformWidth;
     public edgeElements PlatfromEdgesType;
     edgeElements oldType;
     public bool finalPlatform;

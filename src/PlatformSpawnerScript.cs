@@ -22,8 +22,8 @@ public class PlatformSpawnerScript : MonoBehaviour {
 
     public SpawnerManager spawnerManager;
 
-    float outsideElementsWidth = 0.7225f;
-    float middleElementWidth = 1.5325f;
+    float outsideElementsWidth = DinoRunner.Constants.OutsidePlatformWidth;
+    float middleElementWidth = DinoRunner.Constants.MiddlePlatformWidth;
 
 
     [Range(1, 50)]

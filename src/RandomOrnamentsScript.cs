@@ -16,7 +16,7 @@ public class RandomOrnamentsScript : MonoBehaviour
 
     IEnumerator Spawn(int length, Vector3 position, Transform root)
     {
-        float platformEndX = position.x + length * 1.5325f;
+        float platformEndX = position.x + length * DinoRunner.Constants.MiddlePlatformWidth;
         float lastSpawnOrnamentX = position.x - 0.76625f - minFree;
 
         float size = 0;

@@ -26,8 +26,8 @@ public class SpawnerManager : MonoBehaviour
     [NonSerialized]
     public float patternEndX;
     private float startPatternX;
-    private float outsideElementsWidth = 0.7225f;
-    private float middleElementWidth = 1.5325f;
+    private float outsideElementsWidth = Constants.OutsidePlatformWidth;
+    private float middleElementWidth = Constants.MiddlePlatformWidth;
     private Transform enemiesRoot;
     private Transform platformsRoot;
 	
