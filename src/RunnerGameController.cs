@@ -326,7 +326,7 @@ public class RunnerGameController : GUIController
             RechargeToughSkin();
 		}
 		if (heroGameState.timeSlowState != HeroGameState.PowerUpState.off) {
-            timeSlowPowerUp.startRecharging(15, 0);
+            timeSlowPowerUp.startRecharging(Constants.SlowTimeRechargeTime, 0);
 		}
 
         if (this.MagnetScript)
@@ -667,7 +667,7 @@ public class RunnerGameController : GUIController
                     StopCoroutine("SlowTime");
                     Time.timeScale = 1;
                     GameManagerScript.Instance.SetMusicTempo(1f);
-                    timeSlowPowerUp.startRecharging(15, 0);
+                    timeSlowPowerUp.startRecharging(Constants.SlowTimeRechargeTime, 0);
                 }
             }
             else if (name.Equals("Settings"))
@@ -882,7 +882,7 @@ public class RunnerGameController : GUIController
         if (heroGameState.shouldTimeSlowBeActive())
         {
             timeSlowPowerUp.gameObject.SetActive(true);
-            timeSlowPowerUp.startRecharging(15 * (1 - (timeChargeSlowValue / 100)), timeChargeSlowValue);
+            timeSlowPowerUp.startRecharging(Constants.SlowTimeRechargeTime * (1 - (timeChargeSlowValue / 100)), timeChargeSlowValue);
             timeChargeSlowValue = 0;
         }
         else
@@ -1114,9 +1114,9 @@ public class RunnerGameController : GUIController
     {
         GameManagerScript.Instance.SetMusicTempo(0.5f);
         Time.timeScale = 0.5f;
-        timeSlowPowerUp.startUnloading(10);
-        yield return new WaitForSeconds(10f);
-        timeSlowPowerUp.startRecharging(15, 0);
+        timeSlowPowerUp.startUnloading(Constants.SlowTimeLength);
+        yield return new WaitForSeconds(Constants.SlowTimeLength);
+        timeSlowPowerUp.startRecharging(Constants.SlowTimeRechargeTime, 0);
         Time.timeScale = 1;
         GameManagerScript.Instance.SetMusicTempo(1f);
     }
@@ -1130,7 +1130,7 @@ public class RunnerGameController : GUIController
     {
         yield return new WaitForSeconds(0.1f);
         toughPowerUp.transform.localScale = Vector3.one;
-        float rechargeTime = 15 * (1 - (toughChargeSkinValue / 100));
+        float rechargeTime = Constants.ToughSkinRechargeTime * (1 - (toughChargeSkinValue / 100));
         toughPowerUp.startRecharging(rechargeTime, toughChargeSkinValue);
         yield return new WaitForSeconds(rechargeTime);
         heroGameState.hitsToAvoid = 1;
