@@ -95,7 +95,7 @@ public class ButtonImmortality : MonoBehaviour {
 		
 		clickable = false;
 		GameManagerScript.Instance.PlayImmortalityLoop(true);
-		yield return new WaitForSeconds(15);
+		yield return new WaitForSeconds(DinoRunner.Constants.indestructibilityDuration);
 		
 		heroGameState.SetIndestructibility(false);
 		TurnOffAura();
