@@ -61,7 +61,7 @@ public class MagnetScript : MonoBehaviour {
 			target = FindObjectOfType<CharacterBehaviourScript>().transform;	
 		}
 		StopCoroutine("ZasysaczMiesa");
-		timeLeft = 6f + level;
+		timeLeft = DinoRunner.Constants.boostersBaseDuration + level;
 		StartCoroutine("ZasysaczMiesa");
 	}
 }

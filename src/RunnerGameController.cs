@@ -1150,7 +1150,7 @@ public class RunnerGameController : GUIController
                 }
 
 
-                bonusIconScript.StartWorking(BonusCollectScript.Bonuses.Magnet, 6 + heroGameState.magnetLevel);
+                bonusIconScript.StartWorking(BonusCollectScript.Bonuses.Magnet, Constants.boostersBaseDuration + heroGameState.magnetLevel);
                 this.MagnetScript.StartWorking(heroGameState.magnetLevel);
                 break;
 
@@ -1207,9 +1207,9 @@ public class RunnerGameController : GUIController
 
     private IEnumerator ScoreBooster()
     {
-        bonusIconScript.StartWorking(BonusCollectScript.Bonuses.ScoreBooster, 6 + heroGameState.scoreBoosterLevel);
+        bonusIconScript.StartWorking(BonusCollectScript.Bonuses.ScoreBooster, Constants.boostersBaseDuration + heroGameState.scoreBoosterLevel);
         heroGameState.SetScoreBoosterActive(true);
-        yield return new WaitForSeconds(6 + heroGameState.scoreBoosterLevel);
+        yield return new WaitForSeconds(Constants.boostersBaseDuration + heroGameState.scoreBoosterLevel);
         heroGameState.SetScoreBoosterActive(false);
     }
 
