@@ -1,4 +1,5 @@
 using System.Collections;
+using DinoRunner;
 using UnityEngine;
 
 
@@ -75,7 +76,7 @@ public class BonusCollectScript : MonoBehaviour
 	private RunnerGameController runnerGameController;
 	private ParticleSystem systemParticles;
 	private SpriteRenderer spriteRenderer;
-	float[] probabilities = new float[] {0.01f,0.01f,0.01f,0.01f,0.02f}; //probabilities that each bonus will be collected. Additional probability to collect a heart doesnt belong here
+	float[] probabilities = new float[] {Constants.magnetProbability,Constants.scoreBoosterProbability,Constants.fearlessKillerProbability,Constants.unbeatableSprinterProbability,Constants.lifePointProbability}; //probabilities that each bonus will be collected. Additional probability to collect a heart doesnt belong here
 	public Sprite[] sprites = new Sprite[5]; //sprite array with sprites related to bonuses
 	public Bonuses currentBonus; 
 	public static bool HeartSpawned; //if heart was spawned recently
