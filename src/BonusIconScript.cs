@@ -8,7 +8,7 @@ public class BonusIconScript : MonoBehaviour {
 	private float oldValue = -1f;
 	private Sprite barSprite;					// Sprite of the bar renderer
 	private Texture2D barTexture;				// Texture of the bar renderer
-	private float pixelsToUnits = 100f;		// Size of one pixel in world units
+	private float pixelsToUnits = DinoRunner.Constants.pixelToUnits;		// Size of one pixel in world units
 	private SpriteRenderer barRenderer;
 	private SpriteRenderer symbolRenderer;
 	public Sprite[] sprites;

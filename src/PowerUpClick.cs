@@ -12,7 +12,7 @@ public class PowerUpClick : MonoBehaviour {
 	private SpriteRenderer symbolRenderer;
 	private Sprite barSprite;			// Sprite of the bar renderer
 	private Texture2D barTexture;		// Texture of the bar renderer
-	private float pixelsToUnits = 100f;	// Size of one pixel in world units
+	private float pixelsToUnits = DinoRunner.Constants.pixelToUnits;	// Size of one pixel in world units
 	private GUIController GUIController;
 	private Vector2 startPosition;
 	public bool clickable;				// Clickable only in lobby
