@@ -193,7 +193,7 @@ public class SpawnerManager : MonoBehaviour
                 if (!GameManagerScript.IsResumedOrRessurect)
                 {
                     chasingEnemy.GetComponent<EnemyChasingController>().ResetState(false);
-                    platforms[0].restart(30);
+                    platforms[0].restart(Constants.EscapePlatfromLength);
 			
                     platforms[1].platformEndX = platforms[0].platformEndX;
                     randomObjectsSpawnerScript.StartSpawning(RandomObjectsSpawner.SpawnModes.OnlyOrnaments);
