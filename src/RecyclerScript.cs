@@ -40,7 +40,7 @@ public class RecyclerScript : MonoBehaviour
     IEnumerator CheckIfOutside()
     {
         yield return new WaitForSeconds(2f);
-        while (cameraTransform.position.x - 20f < transform.position.x && Mathf.Abs(cameraTransform.position.y - transform.position.y) < 40f)
+        while (cameraTransform.position.x - DinoRunner.Constants.DestroyBoundaryX < transform.position.x && Mathf.Abs(cameraTransform.position.y - transform.position.y) < 40f)
         {
             yield return new WaitForSeconds(0.5f);
         }
