@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 public class RunnerGameController : GUIController
 {
-    public static string interesitialId = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
+    public static string interstitialId = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
     private GameObject GameOverDialog, PauseDialog, WinDialog, SettingsDialog, VSDialog, ResurrectionDialog, ButtonPause, Night, Day, PowerUpDialog;
     public PowerUpClick toughPowerUp, doubleJumpPowerUp, timeSlowPowerUp;
     private SpawnerManager spawnerManager;
@@ -47,7 +47,7 @@ public class RunnerGameController : GUIController
 
 
     private GoogleMobileAds.Api.InterstitialAd interstitial;
-    private bool interestialLoaded=false, interstialShowed=false;
+    private bool interstitialLoaded=false, interstitialShowed=false;
     private bool showAdmob;
     private static Dictionary<string, int> im;
 
@@ -257,29 +257,29 @@ public class RunnerGameController : GUIController
         UIobject.SetActive(false);
 
         TutorialManagerScript.automaticCloseTutorial = true;
-        GameObject TutorialPrefab;
+        GameObject tutorialObject;
         if (tutorial == null)
         {
-            TutorialPrefab = (GameObject)Instantiate(spawnerManager.TutorialPrefab);
+            tutorialObject = (GameObject)Instantiate(spawnerManager.TutorialPrefab);
         }
         else
         {
-            TutorialPrefab = (GameObject)Instantiate(tutorial);
+            tutorialObject = (GameObject)Instantiate(tutorial);
         }
 
-        TutorialPrefab.transform.parent = camera2dFollowScript.transform; /* keeps the tutorial in the middle of the screen */
-        TutorialPrefab.transform.localPosition = new Vector3(0, 0, 100);
+        tutorialObject.transform.parent = camera2dFollowScript.transform; /* keeps the tutorial in the middle of the screen */
+        tutorialObject.transform.localPosition = new Vector3(0, 0, 100);
 
-        StartCoroutine(WaitForTutotrial(TutorialPrefab));
+        StartCoroutine(WaitForTutorial(tutorialObject));
     }
 
-    private IEnumerator WaitForTutotrial(GameObject gameObject)
+    private IEnumerator WaitForTutorial(GameObject tutorialObject)
     {
         ControlButtons.SetActive(false);
         PowerUpButtons.SetActive(false);
 
 
-        while (gameObject.activeInHierarchy)
+        while (tutorialObject.activeInHierarchy)
         {
             yield return 0;
         }
@@ -326,7 +326,7 @@ public class RunnerGameController : GUIController
             RechargeToughSkin();
 		}
 		if (heroGameState.timeSlowState != HeroGameState.PowerUpState.off) {
-            timeSlowPowerUp.startRecharging(15, 0);
+            timeSlowPowerUp.startRecharging(Constants.SlowTimeRechargeTime, 0);
 		}
 
         if (this.MagnetScript)
@@ -588,7 +588,7 @@ public class RunnerGameController : GUIController
 		GameObject levelFromRes = Resources.Load<GameObject>("Levels/Level"+level);
 		if(levelFromRes != null)
 		{
-			levelFromRes = (GameObject)Instantiate(levelFromRes,Vector3.zero,Quaternion.identity)as GameObject;
+			levelFromRes = (GameObject)Instantiate(levelFromRes,Vector3.zero,Quaternion.identity);
 			levelFromRes.name = "ObjectSpawner";
 		}
 		else
@@ -667,7 +667,7 @@ public class RunnerGameController : GUIController
                     StopCoroutine("SlowTime");
                     Time.timeScale = 1;
                     GameManagerScript.Instance.SetMusicTempo(1f);
-                    timeSlowPowerUp.startRecharging(15, 0);
+                    timeSlowPowerUp.startRecharging(Constants.SlowTimeRechargeTime, 0);
                 }
             }
             else if (name.Equals("Settings"))
@@ -688,10 +688,10 @@ public class RunnerGameController : GUIController
                 {
                     if (showAdmob)
                     {
-                    if (interestialLoaded)
+                    if (interstitialLoaded)
                     {
                         interstitial.Show();
-                        interstialShowed = true;
+                        interstitialShowed = true;
 
                     }
 
@@ -816,21 +816,21 @@ public class RunnerGameController : GUIController
             return false;
         }
 
-        int a = 0;
+        int powerUpsToOffer = 0;
         if (GameManagerScript.Instance.gameLevels.gameLevelsArray[3].LevelStatus != LevelStatuses.Locked &&
             heroGameState.doubleJumpState != HeroGameState.PowerUpState.unlimited)
-            a++;
+            powerUpsToOffer++;
 
         if (GameManagerScript.Instance.gameLevels.gameLevelsArray[7].LevelStatus != LevelStatuses.Locked && heroGameState.toughSkinState != HeroGameState.PowerUpState.unlimited)
         {
-            a++;
+            powerUpsToOffer++;
         }
         if (GameManagerScript.Instance.gameLevels.gameLevelsArray[17].LevelStatus != LevelStatuses.Locked && heroGameState.timeSlowState != HeroGameState.PowerUpState.unlimited)
         {
-            a++;
+            powerUpsToOffer++;
         }
 
-        if (a == 0)
+        if (powerUpsToOffer == 0)
         {
             return false;
         }
@@ -882,7 +882,7 @@ public class RunnerGameController : GUIController
         if (heroGameState.shouldTimeSlowBeActive())
         {
             timeSlowPowerUp.gameObject.SetActive(true);
-            timeSlowPowerUp.startRecharging(15 * (1 - (timeChargeSlowValue / 100)), timeChargeSlowValue);
+            timeSlowPowerUp.startRecharging(Constants.SlowTimeRechargeTime * (1 - (timeChargeSlowValue / 100)), timeChargeSlowValue);
             timeChargeSlowValue = 0;
         }
         else
@@ -980,9 +980,9 @@ public class RunnerGameController : GUIController
 
 	public void LevelWin()
 	{
-        var loosedLevelState = heroGameState.Win(LevelTime());
+        var levelProgress = heroGameState.Win(LevelTime());
 
-        int loosedState = (int)(loosedLevelState);
+        int canines = (int)(levelProgress);
 
         Time.timeScale = 0;
         ButtonPause.SetActive(false);
@@ -998,16 +998,16 @@ public class RunnerGameController : GUIController
         WinDialog.GetComponentInChildren<ScoreDialogScript>().ShowScore(heroGameState.currentScore, 
                                                                                                               LevelTime(),
                                                                                                               heroGameState.levelMeatsCollected, 
-                                                                                                              loosedState);
+                                                                                                              canines);
         GameManagerScript.Instance.SaveGame();
 
 
         if (showAdmob)
         {
-            if (interestialLoaded)
+            if (interstitialLoaded)
             {
                 interstitial.Show();
-                interstialShowed = true;
+                interstitialShowed = true;
 
             }
         }
@@ -1022,9 +1022,7 @@ public class RunnerGameController : GUIController
 
     public static float LevelTime()
     {
-        float result = Time.time - startTime - vsTime;
-
-        return result;
+        return Time.time - startTime - vsTime;
     }
 
     private IEnumerator DelayedGameOver(float delay = 0, bool isSetFade = true)
@@ -1116,9 +1114,9 @@ public class RunnerGameController : GUIController
     {
         GameManagerScript.Instance.SetMusicTempo(0.5f);
         Time.timeScale = 0.5f;
-        timeSlowPowerUp.startUnloading(10);
-        yield return new WaitForSeconds(10f);
-        timeSlowPowerUp.startRecharging(15, 0);
+        timeSlowPowerUp.startUnloading(Constants.SlowTimeLength);
+        yield return new WaitForSeconds(Constants.SlowTimeLength);
+        timeSlowPowerUp.startRecharging(Constants.SlowTimeRechargeTime, 0);
         Time.timeScale = 1;
         GameManagerScript.Instance.SetMusicTempo(1f);
     }
@@ -1132,7 +1130,7 @@ public class RunnerGameController : GUIController
     {
         yield return new WaitForSeconds(0.1f);
         toughPowerUp.transform.localScale = Vector3.one;
-        float rechargeTime = 15 * (1 - (toughChargeSkinValue / 100));
+        float rechargeTime = Constants.ToughSkinRechargeTime * (1 - (toughChargeSkinValue / 100));
         toughPowerUp.startRecharging(rechargeTime, toughChargeSkinValue);
         yield return new WaitForSeconds(rechargeTime);
         heroGameState.hitsToAvoid = 1;
@@ -1152,7 +1150,7 @@ public class RunnerGameController : GUIController
                 }
 
 
-                bonusIconScript.StartWorking(BonusCollectScript.Bonuses.Magnet, 6 + heroGameState.magnetLevel);
+                bonusIconScript.StartWorking(BonusCollectScript.Bonuses.Magnet, Constants.boostersBaseDuration + heroGameState.magnetLevel);
                 this.MagnetScript.StartWorking(heroGameState.magnetLevel);
                 break;
 
@@ -1209,9 +1207,9 @@ public class RunnerGameController : GUIController
 
     private IEnumerator ScoreBooster()
     {
-        bonusIconScript.StartWorking(BonusCollectScript.Bonuses.ScoreBooster, 6 + heroGameState.scoreBoosterLevel);
+        bonusIconScript.StartWorking(BonusCollectScript.Bonuses.ScoreBooster, Constants.boostersBaseDuration + heroGameState.scoreBoosterLevel);
         heroGameState.SetScoreBoosterActive(true);
-        yield return new WaitForSeconds(6 + heroGameState.scoreBoosterLevel);
+        yield return new WaitForSeconds(Constants.boostersBaseDuration + heroGameState.scoreBoosterLevel);
         heroGameState.SetScoreBoosterActive(false);
     }
 
@@ -1301,12 +1299,12 @@ public class RunnerGameController : GUIController
     #region AdMob
     private void RequestInterstitial()
     {
-        string adUnitId = RunnerGameController.interesitialId;
+        string adUnitId = RunnerGameController.interstitialId;
       
       
 
         if (this.interstitial != null) this.interstitial.Destroy();
-        interestialLoaded = false;
+        interstitialLoaded = false;
         // Initialize an InterstitialAd.
         this.interstitial = new GoogleMobileAds.Api.InterstitialAd(adUnitId);
 
@@ -1332,7 +1330,7 @@ public class RunnerGameController : GUIController
 
     public void HandleInterstitialLoaded(object sender, System.EventArgs args)
     {
-        interestialLoaded = true;
+        interstitialLoaded = true;
         print("HandleInterstitialLoaded event received.");
     }
 

@@ -26,8 +26,8 @@ public class SpawnerManager : MonoBehaviour
     [NonSerialized]
     public float patternEndX;
     private float startPatternX;
-    private float outsideElementsWidth = 0.7225f;
-    private float middleElementWidth = 1.5325f;
+    private float outsideElementsWidth = Constants.OutsidePlatformWidth;
+    private float middleElementWidth = Constants.MiddlePlatformWidth;
     private Transform enemiesRoot;
     private Transform platformsRoot;
 	
@@ -193,7 +193,7 @@ public class SpawnerManager : MonoBehaviour
                 if (!GameManagerScript.IsResumedOrRessurect)
                 {
                     chasingEnemy.GetComponent<EnemyChasingController>().ResetState(false);
-                    platforms[0].restart(30);
+                    platforms[0].restart(Constants.EscapePlatfromLength);
 			
                     platforms[1].platformEndX = platforms[0].platformEndX;
                     randomObjectsSpawnerScript.StartSpawning(RandomObjectsSpawner.SpawnModes.OnlyOrnaments);
@@ -323,9 +323,9 @@ public class SpawnerManager : MonoBehaviour
             int toSpawn = 0;
             if (patternsArray.Length > 3)
             {
-                toSpawn = (int)UnityEngine.Random.Range(0, patternsArray.Length);
+                toSpawn = UnityEngine.Random.Range(0, patternsArray.Length);
                 while (lastRandoms.Contains(toSpawn))
-                    toSpawn = (int)UnityEngine.Random.Range(0, patternsArray.Length);
+                    toSpawn = UnityEngine.Random.Range(0, patternsArray.Length);
 		
                 lastRandoms.Add(toSpawn);
                 if (lastRandoms.Count > 2)
@@ -333,14 +333,14 @@ public class SpawnerManager : MonoBehaviour
             }
             else
             {
-                toSpawn = (int)UnityEngine.Random.Range(0, patternsArray.Length);
+                toSpawn = UnityEngine.Random.Range(0, patternsArray.Length);
             }
             return patternsArray[toSpawn];
 
         }else{
 		
             this.currentEnemiesSpawnX += UnityEngine.Random.Range(minEnemiesDistance,maxEnemiesDistance);
-            return patternsEnemiesArray[(int)UnityEngine.Random.Range(0, patternsEnemiesArray.Length)];
+            return patternsEnemiesArray[UnityEngine.Random.Range(0, patternsEnemiesArray.Length)];
         }
     }
 	
@@ -506,12 +506,12 @@ public class SpawnerManager : MonoBehaviour
 
     public bool day = true;
 
-    public void SpawnSpecialPattern(GameObject pattern, bool stopGeneratePatter = false)
+    public void SpawnSpecialPattern(GameObject pattern, bool stopGeneratePattern = false)
     {
         if (pattern != null)
         {
             StartCoroutine(SpecialPatternCoroutine(pattern));
-            if (stopGeneratePatter)
+            if (stopGeneratePattern)
             randomObjectsSpawnerScript.stopSpawning();
         }
         else
