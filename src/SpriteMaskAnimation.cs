@@ -80,7 +80,7 @@ public class SpriteMaskAnimation : MonoBehaviour
 					// SmoothDamp moves the shown value part way toward CurrentValue each frame,
 					// with about 0.05 s smoothing, so the bar glides instead of jumping.
 					oldValue = Mathf.SmoothDamp(oldValue,CurrentValue,ref moveVelocity,moveSmoothTime);
-					float p = (float)(oldValue)/(float)(MaxValue);
+					float p = oldValue/MaxValue;
 					
 					p = Mathf.Max(0,p);
 					p = Mathf.Min(p,1);
@@ -140,7 +140,7 @@ public class SpriteMaskAnimation : MonoBehaviour
 			CurrentValue = oldValue = value;
 			Rect spriteRect = sprite.rect;
 			
-			float p = (float)(value)/(float)(MaxValue);
+			float p = value/MaxValue;
 			
 			p = Mathf.Max(0,p);			
 			p = Mathf.Min(p,1);
@@ -158,7 +158,7 @@ public class SpriteMaskAnimation : MonoBehaviour
 			Rect spriteRect = sprite.rect;
 			// Setting both values skips smoothing and shows the new level at once.
 			oldValue = CurrentValue = value;
-			float p  = (float)(oldValue)/(float)(MaxValue);
+			float p  = oldValue/MaxValue;
 
 			p = Mathf.Max(0,p);			
 			p = Mathf.Min(p,1);

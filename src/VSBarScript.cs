@@ -65,7 +65,7 @@ public class VSBarScript : MonoBehaviour
 				Rect spriteRect = barSprite.rect;
 				oldValue = CurrentValue;
 				// For example, 30 of 120 keeps a quarter of the sprite's pixel width.
-				float p = (float)(CurrentValue)/((float)(MaxValue));
+				float p = CurrentValue/MaxValue;
 				p = Mathf.Clamp(p,0,1);
 				
 				spriteRect.width = spriteRect.width*p;
@@ -103,7 +103,7 @@ public class VSBarScript : MonoBehaviour
 			CurrentValue = oldValue = value;
 			Rect spriteRect = barSprite.rect;
 			
-			float p = (float)(value)/(float)(MaxValue);
+			float p = value/MaxValue;
 			
 			p = Mathf.Max(0,p);			
 			p = Mathf.Min(p,1);
@@ -121,7 +121,7 @@ public class VSBarScript : MonoBehaviour
 		{
 			Rect spriteRect = barSprite.rect;
 			oldValue = CurrentValue = value;
-			float p  = (float)(oldValue)/(float)(MaxValue);
+			float p  = oldValue/MaxValue;
 
 			p = Mathf.Max(0,p);			
 			p = Mathf.Min(p,1);
