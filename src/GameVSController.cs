@@ -149,7 +149,7 @@ public class GameVSController : GUIController {
 		
 		GUIController.Instance = this;
 		// disable for scene
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		//is from Main menu or from game?
 		if (GameManagerScript.Instance.previouslyLoadedScene == "MainMenuScene") {
