@@ -403,7 +403,7 @@ public class GameVSController : GUIController {
 			this.ShowWinPopup();
 		} else {
 			if (VSDifficultLevel.VS_DIFFICULT_LVL == VSDifficultLevel.gamesDifficultLevel.veryHard || VSDifficultLevel.VS_DIFFICULT_LVL == VSDifficultLevel.gamesDifficultLevel.impossible) {
-				this.ShowLowVSPowerDialogDialog();
+				this.ShowLowVSPowerDialog();
 			} else {
 				this.ShowResurrectionDialog();
 			}
@@ -417,7 +417,7 @@ public class GameVSController : GUIController {
 		this.resurrectionDialog.SetActive(true);
 	}
 
-    private void ShowLowVSPowerDialogDialog () {
+    private void ShowLowVSPowerDialog () {
         this.buttonPause.SetActive(false);
         FindObjectOfType<BackgroundMenuController>().StopVolcano();
         this.currentGUIState = guiStates.lowVSPowerMenu;
