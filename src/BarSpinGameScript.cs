@@ -36,21 +36,21 @@ public class BarSpinGameScript : MonoBehaviour {
             if (CurrentValue < 50) {
                 if (CurrentValue < 0) { CurrentValue = 0; }
                 percentValue = (50 - CurrentValue) / 100;
-                Rect test = barSprite.rect;
-                test.x += test.width*(CurrentValue/100);
-                test.width *= percentValue;
+                Rect spriteRect = barSprite.rect;
+                spriteRect.x += spriteRect.width*(CurrentValue/100);
+                spriteRect.width *= percentValue;
 
-                Sprite tmpSprite = Sprite.Create(barTexture, test, new Vector2(1f, 0.5f), pixelsToUnits);
+                Sprite tmpSprite = Sprite.Create(barTexture, spriteRect, new Vector2(1f, 0.5f), pixelsToUnits);
                 barRenderer.sprite = tmpSprite;
             }
             else if (CurrentValue > 50) {
                 if (CurrentValue > 100) { CurrentValue = 100; }
                 percentValue = (CurrentValue - 50) / 100;
-                Rect test = barSprite.rect;
-                test.x += test.width / 2;
-                test.width *= percentValue;
+                Rect spriteRect = barSprite.rect;
+                spriteRect.x += spriteRect.width / 2;
+                spriteRect.width *= percentValue;
 
-                Sprite tmpSprite = Sprite.Create(barTexture, test, new Vector2(0f, 0.5f), pixelsToUnits);
+                Sprite tmpSprite = Sprite.Create(barTexture, spriteRect, new Vector2(0f, 0.5f), pixelsToUnits);
                 barRenderer.sprite = tmpSprite;
             }
             oldValue = CurrentValue;
@@ -82,11 +82,11 @@ public class BarSpinGameScript : MonoBehaviour {
     public void ResetBar(float value) {
         CurrentValue = oldValue = value;
         percentValue = (50 - CurrentValue) / 100;
-        Rect test = barSprite.rect;
-        test.x += test.width * (CurrentValue / 100);
-        test.width *= percentValue;
+        Rect spriteRect = barSprite.rect;
+        spriteRect.x += spriteRect.width * (CurrentValue / 100);
+        spriteRect.width *= percentValue;
 
-        Sprite tmpSprite = Sprite.Create(barTexture, test, new Vector2(1f, 0.5f), pixelsToUnits);
+        Sprite tmpSprite = Sprite.Create(barTexture, spriteRect, new Vector2(1f, 0.5f), pixelsToUnits);
         barRenderer.sprite = tmpSprite;
     }
 }
