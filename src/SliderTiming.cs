@@ -154,9 +154,7 @@ public class SliderTiming : MonoBehaviour {
 
 		// Gives 1 at the centre, 0 at the zone edge and a negative value outside. For example, x =
 		// 0.9 with limit 1.8 gives 0.5.
-		float value = (rangeLimit - Mathf.Abs(currentPos))/rangeLimit;
-
-		return value;
+		return (rangeLimit - Mathf.Abs(currentPos))/rangeLimit;
 	}
 
 
