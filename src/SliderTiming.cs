@@ -123,7 +123,7 @@ public class SliderTiming : MonoBehaviour {
 		spriteRect.x += spriteRect.width/2 - spriteRect.width*winRangeValue/2;
 		spriteRect.width = spriteRect.width * winRangeValue;	
 
-		Sprite funSprite = Sprite.Create(barTexture, spriteRect,new Vector2(0.5f, 0.5f), 100.0f);
+		Sprite funSprite = Sprite.Create(barTexture, spriteRect,new Vector2(0.5f, 0.5f), DinoRunner.Constants.pixelToUnits);
 		barRenderer.sprite = funSprite;
 	}
 
