@@ -214,9 +214,9 @@ public class MainMenuGUIController : GUIController
     private stagesEnum nextStage = stagesEnum.none;
 
     /// <summary>
-    /// The is acitve.
+    /// Whether the menu takes button clicks.
     /// </summary>
-    private bool isAcitve = false;
+    private bool isActive = false;
 
     /// <summary>
     /// The _hide.
@@ -483,7 +483,7 @@ public class MainMenuGUIController : GUIController
             disableOutroButton();
         }
 
-        isAcitve = true;
+        isActive = true;
         _hide = false;
         SetActiveStage();
 
@@ -904,7 +904,7 @@ public class MainMenuGUIController : GUIController
     public override void ButtonClick(string name)
     {
         print(name);
-        if (isAcitve == true)
+        if (isActive)
         {
             if (name.Contains("Back"))
             {
@@ -1103,12 +1103,12 @@ public class MainMenuGUIController : GUIController
 
                     if (level == 1)
                     {
-                        isAcitve = false;
+                        isActive = false;
                         screenFader.goToNextScene("IntroGameScene");
                     }
                     else
                     {
-                        isAcitve = false;
+                        isActive = false;
                         screenFader.goToNextScene("RunnerScene");
                     }
                 }
@@ -1280,7 +1280,7 @@ public class MainMenuGUIController : GUIController
         ExitDialog.gameObject.SetActive(false);
         currentState = guiStates.startMenu;
         FindObjectOfType<BackgroundMenuController>().StartVolcano();
-        isAcitve = true;
+        isActive = true;
         Time.timeScale = 1;
     }
 
