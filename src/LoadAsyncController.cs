@@ -7,7 +7,7 @@ public class LoadAsyncController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         time = Time.time;
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         StartCoroutine(StartUnloadAssets());
 	}
 

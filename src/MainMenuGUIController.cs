@@ -429,7 +429,7 @@ public class MainMenuGUIController : GUIController
         {
             screenFader.setFade(0.75f);
             GameManagerScript.Instance.heroGameState.lastLevelRateShowed = currentLevel;
-            GameObject prefab = (GameObject)Resources.Load<GameObject>("RateUsDialog");
+            GameObject prefab = Resources.Load<GameObject>("RateUsDialog");
             RateDialog = Instantiate(prefab) as GameObject;
         }
     }
@@ -1671,7 +1671,7 @@ public class MainMenuGUIController : GUIController
             return;
         }
 
-        for (int i = (int)(localStage * 9 - 9); i < localStage * 9; i++)
+        for (int i = localStage * 9 - 9; i < localStage * 9; i++)
         {
             string localString = "Level_" + localStage + "_" + (i + 1);
             levels[localString].SetActive(false);
@@ -1684,7 +1684,7 @@ public class MainMenuGUIController : GUIController
     /// <param name="_stage">Stage.</param>
     private void enableLevels(int _stage)
     {
-        for (int i = (int)(_stage * 9 - 9); i < _stage * 9; i++)
+        for (int i = _stage * 9 - 9; i < _stage * 9; i++)
         {
             string localString = "Level_" + _stage + "_" + (i + 1);
             levels[localString].SetActive(true);
