@@ -26,7 +26,7 @@ private bool makeShake;
 		if(!GameManagerScript.Instance) {
 			Instantiate(gameManagerPrefab);
 		}
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 	
 	// Use this for initialization
@@ -59,7 +59,7 @@ private bool makeShake;
 	}
 	
 	public void endSplashScreen() {
-		Screen.sleepTimeout = -2;
+		Screen.sleepTimeout = SleepTimeout.SystemSetting;
 		introAnimationFinished = true;
 	}
 	
