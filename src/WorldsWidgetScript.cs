@@ -94,16 +94,16 @@ public class WorldsWidgetScript : MonoBehaviour {
             newStage.transform.localScale = newScale;
 
             //Określenie wyniku ukończonych levels dla danego stage
-            int temp = levelsArrLength / StagesCount;
-            temp *= (i + 1);
+            int levelsUpToStage = levelsArrLength / StagesCount;
+            levelsUpToStage *= (i + 1);
             int completedLvlCountInStage = 0;
 
             //Completed
-            if (temp <= completedLvlCount)
+            if (levelsUpToStage <= completedLvlCount)
             {
                 completedLvlCountInStage = 9;
                 stages[i].StageStatus = StageStatuses.Completed;
-            }else if ((temp - 9) > completedLvlCount) //locked
+            }else if ((levelsUpToStage - 9) > completedLvlCount) //locked
             {
                 stages[i].StageStatus = StageStatuses.Locked;
                 completedLvlCountInStage = 0;
