@@ -439,9 +439,6 @@ public class MainMenuGUIController : GUIController
     /// </summary>
     void Start()
     {
-        int magnet = GameManagerScript.Instance.heroGameState.magnetLevel;
-        int meatsCollected = GameManagerScript.Instance.heroGameState.currentMeatsCollected;
-
         ads.iconObject.SetActive(false);
         MenuSettings.gameObject.SetActive(false);
         ExitDialog.gameObject.SetActive(false);
