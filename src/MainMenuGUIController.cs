@@ -214,9 +214,9 @@ public class MainMenuGUIController : GUIController
     private stagesEnum nextStage = stagesEnum.none;
 
     /// <summary>
-    /// The is acitve.
+    /// Whether the menu takes button clicks.
     /// </summary>
-    private bool isAcitve = false;
+    private bool isActive = false;
 
     /// <summary>
     /// The _hide.
@@ -429,7 +429,7 @@ public class MainMenuGUIController : GUIController
         {
             screenFader.setFade(0.75f);
             GameManagerScript.Instance.heroGameState.lastLevelRateShowed = currentLevel;
-            GameObject prefab = (GameObject)Resources.Load<GameObject>("RateUsDialog");
+            GameObject prefab = Resources.Load<GameObject>("RateUsDialog");
             RateDialog = Instantiate(prefab) as GameObject;
         }
     }
@@ -439,9 +439,6 @@ public class MainMenuGUIController : GUIController
     /// </summary>
     void Start()
     {
-        int magnet = GameManagerScript.Instance.heroGameState.magnetLevel;
-        int meatsCollected = GameManagerScript.Instance.heroGameState.currentMeatsCollected;
-
         ads.iconObject.SetActive(false);
         MenuSettings.gameObject.SetActive(false);
         ExitDialog.gameObject.SetActive(false);
@@ -483,7 +480,7 @@ public class MainMenuGUIController : GUIController
             disableOutroButton();
         }
 
-        isAcitve = true;
+        isActive = true;
         _hide = false;
         SetActiveStage();
 
@@ -904,7 +901,7 @@ public class MainMenuGUIController : GUIController
     public override void ButtonClick(string name)
     {
         print(name);
-        if (isAcitve == true)
+        if (isActive)
         {
             if (name.Contains("Back"))
             {
@@ -1103,12 +1100,12 @@ public class MainMenuGUIController : GUIController
 
                     if (level == 1)
                     {
-                        isAcitve = false;
+                        isActive = false;
                         screenFader.goToNextScene("IntroGameScene");
                     }
                     else
                     {
-                        isAcitve = false;
+                        isActive = false;
                         screenFader.goToNextScene("RunnerScene");
                     }
                 }
@@ -1280,7 +1277,7 @@ public class MainMenuGUIController : GUIController
         ExitDialog.gameObject.SetActive(false);
         currentState = guiStates.startMenu;
         FindObjectOfType<BackgroundMenuController>().StartVolcano();
-        isAcitve = true;
+        isActive = true;
         Time.timeScale = 1;
     }
 
@@ -1671,7 +1668,7 @@ public class MainMenuGUIController : GUIController
             return;
         }
 
-        for (int i = (int)(localStage * 9 - 9); i < localStage * 9; i++)
+        for (int i = localStage * 9 - 9; i < localStage * 9; i++)
         {
             string localString = "Level_" + localStage + "_" + (i + 1);
             levels[localString].SetActive(false);
@@ -1684,7 +1681,7 @@ public class MainMenuGUIController : GUIController
     /// <param name="_stage">Stage.</param>
     private void enableLevels(int _stage)
     {
-        for (int i = (int)(_stage * 9 - 9); i < _stage * 9; i++)
+        for (int i = _stage * 9 - 9; i < _stage * 9; i++)
         {
             string localString = "Level_" + _stage + "_" + (i + 1);
             levels[localString].SetActive(true);
