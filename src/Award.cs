@@ -13,7 +13,7 @@ public class Award
 				this.kind = kind;
 				this.number = number;
 				this.probability = probability;
-				//żeby tamtego później nie modyfikowătk
+				//żeby tamtego później nie modyfikować
 				this._probability = probability;
 		}
 
@@ -36,7 +36,7 @@ public class Award
 		return "Kind: "+kind+" number: "+number+" prob: "+_probability;
 	}
 
-	public void setProbaility(int probability = 0){
+	public void addProbability(int probability = 0){
 		_probability += probability;
 	}
 

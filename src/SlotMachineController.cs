@@ -239,7 +239,7 @@ public class SlotMachineController : GUIController {
 		int randomSum = awards[0].getProb();
 		for (int i = 1; i < awards.Count; ++i) {
 			randomSum+= awards[i].getProb();
-			awards[i].setProbaility(awards[i - 1].getProbability());
+			awards[i].addProbability(awards[i - 1].getProbability());
 		}
 		float randomNumber = UnityEngine.Random.Range(0f, randomSum);
 		foreach(var award in awards) {
