@@ -36,8 +36,8 @@ public class AchievementRow : MonoBehaviour {
 	  this.icon = transform.FindChild("icon").gameObject.GetComponent<SpriteRenderer>();
 
       GameObject canvas = transform.FindChild("name_canvas").gameObject;
-      this.nameObj = (Text)canvas.transform.FindChild("name").gameObject.GetComponent<Text>();
-      this.titleObj = (Text) canvas.transform.FindChild("TITLE").gameObject.GetComponent<Text>();
+      this.nameObj = canvas.transform.FindChild("name").gameObject.GetComponent<Text>();
+      this.titleObj = canvas.transform.FindChild("TITLE").gameObject.GetComponent<Text>();
       
 	  this.bar = transform.FindChild("bar").gameObject.GetComponent<BarScript>();
       bar.CurrentValue = 0;

@@ -12,7 +12,7 @@ public class AchievementsTableGenerator : TableGenerator<AchievementRow> {
 	public void tableGenerator()
 	{
 		//remove old achievements
-		AchievementRow[] achievements = GameObject.FindObjectsOfType<AchievementRow>() as AchievementRow[];
+		AchievementRow[] achievements = GameObject.FindObjectsOfType<AchievementRow>();
 		for(int i=0;i<achievements.Length;++i)
 		{
 			Destroy(achievements[i].gameObject);

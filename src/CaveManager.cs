@@ -146,13 +146,13 @@ public class CaveManager : MonoBehaviour {
 
             for (int i = 0; i <= currentDinoState; i++)
             {
-                  dinoObjects[i].stateLocked = (PlatformerController2dCave.ActveStatus)PlatformerController2dCave.ActveStatus.UNLOCKED;
+                  dinoObjects[i].stateLocked = PlatformerController2dCave.ActveStatus.UNLOCKED;
 
                   if (i == currentDinoState)
                   {
                     if (newDinoUnlocked)
                     {
-                      dinoObjects[i].stateLocked = (PlatformerController2dCave.ActveStatus)PlatformerController2dCave.ActveStatus.LOCKED;
+                      dinoObjects[i].stateLocked = PlatformerController2dCave.ActveStatus.LOCKED;
                     }
                   }
             }
@@ -189,7 +189,7 @@ public class CaveManager : MonoBehaviour {
 
           for (int i = 0; i < dinoObjects.Length; i++)
           {
-              dinoObjects[i].stateLocked = (PlatformerController2dCave.ActveStatus)PlatformerController2dCave.ActveStatus.UNLOCKED;
+              dinoObjects[i].stateLocked = PlatformerController2dCave.ActveStatus.UNLOCKED;
               newDinoUnlocked = false;
           }
       }
