@@ -43,7 +43,7 @@ public class SlotMachineController : GUIController {
             Instantiate(gameManagerPrefab);
         }
         Instance = this;
-		Screen.sleepTimeout = -2;
+		Screen.sleepTimeout = SleepTimeout.SystemSetting;
 		//get game objects
 		buyButton = transform.Find("BuyLots/BuyButton").gameObject;
 		purchaseData = transform.Find("IAP").gameObject.GetComponent<DinoIAP>();
