@@ -323,11 +323,11 @@ public class CaveManager : MonoBehaviour {
         GameManagerScript.Instance.SaveHero();
     }
 
-    public void updateMultipackItems(int index1, int index2, int index3)
+    public void updateMultipackItems(int indestructibilityCount, int superAttackCount, int extraLifeCount)
     {
-     updateIndestructibilityItems(index1);
-     updateSuperAttackItems(index2);
-     updateExtraLifeItems(index3);
+     updateIndestructibilityItems(indestructibilityCount);
+     updateSuperAttackItems(superAttackCount);
+     updateExtraLifeItems(extraLifeCount);
     }
 
     public void updateIndestructibilityItems(int count)

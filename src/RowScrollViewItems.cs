@@ -59,13 +59,13 @@ public class RowScrollViewItems : MonoBehaviour {
 		leftRow.GetComponent<Animator>().SetTrigger("buy");
     }
 
-    private void buyMultipack(int index1, int index2, int index3)
+    private void buyMultipack(int indestructibilityCount, int superAttackCount, int extraLifeCount)
     {
-		int[] InAm = new int[]{index1, index2, index3};
+		int[] counts = new int[]{indestructibilityCount, superAttackCount, extraLifeCount};
         for (int i = 0; i < leftList.transform.childCount; i++)
         {
 			RowLeftViewItems leftRow = leftList.transform.GetChild(i).GetComponent<RowLeftViewItems>();
-			leftRow.buyItem(InAm[i]);
+			leftRow.buyItem(counts[i]);
 			leftRow.GetComponent<Animator>().Play("itemsLeftAnimation");
         }
     }
