@@ -207,35 +207,35 @@ public class ScrollController : MonoBehaviour {
 									switch (actualListOn.name)
 									{
 										case "ListContainerAbilities":
-											RowScrollViewAbilities t = row.GetComponent<RowScrollViewAbilities>();
+											RowScrollViewAbilities abilitiesRow = row.GetComponent<RowScrollViewAbilities>();
 											if(goToInfo == true){
-												t.showInfo(i);
+												abilitiesRow.showInfo(i);
 											} else if(goToBuyButtonMeat) {
-												t.startBuyingForMeats();
+												abilitiesRow.startBuyingForMeats();
 											} else if(goToBuyButtonMoney) {
-												t.startBuyingForMoney();
+												abilitiesRow.startBuyingForMoney();
 											}
 											break;
 										
 										case "ListContainerPowerups":
-											RowScrollViewPowerups y = row.GetComponent<RowScrollViewPowerups>();
+											RowScrollViewPowerups powerupsRow = row.GetComponent<RowScrollViewPowerups>();
 											if(goToInfo == true){
-												y.showInfo(i);
+												powerupsRow.showInfo(i);
 											} else if(goToBuyButtonMeat) {
-												y.startBuyingForMeats();
+												powerupsRow.startBuyingForMeats();
 											} else if(goToBuyButtonMoney) {
-												y.startBuyingForMoney();
+												powerupsRow.startBuyingForMoney();
 											}
 											break;
 												
 										case "ListContainerItems":
-											RowScrollViewItems x = row.GetComponent<RowScrollViewItems>();
+											RowScrollViewItems itemsRow = row.GetComponent<RowScrollViewItems>();
 											if(goToInfo == true){
-												x.showInfo(i);
+												itemsRow.showInfo(i);
 											} else if(goToBuyButtonMeat) {
-												x.startBuyingForMeats();
+												itemsRow.startBuyingForMeats();
 											} else if(goToBuyButtonMoney) {
-												x.startBuyingForMoney();
+												itemsRow.startBuyingForMoney();
 											} 
 											break;
 									}
