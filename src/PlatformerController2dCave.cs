@@ -211,24 +211,24 @@ public class PlatformerController2dCave: PlatformerCharacter2D
 
   private void showLockIcon()
   {
-    GameObject parentalControl = GameObject.Find("klodka").gameObject;
-    parentalControl.GetComponent<Animator>().SetBool("show", true);
+    GameObject padlock = GameObject.Find("klodka").gameObject;
+    padlock.GetComponent<Animator>().SetBool("show", true);
   }
 
   private void hideLockIcon(bool unlocked = false)
   {
-    GameObject parentalControl = GameObject.Find("klodka").gameObject;
-      parentalControl.GetComponent<Animator>().SetBool("show", false);
+    GameObject padlock = GameObject.Find("klodka").gameObject;
+      padlock.GetComponent<Animator>().SetBool("show", false);
   }
 
   private void unlockLockAnimation()
   {
-    GameObject parentalControl = GameObject.Find("klodka").gameObject;
-    parentalControl.GetComponent<Animator>().SetTrigger("unlock");
+    GameObject padlock = GameObject.Find("klodka").gameObject;
+    padlock.GetComponent<Animator>().SetTrigger("unlock");
     
-    parentalControl.transform.GetChild(0).gameObject.SetActive(true);
+    padlock.transform.GetChild(0).gameObject.SetActive(true);
 
-    parentalControl.GetComponent<Animator>().SetBool("show", false);
+    padlock.GetComponent<Animator>().SetBool("show", false);
 
     GameManagerScript.Instance.PlaySoundEffect(DinoRunner.SoundNames.Fanfar);
     
