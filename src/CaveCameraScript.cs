@@ -123,10 +123,10 @@ public class CaveCameraScript : MonoBehaviour
         zooming = false;
     }
 
-    IEnumerator colliderDelay(bool flag)
+    IEnumerator colliderDelay(bool colliderEnabled)
     {
       yield return new WaitForSeconds(0.5f);
-      dinoTapCollider.enabled = flag;
+      dinoTapCollider.enabled = colliderEnabled;
     }
 
 
