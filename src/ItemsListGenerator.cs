@@ -118,8 +118,7 @@ public class ItemsListGenerator : MonoBehaviour
 
       if(index > 1)
       {
-          Sprite tmp = CaveManager.itemsIconSprites[index];
-          row.itemsSprite = tmp;
+          row.itemsSprite = CaveManager.itemsIconSprites[index];
       }
       else
       {
