@@ -152,9 +152,9 @@ public class ItemsListGenerator : MonoBehaviour
     private bool isItems(string itemId)
     {
         char[] splitChar = {'.'};
-        string multiplierStr = itemId.Split(splitChar)[2];
+        string itemKind = itemId.Split(splitChar)[2];
 
-        return (multiplierStr == "item");
+        return (itemKind == "item");
     }
 
     private void succes(PurchaseEvent e)
