@@ -5,7 +5,7 @@ public class AchievementsTableGenerator : TableGenerator<AchievementRow> {
 
 	// Use this for initialization
 	void Awake () {
-		app = (AchievementRow)Resources.Load("Scores/achievement_row", typeof(AchievementRow));
+		rowPrefab = (AchievementRow)Resources.Load("Scores/achievement_row", typeof(AchievementRow));
 		tableGenerator();
 	}
 
@@ -28,7 +28,7 @@ public class AchievementsTableGenerator : TableGenerator<AchievementRow> {
 		foreach(Achievement ach in gms.achievementsData.structure) 
 		{
 			if((ach.Obtained == false && ach.goal_id != goal) || (ach.Obtained == true && ach.rank == 3)) {
-				var go = GameObject.Instantiate(app) as AchievementRow;
+				var go = GameObject.Instantiate(rowPrefab) as AchievementRow;
 				go.achList = gms.achievementsData.structure;
 				go.originalAchievIndex = tableOriginalIndex;
 				go.original = ach;

@@ -8,7 +8,7 @@ public class HighscoreTableGenerator : TableGenerator<HighscoreRow> {
 	GameObject attention;
 
 	void Awake() {
-		app = (HighscoreRow)Resources.Load("Scores/higscore_row", typeof(HighscoreRow));
+		rowPrefab = (HighscoreRow)Resources.Load("Scores/higscore_row", typeof(HighscoreRow));
 		attention = GameObject.Find("attention");
 
 	}
@@ -39,7 +39,7 @@ public class HighscoreTableGenerator : TableGenerator<HighscoreRow> {
 		for (; counter < gm.gameLevels.gameLevelsArray.Length; counter++)
 		{
 			if (gm.gameLevels.gameLevelsArray[counter].LevelStatus == LevelStatuses.Completed) {
-				var go = GameObject.Instantiate(app) as HighscoreRow;
+				var go = GameObject.Instantiate(rowPrefab) as HighscoreRow;
 
 				go.level = gm.gameLevels.gameLevelsArray[counter].LevelNumber;
 				go.score = (int)gm.gameLevels.gameLevelsArray[counter].bestScore;

@@ -61,7 +61,7 @@ public class LeaderboardTableGenerator : TableGenerator<LeaderboardRow>, ISocial
 
 	// Use this for initialization
 	void Awake () {
-		app = (LeaderboardRow)Resources.Load("Scores/table_row", typeof(LeaderboardRow));
+		rowPrefab = (LeaderboardRow)Resources.Load("Scores/table_row", typeof(LeaderboardRow));
 		facebook.InitHandler += afterInit;
 		facebook.LoginHandler += afterLogin;
 		facebook.AvatarHandler += avatarLoaded;
@@ -98,7 +98,7 @@ public class LeaderboardTableGenerator : TableGenerator<LeaderboardRow>, ISocial
 		int childCount = 0;
 		foreach (var item in FacebookManager.scores) 
 		{
-			var go = GameObject.Instantiate(app) as LeaderboardRow;
+			var go = GameObject.Instantiate(rowPrefab) as LeaderboardRow;
 			Dictionary<string, object> data = (Dictionary<string, object>)item;
 			Dictionary<string, object> user = (Dictionary<string, object>)data["user"];
 			object score;

@@ -6,7 +6,7 @@ public class TableGenerator<T> : MonoBehaviour {
 
 	protected GameObject _firstRow;
 	protected GameObject _lastRow;
-	protected T app;
+	protected T rowPrefab;
 	public float zeroPosition = 3.5f;
 	public float distance = 2.5f;
 
