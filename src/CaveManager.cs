@@ -146,13 +146,13 @@ public class CaveManager : MonoBehaviour {
 
             for (int i = 0; i <= currentDinoState; i++)
             {
-                  dinoObjects[i].stateLocked = (PlatformerController2dCave.ActveStatus)PlatformerController2dCave.ActveStatus.UNLOCKED;
+                  dinoObjects[i].stateLocked = PlatformerController2dCave.ActveStatus.UNLOCKED;
 
                   if (i == currentDinoState)
                   {
                     if (newDinoUnlocked)
                     {
-                      dinoObjects[i].stateLocked = (PlatformerController2dCave.ActveStatus)PlatformerController2dCave.ActveStatus.LOCKED;
+                      dinoObjects[i].stateLocked = PlatformerController2dCave.ActveStatus.LOCKED;
                     }
                   }
             }
@@ -189,7 +189,7 @@ public class CaveManager : MonoBehaviour {
 
           for (int i = 0; i < dinoObjects.Length; i++)
           {
-              dinoObjects[i].stateLocked = (PlatformerController2dCave.ActveStatus)PlatformerController2dCave.ActveStatus.UNLOCKED;
+              dinoObjects[i].stateLocked = PlatformerController2dCave.ActveStatus.UNLOCKED;
               newDinoUnlocked = false;
           }
       }
@@ -323,11 +323,11 @@ public class CaveManager : MonoBehaviour {
         GameManagerScript.Instance.SaveHero();
     }
 
-    public void updateMultipackItems(int index1, int index2, int index3)
+    public void updateMultipackItems(int indestructibilityCount, int superAttackCount, int extraLifeCount)
     {
-     updateIndestructibilityItems(index1);
-     updateSuperAttackItems(index2);
-     updateExtraLifeItems(index3);
+     updateIndestructibilityItems(indestructibilityCount);
+     updateSuperAttackItems(superAttackCount);
+     updateExtraLifeItems(extraLifeCount);
     }
 
     public void updateIndestructibilityItems(int count)

@@ -118,8 +118,7 @@ public class ItemsListGenerator : MonoBehaviour
 
       if(index > 1)
       {
-          Sprite tmp = CaveManager.itemsIconSprites[index];
-          row.itemsSprite = tmp;
+          row.itemsSprite = CaveManager.itemsIconSprites[index];
       }
       else
       {
@@ -153,9 +152,9 @@ public class ItemsListGenerator : MonoBehaviour
     private bool isItems(string itemId)
     {
         char[] splitChar = {'.'};
-        string multiplierStr = itemId.Split(splitChar)[2];
+        string itemKind = itemId.Split(splitChar)[2];
 
-        return (multiplierStr == "item");
+        return (itemKind == "item");
     }
 
     private void succes(PurchaseEvent e)
