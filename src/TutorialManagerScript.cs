@@ -256,8 +256,8 @@ public class TutorialManagerScript : GUIController
             wasButtonHitted = true;
             endCrouch();
         }
-        bool rattle = Input.GetKeyDown(KeyCode.V);
-        if (rattle && !wasPlaying && buttonName.Equals("ButtonAttack"))
+        bool attack = Input.GetKeyDown(KeyCode.V);
+        if (attack && !wasPlaying && buttonName.Equals("ButtonAttack"))
         {
             wasButtonHitted = true;
             attackDino();
