@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using DinoRunner;
 
 public class TutorialManagerScript : GUIController
