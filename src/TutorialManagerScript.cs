@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using DinoRunner;
 
 public class TutorialManagerScript : GUIController
@@ -256,8 +255,8 @@ public class TutorialManagerScript : GUIController
             wasButtonHitted = true;
             endCrouch();
         }
-        bool rattle = Input.GetKeyDown(KeyCode.V);
-        if (rattle && !wasPlaying && buttonName.Equals("ButtonAttack"))
+        bool attack = Input.GetKeyDown(KeyCode.V);
+        if (attack && !wasPlaying && buttonName.Equals("ButtonAttack"))
         {
             wasButtonHitted = true;
             attackDino();
