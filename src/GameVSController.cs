@@ -7,7 +7,7 @@ using DinoRunner;
 
 public class GameVSController : GUIController {
 
-    public static string interesitialId = "ca-app-pub-0000000000000000/0000000000";
+    public static string interstitialId = "ca-app-pub-0000000000000000/0000000000";
 
 	//popups type
 	private enum PopupDialogs {
@@ -1142,9 +1142,9 @@ public class GameVSController : GUIController {
         this.gameOverDialog.SetActive(true);
         this.gameOverDialog.GetComponentInChildren<ScoreDialogScript>().ShowScore(GameManagerScript.Instance.heroGameState.currentScore, currentTimePerLevel, GameManagerScript.Instance.heroGameState.levelMeatsCollected, 0);
 		if (this.showAdmob) {
-			if (this.interestialLoaded) {
+			if (this.interstitialLoaded) {
 				this.interstitial.Show();
-				this.interstialShowed = true;
+				this.interstitialShowed = true;
 			} 
 		} else {
 			if (this.ads != null && this.ads.adIsReady) {
@@ -1167,15 +1167,15 @@ public class GameVSController : GUIController {
     #region Admob
 	private CommonAds ads;
 	private InterstitialAd interstitial;
-	private bool interestialLoaded = false;
-	private bool interstialShowed = false;
+	private bool interstitialLoaded = false;
+	private bool interstitialShowed = false;
 	private bool showAdmob = false;
 
 	private void RequestInterstitial() {
 
-		string interestialID = GameVSController.interesitialId;
+		string adUnitId = GameVSController.interstitialId;
 		 
-		this.interstitial = new InterstitialAd(interestialID);
+		this.interstitial = new InterstitialAd(adUnitId);
 		
 		this.interstitial.AdLoaded += HandleInterstitialLoaded;
 		this.interstitial.AdFailedToLoad += HandleInterstitialFailedToLoad;
@@ -1191,7 +1191,7 @@ public class GameVSController : GUIController {
 	}
 	
 	public void HandleInterstitialLoaded(object sender, EventArgs args) {
-		this.interestialLoaded = true;
+		this.interstitialLoaded = true;
 		print("HandleInterstitialLoaded event received.");
 	}
 	
